@@ -1,0 +1,15 @@
+using TMPro;
+using MEC;
+
+/// <summary>
+/// Counts down to the stored daily reward time.
+/// </summary>
+public class DailyRewardTimeShower : TimeShowerBase
+{
+	protected override void Initialize()
+	{
+		base.Initialize();
+
+		NextTime = ProfileAssistant.main.local_profile.daily_raward;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ObjectActiveValue : MonoBehaviour
+{
+	public bool ActiveValue = true;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour that declares no members of its own.
+/// </summary>
+public class ObjectGeneratorBase : MonoBehaviour
+{
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ScreenOrientationPositioner : ScreenOrientationMask {
+	public Transform[] Objects;
+	/// <summary>
+	/// Does not call the base method, so children are never hidden and the event never fires.
+	/// </summary>
+	protected override void UpdateContent() {
+		var visible = Visible;
+
+		if (visible) {
+			foreach (Transform item in Objects) {
+				item.position = transform.position;
+			}
+
+		}
+	}
+}
