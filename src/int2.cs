@@ -1,0 +1,32 @@
+using System;
+
+/// <summary>
+/// A field coordinate; equal coordinates are one key.
+/// </summary>
+[Serializable]
+public class int2
+{
+    public int x;
+    public int y;
+
+    public int2()
+    {
+    }
+
+    public int2(int _x, int _y)
+    {
+        x = _x;
+        y = _y;
+    }
+
+    public override bool Equals(object obj)
+    {
+        var other = obj as int2;
+        return other != null && other.x == x && other.y == y;
+    }
+
+    public override int GetHashCode()
+    {
+        return x * 1000 + y;
+    }
+}

@@ -1,0 +1,247 @@
+// Stand-in for UnityEngine.Events and UnityEngine.EventSystems: UnityEvent with runtime listeners and
+// persistent ones (copied by Instantiate with their target pointed at the clone), pointer events.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+    }
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        public List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        [NonSerialized] internal List<Delegate> m_Calls = new List<Delegate>();
+
+        /// <summary>A listener that a view sets up as a prefab would: Instantiate copies it, pointed at the clone.</summary>
+        public void AddPersistentListener(Object target, string methodName)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+        }
+
+        public int GetPersistentEventCount()
+        {
+            return m_PersistentCalls.Count;
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Calls.Clear();
+        }
+
+        protected void InvokeAll(object[] args)
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+            {
+                if (!call.target)
+                    continue;
+                var method = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == args.Length);
+                if (method != null)
+                    method.Invoke(call.target, args);
+            }
+            foreach (var call in m_Calls.ToArray())
+                call.DynamicInvoke(args);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            m_Calls.Remove(call);
+        }
+
+        public void Invoke()
+        {
+            InvokeAll(new object[0]);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            m_Calls.Remove(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            InvokeAll(new object[] { arg0 });
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0, T1> call)
+        {
+            m_Calls.Remove(call);
+        }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            InvokeAll(new object[] { arg0, arg1 });
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0, T1, T2> call)
+        {
+            m_Calls.Remove(call);
+        }
+
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+        {
+            InvokeAll(new object[] { arg0, arg1, arg2 });
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour
+    {
+        public bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current;
+        public GameObject currentSelectedGameObject;
+
+        void Awake()
+        {
+            current = this;
+        }
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            currentSelectedGameObject = selected;
+        }
+
+        public bool IsPointerOverGameObject(int pointerId = -1)
+        {
+            return false;
+        }
+    }
+
+    public class BaseEventData
+    {
+        public GameObject selectedObject;
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton
+        {
+            Left,
+            Right,
+            Middle
+        }
+
+        public Vector2 position;
+        public Vector2 delta;
+        public Vector2 pressPosition;
+        public int pointerId;
+        public int clickCount = 1;
+        public float clickTime;
+        public InputButton button;
+        public GameObject pointerPress;
+        public GameObject pointerEnter;
+        public GameObject pointerDrag;
+        public bool dragging;
+
+        public PointerEventData(EventSystem eventSystem)
+        {
+        }
+    }
+
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IPointerClickHandler : IEventSystemHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
+    public interface IPointerDownHandler : IEventSystemHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerUpHandler : IEventSystemHandler
+    {
+        void OnPointerUp(PointerEventData eventData);
+    }
+
+    public interface IPointerEnterHandler : IEventSystemHandler
+    {
+        void OnPointerEnter(PointerEventData eventData);
+    }
+
+    public interface IPointerExitHandler : IEventSystemHandler
+    {
+        void OnPointerExit(PointerEventData eventData);
+    }
+
+    public interface ISelectHandler : IEventSystemHandler
+    {
+        void OnSelect(BaseEventData eventData);
+    }
+
+    public interface IBeginDragHandler : IEventSystemHandler
+    {
+        void OnBeginDrag(PointerEventData eventData);
+    }
+
+    public interface IDragHandler : IEventSystemHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
+
+    public interface IEndDragHandler : IEventSystemHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
+}

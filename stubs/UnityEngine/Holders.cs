@@ -1,0 +1,710 @@
+// Plain holders for what only a renderer or a device would use: renderers, sprites, materials, the camera
+// (screen to world is the identity), particles, animations (a played clip ends after its length), sound.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public int width;
+        public int height;
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture;
+        public Rect rect;
+        public Vector2 pivot;
+
+        /// <summary>A named blank placeholder for missing art.</summary>
+        public static Sprite Blank(string name)
+        {
+            return new Sprite { m_Name = name, rect = new Rect(0f, 0f, 100f, 100f) };
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot };
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            return Create(texture, rect, pivot);
+        }
+
+        public Bounds bounds
+        {
+            get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); }
+        }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name)
+        {
+            return new Shader { m_Name = name };
+        }
+    }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Shader shader;
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            color = source.color;
+            shader = source.shader;
+        }
+
+        public void SetFloat(string name, float value)
+        {
+        }
+
+        public void SetColor(string name, Color value)
+        {
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public string sortingLayerName = "Default";
+        public int sortingOrder;
+        public Material material;
+        public Material sharedMaterial;
+
+        public bool isVisible
+        {
+            get { return enabled && gameObject.activeInHierarchy; }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
+        public bool flipY;
+        public Vector2 size = Vector2.one;
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time = 1f;
+
+        public void Clear()
+        {
+        }
+    }
+
+    public class LineRenderer : Renderer
+    {
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        public Vector2 offset;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 5f;
+        public bool orthographic = true;
+        public Color backgroundColor;
+        public float fieldOfView = 60f;
+
+        public static Camera main
+        {
+            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            return position;
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            return position;
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            return WorldToViewportPoint(position);
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        [NonSerialized] float m_PlayedAt = float.NegativeInfinity;
+        [NonSerialized] bool m_Stopped = true;
+        public float duration = 1f;
+        public float startLifetime = 1f;
+        public bool loop;
+        public Color startColor = Color.white;
+
+        public MainModule main
+        {
+            get { return new MainModule(this); }
+        }
+
+        public bool isPlaying
+        {
+            get { return !m_Stopped && (loop || Time.time < m_PlayedAt + duration); }
+        }
+
+        public bool isStopped
+        {
+            get { return !isPlaying; }
+        }
+
+        public void Play()
+        {
+            Play(true);
+        }
+
+        public void Play(bool withChildren)
+        {
+            m_PlayedAt = Time.time;
+            m_Stopped = false;
+            if (withChildren)
+            {
+                foreach (var child in GetComponentsInChildren<ParticleSystem>().Where(p => p != this))
+                    child.Play(false);
+            }
+        }
+
+        public void Stop()
+        {
+            Stop(true);
+        }
+
+        public void Stop(bool withChildren)
+        {
+            m_Stopped = true;
+            if (withChildren)
+            {
+                foreach (var child in GetComponentsInChildren<ParticleSystem>().Where(p => p != this))
+                    child.Stop(false);
+            }
+        }
+
+        public void Clear()
+        {
+        }
+
+        public void Emit(int count)
+        {
+        }
+
+        public struct MainModule
+        {
+            readonly ParticleSystem m_System;
+
+            internal MainModule(ParticleSystem system)
+            {
+                m_System = system;
+            }
+
+            public float duration
+            {
+                get { return m_System.duration; }
+                set { m_System.duration = value; }
+            }
+
+            public bool loop
+            {
+                get { return m_System.loop; }
+                set { m_System.loop = value; }
+            }
+
+            public MinMaxCurve startLifetime
+            {
+                get { return m_System.startLifetime; }
+                set { m_System.startLifetime = value.constant; }
+            }
+
+            public MinMaxGradient startColor
+            {
+                get { return m_System.startColor; }
+                set { m_System.startColor = value.color; }
+            }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+
+            public static implicit operator MinMaxCurve(float value)
+            {
+                return new MinMaxCurve { constant = value };
+            }
+        }
+
+        public struct MinMaxGradient
+        {
+            public Color color;
+
+            public static implicit operator MinMaxGradient(Color value)
+            {
+                return new MinMaxGradient { color = value };
+            }
+        }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length;
+        public bool legacy = true;
+
+        public AnimationClip()
+        {
+        }
+
+        public AnimationClip(string name, float length = 0f)
+        {
+            m_Name = name;
+            this.length = length;
+        }
+    }
+
+    public class AnimationState
+    {
+        public AnimationClip clip;
+        public float speed = 1f;
+        public float time;
+        public float weight = 1f;
+        public bool enabled;
+
+        public string name
+        {
+            get { return clip.name; }
+        }
+
+        public float length
+        {
+            get { return clip.length; }
+        }
+
+        public float normalizedTime
+        {
+            get { return length > 0f ? time / length : 1f; }
+            set { time = value * length; }
+        }
+    }
+
+    public enum PlayMode
+    {
+        StopSameLayer,
+        StopAll
+    }
+
+    public enum QueueMode
+    {
+        CompleteOthers,
+        PlayNow
+    }
+
+    public class Animation : Behaviour, System.Collections.IEnumerable
+    {
+        public AnimationClip clip;
+        public List<AnimationClip> clips = new List<AnimationClip>();
+        public bool playAutomatically = true;
+        [NonSerialized] Dictionary<string, AnimationState> m_States;
+        [NonSerialized] AnimationState m_Playing;
+        [NonSerialized] float m_PlayedAt;
+        [NonSerialized] readonly Queue<string> m_Queue = new Queue<string>();
+
+        /// <summary>The names of the clips played, in order; the player's record of what ran.</summary>
+        [NonSerialized] public readonly List<string> played = new List<string>();
+
+        Dictionary<string, AnimationState> States
+        {
+            get
+            {
+                if (m_States == null)
+                {
+                    m_States = new Dictionary<string, AnimationState>();
+                    foreach (var c in clips.Concat(new[] { clip }).Where(c => c != null))
+                        m_States[c.name] = new AnimationState { clip = c };
+                }
+                return m_States;
+            }
+        }
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state;
+                if (!States.TryGetValue(name, out state))
+                {
+                    state = new AnimationState { clip = new AnimationClip(name) };
+                    States[name] = state;
+                }
+                return state;
+            }
+        }
+
+        public int GetClipCount()
+        {
+            return States.Count;
+        }
+
+        public AnimationClip GetClip(string name)
+        {
+            AnimationState state;
+            return States.TryGetValue(name, out state) ? state.clip : null;
+        }
+
+        public void AddClip(AnimationClip c, string name)
+        {
+            var copy = new AnimationClip(name, c.length);
+            States[name] = new AnimationState { clip = copy };
+        }
+
+        public void RemoveClip(string name)
+        {
+            States.Remove(name);
+        }
+
+        public void RemoveClip(AnimationClip c)
+        {
+            foreach (var key in States.Where(p => p.Value.clip == c).Select(p => p.Key).ToArray())
+                States.Remove(key);
+        }
+
+        public bool isPlaying
+        {
+            get { return m_Playing != null && Elapsed() < m_Playing.length; }
+        }
+
+        float Elapsed()
+        {
+            return (Time.time - m_PlayedAt) * Mathf.Abs(m_Playing.speed == 0f ? 1f : m_Playing.speed) + m_Playing.time;
+        }
+
+        public bool IsPlaying(string name)
+        {
+            return isPlaying && m_Playing.name == name;
+        }
+
+        public bool Play()
+        {
+            return clip != null && Play(clip.name);
+        }
+
+        public bool Play(string name)
+        {
+            m_Playing = this[name];
+            m_Playing.enabled = true;
+            m_PlayedAt = Time.time;
+            played.Add(name);
+            return true;
+        }
+
+        public bool Play(PlayMode mode)
+        {
+            return Play();
+        }
+
+        public bool Play(string name, PlayMode mode)
+        {
+            return Play(name);
+        }
+
+        public AnimationState PlayQueued(string name, QueueMode queue = QueueMode.CompleteOthers)
+        {
+            if (queue == QueueMode.PlayNow || !isPlaying)
+                Play(name);
+            else
+                m_Queue.Enqueue(name);
+            return this[name];
+        }
+
+        public void CrossFade(string name, float fadeLength = 0.3f)
+        {
+            Play(name);
+        }
+
+        public void Stop()
+        {
+            m_Playing = null;
+            m_Queue.Clear();
+        }
+
+        public void Stop(string name)
+        {
+            if (m_Playing != null && m_Playing.name == name)
+                m_Playing = null;
+        }
+
+        public void Rewind()
+        {
+            m_PlayedAt = Time.time;
+        }
+
+        public void Sample()
+        {
+        }
+
+        void Update()
+        {
+            if (m_Playing != null && !isPlaying && m_Queue.Count > 0)
+                Play(m_Queue.Dequeue());
+        }
+
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return States.Values.ToList().GetEnumerator();
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string m_Name;
+        public float normalizedTime;
+        public float length;
+
+        public bool IsName(string name)
+        {
+            return m_Name == name;
+        }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+    }
+
+    public class Animator : Behaviour
+    {
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1f;
+        [NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
+        [NonSerialized] string m_State = "";
+
+        /// <summary>The triggers, states and parameters set, in order; the player's record of what ran.</summary>
+        [NonSerialized] public readonly List<string> played = new List<string>();
+
+        public void SetTrigger(string name)
+        {
+            played.Add(name);
+            m_State = name;
+        }
+
+        public void ResetTrigger(string name)
+        {
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            m_Parameters[name] = value;
+            played.Add(name + "=" + value);
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            m_Parameters[name] = value;
+            played.Add(name + "=" + value);
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            m_Parameters[name] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            object v;
+            return m_Parameters.TryGetValue(name, out v) && (bool)v;
+        }
+
+        public int GetInteger(string name)
+        {
+            object v;
+            return m_Parameters.TryGetValue(name, out v) ? (int)v : 0;
+        }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+        {
+            played.Add(stateName);
+            m_State = stateName;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { m_Name = m_State, normalizedTime = 1f };
+        }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length;
+
+        public static AudioClip Create(string name, float length)
+        {
+            return new AudioClip { m_Name = name, length = length };
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool mute;
+        public bool loop;
+        public bool playOnAwake;
+        [NonSerialized] float m_PlayedAt = float.NegativeInfinity;
+        [NonSerialized] float m_Length;
+
+        /// <summary>The clips this source played, in order; the player's record of the sound.</summary>
+        [NonSerialized] public readonly List<string> played = new List<string>();
+
+        public bool isPlaying
+        {
+            get { return loop ? m_Length >= 0f && m_PlayedAt > float.NegativeInfinity : Time.time < m_PlayedAt + m_Length; }
+        }
+
+        public void Play()
+        {
+            if (clip == null)
+                return;
+            PlayClip(clip);
+        }
+
+        public void PlayOneShot(AudioClip c, float volumeScale = 1f)
+        {
+            if (c != null)
+                PlayClip(c);
+        }
+
+        void PlayClip(AudioClip c)
+        {
+            m_PlayedAt = Time.time;
+            m_Length = c.length;
+            if (!mute)
+                played.Add(c.name);
+        }
+
+        public void Stop()
+        {
+            m_PlayedAt = float.NegativeInfinity;
+        }
+
+        public void Pause()
+        {
+            Stop();
+        }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume = 1f;
+        public static bool pause;
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+        public bool ignoreParentGroups;
+    }
+
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay,
+        ScreenSpaceCamera,
+        WorldSpace
+    }
+
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+        public Camera worldCamera;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public bool overrideSorting;
+        public float scaleFactor = 1f;
+
+        public static void ForceUpdateCanvases()
+        {
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = rect.InverseTransformPoint(screenPoint);
+            return true;
+        }
+
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = screenPoint;
+            return true;
+        }
+
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            return worldPoint;
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
+        {
+            var local = rect.InverseTransformPoint(screenPoint);
+            return rect.rect.Contains(local);
+        }
+    }
+}
