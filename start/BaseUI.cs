@@ -1,4 +1,4 @@
-// The UI root: the loading screen with its tips, the settings volume slider and the debug panel.
+// The UI root: the loading screen with its tips and the debug panel.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,8 +10,6 @@ public static partial class Scenes
         root.tag = "BaseUI";
         root.AddComponent<Canvas>();
         BuildLoadingScreen(root.transform);
-        var volume = Node<Slider>(Node(root.transform, "Settings").transform, "Volume");
-        volume.gameObject.AddComponent<SliderValueFromMemory>().key = "Volume";
         Node<UIPrefabReference>(root.transform, "DebugPanel").UIPrefab = DebugPanel();
         return root;
     }

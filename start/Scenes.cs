@@ -16,7 +16,11 @@ public static partial class Scenes
     /// <summary>Builds the roots inactive and wakes them once all their fields are set, as a loaded scene does.</summary>
     public static void Build(string name)
     {
-        var roots = new[] { BuildAssistants(), BuildBaseUI() };
+        var assistants = BuildAssistants();
+        BuildShellAssistants(assistants);
+        var ui = BuildBaseUI();
+        BuildShellUI(ui, assistants);
+        var roots = new[] { assistants, ui };
         foreach (var root in roots)
             root.SetActive(true);
     }

@@ -74,6 +74,7 @@ public class InfraTests : Play
     public void LoadingScreenShowsOneOfItsTips()
     {
         var screen = Object.FindObjectsOfType<LoadingScreen>(true).Single();
+        Run("wait 1.2");
         screen.TutorialName = "TipField, ,TipBoosters";
         screen.gameObject.SetActive(true);
         var shown = Run("show BaseUI/LoadingScreen/Tutorials");
@@ -90,10 +91,10 @@ public class InfraTests : Play
     [Fact]
     public void SliderShowsTheValueSavedBeforeARestart()
     {
-        Assert.Contains("Volume slider=0", Run("show BaseUI/Settings"));
+        Assert.Contains("Volume slider=0", Run("wait 1.2", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
         PlayerPrefs.SetFloat("Volume", 0.75f);
         Restart();
-        Assert.Contains("Volume slider=0.75", Run("show BaseUI/Settings"));
+        Assert.Contains("Volume slider=0.75", Run("wait 1.2", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
     }
 
     [Fact]

@@ -1,5 +1,5 @@
-// Working replacement for the Berry utility library (Berry.Utils): random picks, deep child lookup,
-// waiting helpers for coroutines and easing functions.
+// Working replacement for the Berry utility library (Berry.Utils): random picks, waiting helpers
+// for coroutines and easing functions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,26 +16,6 @@ namespace Berry.Utils
             if (collection == null || collection.Count == 0)
                 return default(T);
             return collection.ElementAt(UnityEngine.Random.Range(0, collection.Count));
-        }
-
-        /// <summary>Searches the whole hierarchy below the transform, breadth first, for a child of that name.</summary>
-        public static Transform FindDeepChild(this Transform parent, string name, bool includeInactive = false)
-        {
-            var queue = new Queue<Transform>();
-            queue.Enqueue(parent);
-            while (queue.Count > 0)
-            {
-                var current = queue.Dequeue();
-                foreach (Transform child in current)
-                {
-                    if (!includeInactive && !child.gameObject.activeSelf)
-                        continue;
-                    if (child.name == name)
-                        return child;
-                    queue.Enqueue(child);
-                }
-            }
-            return null;
         }
 
         /// <summary>Waits until the condition holds, checking it every delay seconds.</summary>

@@ -65,6 +65,20 @@ namespace UnityEngine
             return map[original];
         }
 
+        /// <summary>As Unity's serialization does, a new component's null serialized lists, arrays and serializable classes are made empty.</summary>
+        public static void InitSerialized(Component component)
+        {
+            foreach (var f in Fields(component.GetType()))
+            {
+                if (f.GetValue(component) != null || f.FieldType == typeof(string) || typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsValueType)
+                    continue;
+                if (f.FieldType.IsArray)
+                    f.SetValue(component, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType.GetConstructor(Type.EmptyTypes) != null && !f.FieldType.IsAbstract)
+                    f.SetValue(component, Activator.CreateInstance(f.FieldType));
+            }
+        }
+
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
             var go = new GameObject(source.name, source.transform is RectTransform);

@@ -213,17 +213,33 @@ namespace UnityEngine
                 Call(b, "OnEnable");
         }
 
+        /// <summary>Wakes a newly active hierarchy: every Awake first, then the OnEnables, so a parent's OnEnable finds its children awake.</summary>
         internal static void Activate(GameObject go)
         {
-            foreach (var c in go.m_Components.ToArray())
+            var active = new List<Component>();
+            Collect(go, active);
+            foreach (var c in active)
             {
-                if (go.activeInHierarchy)
-                    Wake(c);
+                if (c is Behaviour b && !b.m_Awoken && !b.m_Destroyed && b.m_GameObject.activeInHierarchy)
+                {
+                    b.m_Awoken = true;
+                    Call(b, "Awake");
+                }
             }
-            foreach (var child in go.transform.m_Children.ToArray())
+            foreach (var c in active)
             {
-                if (child.gameObject.m_ActiveSelf && go.activeInHierarchy)
-                    Activate(child.gameObject);
+                if (c is Behaviour b && b.m_Awoken && b.m_Enabled && !b.m_Destroyed && b.m_GameObject.activeInHierarchy)
+                    Call(b, "OnEnable");
+            }
+        }
+
+        static void Collect(GameObject go, List<Component> result)
+        {
+            result.AddRange(go.m_Components);
+            foreach (var child in go.transform.m_Children)
+            {
+                if (child.gameObject.m_ActiveSelf)
+                    Collect(child.gameObject, result);
             }
         }
 

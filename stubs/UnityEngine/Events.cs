@@ -17,6 +17,7 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string methodName;
+        public string argument;
     }
 
     [Serializable]
@@ -26,9 +27,9 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> m_Calls = new List<Delegate>();
 
         /// <summary>A listener that a view sets up as a prefab would: Instantiate copies it, pointed at the clone.</summary>
-        public void AddPersistentListener(Object target, string methodName)
+        public void AddPersistentListener(Object target, string methodName, string argument = null)
         {
-            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
         public int GetPersistentEventCount()
@@ -47,9 +48,14 @@ namespace UnityEngine.Events
             {
                 if (!call.target)
                     continue;
+                var given = call.argument == null ? args.Length : 1;
                 var method = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == args.Length);
-                if (method != null)
+                    .FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == given);
+                if (method == null)
+                    continue;
+                if (call.argument != null)
+                    method.Invoke(call.target, new[] { Convert.ChangeType(call.argument, method.GetParameters()[0].ParameterType) });
+                else
                     method.Invoke(call.target, args);
             }
             foreach (var call in m_Calls.ToArray())

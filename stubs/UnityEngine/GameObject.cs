@@ -127,6 +127,7 @@ namespace UnityEngine
             }
             var component = (Component)Activator.CreateInstance(type, true);
             component.m_GameObject = this;
+            Cloner.InitSerialized(component);
             m_Components.Add(component);
             Engine.Register(component);
             if (activeInHierarchy)

@@ -519,6 +519,11 @@ namespace UnityEngine
         {
             return m_Name == name;
         }
+
+        public bool IsTag(string tag)
+        {
+            return m_Name == tag && normalizedTime < 1f;
+        }
     }
 
     public class RuntimeAnimatorController : Object
@@ -706,5 +711,23 @@ namespace UnityEngine
             var local = rect.InverseTransformPoint(screenPoint);
             return rect.rect.Contains(local);
         }
+    }
+}
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public string text;
+
+        public TextAsset(string text)
+        {
+            this.text = text;
+        }
+    }
+
+    public static class Cursor
+    {
+        public static bool visible = true;
     }
 }

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BuildingSign : MonoBehaviour
+{
+    public enum SignType
+    {
+        Green,
+        Red
+    }
+}

@@ -1,0 +1,8 @@
+public enum NotificationCounterNames
+{
+    AchievementsCommon,
+    AchievementsMap,
+    CollectionsCharactersPanel,
+    CollectionsBuildingsPanel,
+    CollectionsObstaclesPanel
+}

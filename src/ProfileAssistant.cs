@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the local profile: loaded from the device at start, a new one on the first start.
+/// </summary>
+public class ProfileAssistant : MonoBehaviour
+{
+    public static ProfileAssistant main;
+
+    public LocalProfile local_profile;
+
+    public LocalProfile RealLocalProfile
+    {
+        get { return local_profile; }
+    }
+
+    void Awake()
+    {
+        main = this;
+        local_profile = UserProfileUtils.ReadLocalProfileFromDevice();
+        if (local_profile == null)
+        {
+            local_profile = new LocalProfile();
+            MainMenuMagica.FirstStart = true;
+        }
+    }
+
+    public void SaveUserInventory()
+    {
+        UserProfileUtils.WriteLocalProfileOnDevice();
+    }
+}

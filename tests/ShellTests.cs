@@ -1,0 +1,128 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShellTests : Play
+{
+    static int Sounds()
+    {
+        return AudioAssistant.main.GetComponent<AudioSource>().played.Count;
+    }
+
+    [Fact]
+    public void MainMenuGreetsThenCyclesItsMessages()
+    {
+        Assert.Contains("LoadingScreen", Run("show BaseUI"));
+        Assert.Contains("\"Welcome to the valley!\"", Run("wait 2.2", "show BaseUI/DialogClouds"));
+        Assert.Contains("Show", UIAssistant.main.GetCPanelByName("MainMenu").transform.Find("Play").GetComponent<Animator>().played);
+        Assert.Contains("\"Tap Play to start your journey.\"", Run("wait 3", "show BaseUI/DialogClouds"));
+        Run("click BaseUI/MainMenu/Character");
+        Assert.DoesNotContain("tickles", Run("wait 1.1", "show BaseUI/DialogClouds"));
+
+        Run("wait 6");
+        Run("click BaseUI/MainMenu/Character");
+        Assert.Contains("\"Hey, that tickles!\"", Run("show BaseUI/DialogClouds"));
+        Run("wait 3.1");
+
+        UIAssistant.main.ShowPage("HelpMap", false, false);
+        Run("wait 0.3");
+        UIAssistant.main.ShowPreviousPage();
+        Assert.Contains("\"Good to see you again!\"", Run("wait 1.1", "show BaseUI/DialogClouds"));
+    }
+
+    [Fact]
+    public void PagesGoBackAndTheBackKeyPressesTheLastBackButton()
+    {
+        Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "wait 0.3");
+        Assert.Equal("Settings", UIAssistant.main.GetCurrentPage());
+        CPanel.uiAnimation++;
+        Run("key escape");
+        Assert.Equal("Settings", UIAssistant.main.GetCurrentPage());
+        CPanel.uiAnimation--;
+        Run("key escape");
+        Assert.Equal("MainMenu", UIAssistant.main.GetCurrentPage());
+        Assert.StartsWith("not active", Run("wait 0.3", "show BaseUI/Settings"));
+    }
+
+    [Fact]
+    public void SettingsAreKeptAcrossStarts()
+    {
+        Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "click BaseUI/Settings/Notifications", "click BaseUI/Settings/SystemCursor");
+        Assert.False(Cursor.visible);
+        Restart();
+        var shown = Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings");
+        Assert.Contains("Notifications (off)", shown);
+        Assert.Contains("SystemCursor (off)", shown);
+    }
+
+    [Fact]
+    public void ButtonsSoundUnlessMuted()
+    {
+        Run("wait 1.5");
+        int before = Sounds();
+        Run("click BaseUI/MainMenu/SettingsButton");
+        Assert.Equal(new[] { "UIButtonDown", "UIButton" }, AudioAssistant.main.GetComponent<AudioSource>().played.Skip(before));
+        Assert.Contains("Icon [sound_off]", Run("click BaseUI/Settings/Mute", "show BaseUI/Settings/Mute"));
+        int muted = Sounds();
+        Run("click BaseUI/Settings/Close");
+        Assert.Equal(muted, Sounds());
+    }
+
+    [Fact]
+    public void StoryRunsOnceAndTheCharacterSpeaks()
+    {
+        Assert.Contains("\"Long ago the valley bloomed.\"", Run("wait 1.5", "show BaseUI/DialogClouds"));
+        Assert.Contains("\"Help us bring it back.\"", Run("wait 3", "show BaseUI/DialogClouds"));
+        Assert.Contains("Text \"Let's go!\"", Run("wait 3", "show BaseUI/MainMenu/Character"));
+        Restart();
+        Assert.DoesNotContain("Long ago", Run("wait 1.5", "show BaseUI/DialogClouds"));
+    }
+
+    [Fact]
+    public void HelpPagesQueueUntilDone()
+    {
+        Run("wait 1.5", "click BaseUI/MainMenu/HelpButton", "wait 0.3");
+        Assert.Equal("HelpMap", UIAssistant.main.GetCurrentPage());
+        Run("click BaseUI/HelpMap/Close", "wait 0.3");
+        Assert.Equal("HelpBoosters", UIAssistant.main.GetCurrentPage());
+        Run("click BaseUI/HelpBoosters/Close", "wait 0.3", "click BaseUI/MainMenu/HelpButton", "wait 0.3");
+        Assert.Equal("HelpBoosters", UIAssistant.main.GetCurrentPage());
+        Run("click BaseUI/HelpBoosters/DontShowAgain", "click BaseUI/HelpBoosters/Close", "wait 0.3");
+        Restart();
+        Run("wait 1.5", "click BaseUI/MainMenu/HelpButton", "wait 0.3");
+        Assert.Equal("MainMenu", UIAssistant.main.GetCurrentPage());
+    }
+
+    [Fact]
+    public void BadgesFollowTheProfileAcrossStarts()
+    {
+        Assert.DoesNotContain("Dot", Run("wait 1.5", "show BaseUI/MainMenu/Achievements"));
+        Object.FindObjectOfType<NotificationCounterChanger>().ActivateCounter();
+        Assert.Contains("Dot", Run("wait 0.3", "show BaseUI/MainMenu/Achievements"));
+        Restart();
+        Assert.Contains("Dot", Run("wait 1.5", "show BaseUI/MainMenu/Achievements"));
+        Object.FindObjectOfType<NotificationCounterChanger>().DeactivateCounter();
+        Assert.DoesNotContain("Dot", Run("wait 0.3", "show BaseUI/MainMenu/Achievements"));
+    }
+
+    [Fact]
+    public void ScreenSizeSwitchesOrientationMasks()
+    {
+        Run("wait 1.5", "screen 1920 1080");
+        Assert.Contains("Logo [logo_landscape]", Run("show BaseUI/MainMenu/LandscapeLogo"));
+        Assert.DoesNotContain("Logo", Run("show BaseUI/MainMenu/PortraitLogo").Replace("PortraitLogo", ""));
+        Assert.Equal(new Vector3(500f, 0f, 0f), GameObject.Find("Character").transform.localPosition);
+        Run("screen 1080 1920");
+        Assert.Contains("Logo [logo_portrait]", Run("show BaseUI/MainMenu/PortraitLogo"));
+    }
+
+    [Fact]
+    public void ProfileItemsAreSavedAndLoaded()
+    {
+        ProfileAssistant.main.local_profile["life"] = 3;
+        ProfileAssistant.main.SaveUserInventory();
+        Restart();
+        Assert.Equal(3, ProfileAssistant.main.RealLocalProfile["life"]);
+        Assert.Equal(0, ProfileAssistant.main.local_profile["gem"]);
+    }
+}
