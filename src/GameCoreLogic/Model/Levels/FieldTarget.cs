@@ -1,6 +1,3 @@
-using GameCoreLogic.Model.Boards;
-using GameCoreLogic.Model.Boards.Base;
-using GameCoreLogic.Model.Board.Base;
 using System.Xml.Serialization;
 
 namespace GameCoreLogic.Model.Levels
