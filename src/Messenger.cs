@@ -22,10 +22,4 @@ public static class Messenger
             listeners[message] = current - listener;
     }
 
-    public static void Broadcast(string message)
-    {
-        Action current;
-        if (listeners.TryGetValue(message, out current) && current != null)
-            current();
-    }
 }
