@@ -13,6 +13,14 @@ public class LocalProfile
     public InventoryContainer helpRunDict = new InventoryContainer();
     public Dictionary<NotificationCounterNames, IntClonable> NotificationCounters = NewCounters();
     public Dictionary<NotificationCounterNames, IntClonable> WorldNotificationCounters = NewCounters();
+    public GlobalItemContainer<int, LevelInfo> levels = new GlobalItemContainer<int, LevelInfo>();
+    public int current_level = 1;
+    public int last_open_level = 1;
+    public int CurrentMap = 1;
+    public GlobalItemContainer<int, MapCardData> worlds = new GlobalItemContainer<int, MapCardData>();
+    public int LifeLimit = 5;
+    public int AdsStartLevelLoseCount;
+    public bool FirstTraveling = true;
 
     public int this[string item]
     {

@@ -21,6 +21,7 @@ public class ProfileAssistant : MonoBehaviour
         if (local_profile == null)
         {
             local_profile = new LocalProfile();
+            local_profile["life"] = local_profile.LifeLimit;
             MainMenuMagica.FirstStart = true;
         }
     }

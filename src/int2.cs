@@ -19,6 +19,11 @@ public class int2
         y = _y;
     }
 
+    public int2 GetClone()
+    {
+        return new int2(x, y);
+    }
+
     public override bool Equals(object obj)
     {
         var other = obj as int2;

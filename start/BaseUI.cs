@@ -9,6 +9,7 @@ public static partial class Scenes
         var root = Root("BaseUI");
         root.tag = "BaseUI";
         root.AddComponent<Canvas>();
+        root.AddComponent<CanvasGroup>();
         BuildLoadingScreen(root.transform);
         Node<UIPrefabReference>(root.transform, "DebugPanel").UIPrefab = DebugPanel();
         return root;

@@ -20,7 +20,9 @@ public static partial class Scenes
         BuildShellAssistants(assistants);
         var ui = BuildBaseUI();
         BuildShellUI(ui, assistants);
-        var roots = new[] { assistants, ui };
+        BuildMapAssistants(assistants, ui);
+        BuildMapUI(ui.transform, ui.GetComponent<UIAssistant>(), assistants);
+        var roots = new[] { assistants, ui, BuildLevels(), BuildMap() };
         foreach (var root in roots)
             root.SetActive(true);
     }

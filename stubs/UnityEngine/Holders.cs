@@ -128,7 +128,7 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Bounds bounds
+        public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }
         }
@@ -138,6 +138,11 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
         public Vector2 offset;
+
+        public override Bounds bounds
+        {
+            get { return new Bounds(transform.position + (Vector3)offset, Vector3.Scale(size, transform.lossyScale)); }
+        }
     }
 
     public class CircleCollider2D : Collider2D

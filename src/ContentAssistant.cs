@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's content prefabs by name.
+/// </summary>
+public class ContentAssistant : MonoBehaviour
+{
+    public static ContentAssistant main;
+
+    public List<GameObject> prefabs = new List<GameObject>();
+
+    void Awake()
+    {
+        main = this;
+    }
+
+    public GameObject GetPrefab(string name)
+    {
+        return prefabs.Find(x => x.name == name);
+    }
+
+    public T GetPrefab<T>(string name) where T : Component
+    {
+        var prefab = GetPrefab(name);
+        return prefab ? prefab.GetComponent<T>() : null;
+    }
+}

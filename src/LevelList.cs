@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// The map page: shows the level map of the current world.
+/// </summary>
+public class LevelList : MonoBehaviour
+{
+    void OnEnable()
+    {
+        LevelMap.main.Refresh();
+    }
+
+    public static void ShowPage()
+    {
+        UIAssistant.main.ShowPage("LevelList");
+    }
+
+    public void LoadMap(int world)
+    {
+        ProfileAssistant.main.local_profile.CurrentMap = world;
+        ProfileAssistant.main.SaveUserInventory();
+        LevelMap.main.Refresh();
+        ShowPage();
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What runs out in a level: moves or time.
+/// </summary>
+public enum Limitation
+{
+    Moves,
+    Time
+}

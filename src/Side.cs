@@ -1,0 +1,11 @@
+/// <summary>
+/// A direction on the field.
+/// </summary>
+public enum Side
+{
+    Null,
+    Top,
+    Bottom,
+    Right,
+    Left
+}

@@ -1,0 +1,153 @@
+// The world map: its assistants, the levels of each world from Data/levels.json, the map with a
+// location per world holding its level buttons, and the map's pages (level list, level popup, lives).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    class LevelsData
+    {
+        public List<ColorGroupAssistant.ColorGroup> colorGroups;
+        public List<LevelEntry> levels;
+    }
+
+    class LevelEntry
+    {
+        public LevelProfile profile;
+        public List<JObject> stages = new List<JObject>();
+        public string reward;
+        public int rewardStage;
+    }
+
+    static void BuildMapAssistants(GameObject root, GameObject ui)
+    {
+        var data = JsonConvert.DeserializeObject<LevelsData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "levels.json")));
+        root.AddComponent<GameVariant>();
+        root.AddComponent<ProjectParameters>();
+        var content = root.AddComponent<ContentAssistant>();
+        var backgrounds = GameObject.CreatePrefab("BackgroundSprites").AddComponent<ItemSprites>();
+        backgrounds.Sprites = new[] { new ItemSprites.ItemSpriteInfo { ItemID = "Sunset", SpriteRef = Sprite.Blank("Sunset") } };
+        content.prefabs.Add(backgrounds.gameObject);
+        root.AddComponent<AssetBundleLoader>();
+        root.AddComponent<ColorGroupAssistant>().ColorGroups = data.colorGroups;
+        root.AddComponent<SessionAssistant>().BaseUI = ui;
+        root.AddComponent<FieldAssistant>();
+        root.AddComponent<MapEventAssistant>();
+        mLevels = data.levels;
+    }
+
+    static List<LevelEntry> mLevels;
+
+    /// <summary>A Level per entry under "WorldLevels"; a stage is stage 0 with the entry's changes.</summary>
+    static GameObject BuildLevels()
+    {
+        var root = Root("WorldLevels");
+        foreach (var entry in mLevels)
+        {
+            var first = entry.profile;
+            first.level = first.levelID = Level.GenerateLevelID(first.world, first.path, first.levelNumber);
+            var level = Node(root.transform, first.level.ToString()).AddComponent<Level>();
+            level.profiles = new LevelProfile[3];
+            level.profiles[0] = first;
+            for (int i = 0; i < entry.stages.Count; i++)
+            {
+                var stage = first.GetClone();
+                stage.levelID = first.level;
+                JsonConvert.PopulateObject(entry.stages[i].ToString(), stage);
+                level.profiles[i + 1] = stage;
+            }
+            if (entry.reward != null)
+                level.SetRewardPrefab(entry.reward, RewardPrefab(entry.reward), entry.rewardStage);
+        }
+        return root;
+    }
+
+    static GameObject RewardPrefab(string name)
+    {
+        var prefab = GameObject.CreatePrefab(name);
+        var reward = prefab.AddComponent<RewardPrefab>();
+        var icon = Node<RewardAnimator>(prefab.transform, "UI");
+        icon.IdleAnimationName = "Idle";
+        icon.GetComponent<Animation>().AddClip(new AnimationClip("Idle", 1f), "Idle");
+        Node<Image>(icon.transform, "Icon").sprite = Sprite.Blank(name);
+        reward.UIPrefab = icon.GetComponent<RectTransform>();
+        return prefab;
+    }
+
+    /// <summary>The map: a location per world, a level button per level of the world, in a row.</summary>
+    static GameObject BuildMap()
+    {
+        var root = Root("Map");
+        var map = root.AddComponent<LevelMap>();
+        map.mapCamera = Node<Camera>(root.transform, "MapCamera");
+        foreach (var world in mLevels.GroupBy(x => x.profile.world))
+        {
+            var location = Node<MapLocation>(root.transform, "World" + world.Key);
+            location.world = world.Key;
+            location.background = Sprite.Blank("map" + world.Key);
+            int index = 0;
+            foreach (var entry in world)
+            {
+                var button = Node<LevelButton>(location.transform, "Level" + entry.profile.levelNumber);
+                button.transform.position = new Vector3(150f * index++, 0f, 0f);
+                button.GetComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
+                button.path = entry.profile.path;
+                button.levelNumber = entry.profile.levelNumber;
+                button.level = entry.profile.level;
+                Node<TextMeshProUGUI>(button.transform, "Number");
+                button.lockObject = Node(button.transform, "Lock");
+            }
+        }
+        return root;
+    }
+
+    static void BuildMapUI(Transform parent, UIAssistant ui, GameObject assistants)
+    {
+        var list = Page(parent, "LevelList", false);
+        assistants.GetComponent<SessionAssistant>().levelList = list.AddComponent<LevelList>();
+        parent.Find("MainMenu").Find("Play").GetComponent<Button>().onClick.AddPersistentListener(ui, "ShowPage", "LevelList");
+        Button(list.transform, "Back", "Back").onClick.AddPersistentListener(ui, "ShowPage", "MainMenu");
+        var lives = Button(list.transform, "Lives", "Lives");
+        var lifeBuy = lives.gameObject.AddComponent<LifeBuyAbility>();
+        lifeBuy.lockDialogText = Node<DinaLabel>(lives.transform, "FullText", false);
+        lifeBuy.lockDialogText.key = "lives_full";
+        Node(lives.transform, "Anchor");
+        lives.onClick.AddPersistentListener(lifeBuy, "CallLifeBuyWin");
+
+        var popup = Page(parent, "LevelSelectedPopup", true);
+        var selected = popup.AddComponent<LevelSelectedPopUp>();
+        selected.playTut = Node(popup.transform, "PlayTut", false);
+        selected.AdsButtons = new[] { Button(popup.transform, "WatchAd", "Watch ad").gameObject };
+        Node<Image>(popup.transform, "BackgroundImage");
+        var stages = Node<LevelStageChoicer>(popup.transform, "Stages", false);
+        stages.textDifficulties = new GameObject[0];
+        for (int i = 1; i <= 3; i++)
+        {
+            var stage = Node(stages.transform, "Stage " + i);
+            foreach (var state in new[] { "Current", "Future", "Passed" })
+            {
+                var panel = Node(stage.transform, state);
+                Node<TextMeshProUGUI>(Node(panel.transform, "Gold").transform, "Amount");
+                Node(panel.transform, "Reward");
+            }
+        }
+        stages.gameObject.SetActive(true);
+        Button(popup.transform, "Play", "Play").onClick.AddPersistentListener(selected, "PlayGame");
+        Button(popup.transform, "Close", "Close").onClick.AddPersistentListener(selected, "ClosePage");
+
+        var noLives = Page(parent, "NotEnoughLifes", true);
+        Node<TextMeshProUGUI>(noLives.transform, "Text").gameObject.AddComponent<DinaLabel>().key = "no_lives";
+        Button(noLives.transform, "Close", "Close").onClick.AddPersistentListener(ui, "ShowPreviousPage");
+
+        var buy = Page(parent, "LifeBuy", true);
+        buy.AddComponent<LifeBuyWin>().loadLifeToCurrMaxBtn = Button(buy.transform, "Refill", "Refill");
+        Button(buy.transform, "Close", "Close").onClick.AddPersistentListener(ui, "ShowPreviousPage");
+    }
+}
