@@ -1,5 +1,8 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using thelab.core;
 using UnityEngine;
 
 /// <summary>
@@ -12,6 +15,8 @@ public class LevelMap : MonoBehaviour
     public Camera mapCamera;
     public Camera fieldCamera;
     public float ZoomMiddle = 5f;
+    // Seconds of a camera move or zoom when the caller gives none.
+    public float moveTime = 0.5f;
 
     public List<LevelButton> levelButtons = new List<LevelButton>();
 
@@ -27,6 +32,8 @@ public class LevelMap : MonoBehaviour
         int world = ProfileAssistant.main.local_profile.CurrentMap;
         foreach (var location in GetComponentsInChildren<MapLocation>(true))
         {
+            // Every world of the map gets its record, locked until opened.
+            var record = ProfileAssistant.main.local_profile.worlds[location.world];
             location.gameObject.SetActive(location.world == world);
             if (location.world == world)
             {
@@ -43,11 +50,53 @@ public class LevelMap : MonoBehaviour
         {
             return;
         }
-        if (!SessionAssistant.main.BaseUI.GetComponent<CanvasGroup>().blocksRaycasts || CPanel.uiAnimation > 0 || UIAssistant.main.GetCurrentPage() != "LevelList")
+        if (!ZXInteraction.GlobalInteraction || CPanel.uiAnimation > 0 || UIAssistant.main.GetCurrentPage() != "LevelList")
         {
             return;
         }
         ProcessClick(mapCamera.ScreenToWorldPoint(Input.GetTouch(0).position));
+    }
+
+    /// <summary>
+    /// Moves the map camera over the target (offset in screen parts), then calls onArrive.
+    /// </summary>
+    public void GoToTarget(Transform target, float time = -1, Callback<Transform> onArrive = null, bool instantly = false, float offsetX = 0f, float offsetY = 0f)
+    {
+        Vector3 size = new Vector3(Screen.width, Screen.height, 0f);
+        Vector3 to = target.position - Vector3.Scale(new Vector3(offsetX, offsetY, 0f), size);
+        to.z = mapCamera.transform.position.z;
+        StartCoroutine(Move(instantly ? 0f : time, t =>
+        {
+            mapCamera.transform.position = Vector3.Lerp(mapCamera.transform.position, to, t);
+        }, () =>
+        {
+            if (onArrive != null)
+            {
+                onArrive(target);
+            }
+        }));
+    }
+
+    public void ZoomToValue(float zoom, Action onDone = null, float time = -1)
+    {
+        StartCoroutine(Move(time, t => mapCamera.orthographicSize = Mathf.Lerp(mapCamera.orthographicSize, zoom, t), onDone));
+    }
+
+    // Steps toward the end each frame; step(1) lands on it.
+    IEnumerator Move(float time, Action<float> step, Action onDone)
+    {
+        float left = time < 0 ? moveTime : time;
+        while (left > Time.deltaTime)
+        {
+            step(Time.deltaTime / left);
+            left -= Time.deltaTime;
+            yield return null;
+        }
+        step(1f);
+        if (onDone != null)
+        {
+            onDone();
+        }
     }
 
     /// <summary>
@@ -56,7 +105,15 @@ public class LevelMap : MonoBehaviour
     public void ProcessClick(Vector2 point)
     {
         var button = levelButtons.FirstOrDefault(x => x.gameObject.activeInHierarchy && x.GetComponent<BoxCollider2D>().bounds.Contains(point));
-        if (button)
+        if (!button || (MapCutScene.main && !MapCutScene.main.CanClickMapObj(button.gameObject)))
+        {
+            return;
+        }
+        if (MapCutScene.isPlaying)
+        {
+            MapCutScene.main.ElementClicked(button.transform, x => button.OnClick());
+        }
+        else
         {
             button.OnClick();
         }

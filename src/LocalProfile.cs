@@ -17,15 +17,35 @@ public class LocalProfile
     public int current_level = 1;
     public int last_open_level = 1;
     public int CurrentMap = 1;
-    public GlobalItemContainer<int, MapCardData> worlds = new GlobalItemContainer<int, MapCardData>();
+    public GlobalItemContainer<int, MapCardData> worlds = FirstWorldOpen();
     public int LifeLimit = 5;
     public int AdsStartLevelLoseCount;
     public bool FirstTraveling = true;
+    public BuildingsContainer buildings = new BuildingsContainer();
+    public Dictionary<MapCutScene.MapTutorialType, int> mapTutorShows = new Dictionary<MapCutScene.MapTutorialType, int>();
 
     public int this[string item]
     {
         get { return inventory[item]; }
         set { inventory[item] = value; }
+    }
+
+    public int GetMapTutorShows(MapCutScene.MapTutorialType type)
+    {
+        int shows;
+        return mapTutorShows.TryGetValue(type, out shows) ? shows : 0;
+    }
+
+    public void SetMapTutShows(MapCutScene.MapTutorialType type, int shows)
+    {
+        mapTutorShows[type] = shows;
+    }
+
+    static GlobalItemContainer<int, MapCardData> FirstWorldOpen()
+    {
+        var worlds = new GlobalItemContainer<int, MapCardData>();
+        worlds[1].State = MapCardState.Unlocked;
+        return worlds;
     }
 
     static Dictionary<NotificationCounterNames, IntClonable> NewCounters()

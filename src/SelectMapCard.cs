@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MEC;
 using TMPro;
-using DravaNexLibrary;
 
 public class SelectMapCard : MonoBehaviour
 {

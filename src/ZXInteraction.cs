@@ -7,9 +7,11 @@ public static class ZXInteraction
 {
     public static bool ControlCameraEnabled = true;
 
+    public static bool GlobalInteraction { get; private set; } = true;
+
     public static void SetGlobalInteraction(bool on, bool force = false)
     {
-        Debug.LogFormat("SetGlobalInteraction {0} force {1}", on, force);
+        GlobalInteraction = on;
         var baseUI = GameObject.FindGameObjectWithTag("BaseUI");
         if (baseUI)
         {

@@ -110,9 +110,11 @@ public static partial class Scenes
 
     static void BuildMapUI(Transform parent, UIAssistant ui, GameObject assistants)
     {
-        var list = Page(parent, "LevelList", false);
-        assistants.GetComponent<SessionAssistant>().levelList = list.AddComponent<LevelList>();
+        var page = Page(parent, "LevelList", false);
+        assistants.GetComponent<SessionAssistant>().levelList = page.AddComponent<LevelList>();
         parent.Find("MainMenu").Find("Play").GetComponent<Button>().onClick.AddPersistentListener(ui, "ShowPage", "LevelList");
+        var list = Page(page.transform, "LevelListUI", false);
+        list.SetActive(true);
         Button(list.transform, "Back", "Back").onClick.AddPersistentListener(ui, "ShowPage", "MainMenu");
         var lives = Button(list.transform, "Lives", "Lives");
         var lifeBuy = lives.gameObject.AddComponent<LifeBuyAbility>();

@@ -22,7 +22,10 @@ public static partial class Scenes
         BuildShellUI(ui, assistants);
         BuildMapAssistants(assistants, ui);
         BuildMapUI(ui.transform, ui.GetComponent<UIAssistant>(), assistants);
-        var roots = new[] { assistants, ui, BuildLevels(), BuildMap() };
+        var levels = BuildLevels();
+        var map = BuildMap();
+        BuildWorlds(ui, map);
+        var roots = new[] { assistants, ui, levels, map };
         foreach (var root in roots)
             root.SetActive(true);
     }

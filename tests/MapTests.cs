@@ -65,14 +65,14 @@ public class MapTests : Play
     public void LivesEntryShowsTheFullCloudOrTheLifeBuyPage()
     {
         OpenMap();
-        Assert.Contains("\"Your lives are full!\"", Run("click BaseUI/LevelList/Lives", "show BaseUI/DialogClouds"));
-        Assert.StartsWith("blocked", Run("click BaseUI/LevelList/Lives"));
+        Assert.Contains("\"Your lives are full!\"", Run("click BaseUI/LevelList/LevelListUI/Lives", "show BaseUI/DialogClouds"));
+        Assert.StartsWith("blocked", Run("click BaseUI/LevelList/LevelListUI/Lives"));
         Run("wait 3.5");
         ProfileAssistant.main.local_profile["life"] = 3;
-        Assert.Contains("Refill (button)", Run("click BaseUI/LevelList/Lives", "wait 0.3", "show BaseUI/LifeBuy"));
+        Assert.Contains("Refill (button)", Run("click BaseUI/LevelList/LevelListUI/Lives", "wait 0.3", "show BaseUI/LifeBuy"));
         ProfileAssistant.main.local_profile.LifeLimit = 3;
         Run("click BaseUI/LifeBuy/Close", "wait 0.3", "click BaseUI/NotEnoughLifes/Close");
-        Assert.Contains("Refill (button off)", Run("wait 0.3", "click BaseUI/LevelList/Lives", "wait 0.3", "show BaseUI/LifeBuy"));
+        Assert.Contains("Refill (button off)", Run("wait 0.3", "click BaseUI/LevelList/LevelListUI/Lives", "wait 0.3", "show BaseUI/LifeBuy"));
     }
 
     [Fact]

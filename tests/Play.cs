@@ -13,13 +13,22 @@ public abstract class Play
     protected Play()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+        Start();
+    }
+
+    // The game's statics outlive the scene they were set in; a new process would start them afresh.
+    static void Start()
+    {
         Scenes.Start();
+        CPanel.uiAnimation = 0;
+        MapCutScene.isPlaying = false;
+        ZXInteraction.SetGlobalInteraction(true);
     }
 
     /// <summary>A second start of the program on the same data folder.</summary>
     protected void Restart()
     {
-        Scenes.Start();
+        Start();
     }
 
     protected string Run(params string[] commands)

@@ -1,13 +1,18 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// Writes debug messages under their channel's name.
+    /// Writes debug messages of the channels turned on, under their channel's name.
     /// </summary>
     public static class DebugHelper
     {
+        public static System.Collections.Generic.List<DebugName> channels = new System.Collections.Generic.List<DebugName>();
+
         public static void Log(DebugName name, object message)
         {
-            Debug.Log("[" + name + "] " + message);
+            if (channels.Contains(name))
+            {
+                Debug.Log("[" + name + "] " + message);
+            }
         }
 
         public static void LogFormat(DebugName name, string format, params object[] args)

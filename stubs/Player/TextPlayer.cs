@@ -199,7 +199,10 @@ namespace Host
                         sb.Append(" slider=").Append(slider.value.ToString(CultureInfo.InvariantCulture));
                         break;
                     case Toggle toggle:
-                        sb.Append(toggle.isOn ? " (on)" : " (off)");
+                        sb.Append(toggle.isOn ? " (on" : " (off").Append(toggle.interactable ? ")" : ", disabled)");
+                        break;
+                    case Animator animator when animator.Shown.Length > 0:
+                        sb.Append(" {").Append(animator.Shown).Append('}');
                         break;
                     case Button button:
                         sb.Append(button.interactable ? " (button)" : " (button off)");

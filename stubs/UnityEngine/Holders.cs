@@ -590,6 +590,12 @@ namespace UnityEngine
             m_State = stateName;
         }
 
+        /// <summary>The int parameters and the state last set, as the player shows them.</summary>
+        internal string Shown
+        {
+            get { return string.Join(" ", m_Parameters.Where(p => p.Value is int).Select(p => p.Key + "=" + p.Value).Concat(new[] { m_State }.Where(x => x != ""))); }
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo { m_Name = m_State, normalizedTime = 1f };
