@@ -19,6 +19,7 @@ public class LevelMap : MonoBehaviour
     public float moveTime = 0.5f;
 
     public List<LevelButton> levelButtons = new List<LevelButton>();
+    public List<Building> mapBuildings = new List<Building>();
 
     public MapLocation CurrentLocation { get; private set; }
 
@@ -42,6 +43,15 @@ public class LevelMap : MonoBehaviour
         }
         levelButtons = CurrentLocation.GetComponentsInChildren<LevelButton>(true).ToList();
         levelButtons.ForEach(x => x.Refresh());
+        mapBuildings = CurrentLocation.GetComponentsInChildren<Building>(true).ToList();
+        foreach (var building in mapBuildings)
+        {
+            if (!building.Initialized)
+            {
+                building.Initialize();
+            }
+            building.CheckState();
+        }
     }
 
     void Update()
@@ -100,22 +110,34 @@ public class LevelMap : MonoBehaviour
     }
 
     /// <summary>
-    /// Clicks the map object under the point.
+    /// Clicks the level button or building under the point.
     /// </summary>
     public void ProcessClick(Vector2 point)
     {
-        var button = levelButtons.FirstOrDefault(x => x.gameObject.activeInHierarchy && x.GetComponent<BoxCollider2D>().bounds.Contains(point));
-        if (!button || (MapCutScene.main && !MapCutScene.main.CanClickMapObj(button.gameObject)))
+        var hit = CurrentLocation.GetComponentsInChildren<BoxCollider2D>().FirstOrDefault(x => x.bounds.Contains(point));
+        if (!hit || (MapCutScene.main && !MapCutScene.main.CanClickMapObj(hit.gameObject)))
         {
             return;
         }
+        var building = hit.GetComponent<Building>();
+        Action<Transform> click = x =>
+        {
+            if (building)
+            {
+                building.OnClick();
+            }
+            else
+            {
+                hit.GetComponent<LevelButton>().OnClick();
+            }
+        };
         if (MapCutScene.isPlaying)
         {
-            MapCutScene.main.ElementClicked(button.transform, x => button.OnClick());
+            MapCutScene.main.ElementClicked(hit.transform, click);
         }
         else
         {
-            button.OnClick();
+            click(hit.transform);
         }
     }
 }

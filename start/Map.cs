@@ -74,6 +74,7 @@ public static partial class Scenes
         var prefab = GameObject.CreatePrefab(name);
         var reward = prefab.AddComponent<RewardPrefab>();
         var icon = Node<RewardAnimator>(prefab.transform, "UI");
+        icon.gameObject.AddComponent<UIToMapFlyer>();
         icon.IdleAnimationName = "Idle";
         icon.GetComponent<Animation>().AddClip(new AnimationClip("Idle", 1f), "Idle");
         Node<Image>(icon.transform, "Icon").sprite = Sprite.Blank(name);

@@ -25,6 +25,7 @@ public static partial class Scenes
         var levels = BuildLevels();
         var map = BuildMap();
         BuildWorlds(ui, map);
+        BuildBuildings(map, ui, assistants);
         var roots = new[] { assistants, ui, levels, map };
         foreach (var root in roots)
             root.SetActive(true);

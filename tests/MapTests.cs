@@ -95,4 +95,33 @@ public class MapTests : Play
         Run("wait 0.5");
         Assert.Equal("any page", ran.Last());
     }
+
+    [Fact]
+    public void RewardsFlyFromTheUIAndAcrossTheMapToABuildingThenFinish()
+    {
+        OpenMap();
+        var gift = LevelMap.main.mapBuildings.Find(x => x.name == "Gift");
+        var reward = Level.all[Level.GenerateLevelID(1, 0, 3)].RewardPrefab.Prefab.GetComponent<RewardPrefab>().UIPrefab;
+        var flyer = Object.Instantiate(reward, SessionAssistant.main.BaseUI.transform).GetComponent<UIToMapFlyer>();
+        flyer.target = gift.transform;
+        flyer.AddLaunchEvent();
+        Run("wait 0.5");
+        Assert.Equal(MapEventNames.LaunchAwardToBuilding, MapEventAssistant.main.current.name);
+        Assert.NotEqual(Vector3.zero, flyer.transform.position);
+        Run("wait 1.5");
+        Assert.True(flyer == null);
+        Assert.Null(MapEventAssistant.main.current);
+
+        var hop = MapToMapFlyer.CreateFlyer(reward.gameObject);
+        hop.transform.SetParent(gift.transform);
+        hop.transform.position = new Vector3(300f, 0f, 0f);
+        hop.target = gift.transform;
+        hop.Launch();
+        Run("wait 0.2");
+        Assert.Null(MapEventAssistant.main.current);
+        Run("wait 0.5");
+        Assert.Equal(gift.transform.position, hop.transform.position);
+        Assert.Equal(MapEventNames.ShowRewardDialogCloud, MapEventAssistant.main.current.name);
+        Assert.Contains("DialogCloud", Run("show BaseUI/DialogClouds"));
+    }
 }
