@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MEC;
 using UnityEngine;
-using UnityEngine.Profiling;
 
 /// <summary>
 /// Shared base for chip logic; slot, destroy and freeze state all live on the sibling Chip

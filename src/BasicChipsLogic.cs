@@ -1,6 +1,5 @@
 using MEC;
 using UnityEngine;
-using UnityEngine.Profiling;
 
 // IBomb ==================================================
 public abstract class IBomb : AChipBase

@@ -20,6 +20,21 @@ public class ContentAssistant : MonoBehaviour
         return prefabs.Find(x => x.name == name);
     }
 
+    /// <summary>
+    /// A new instance of the prefab.
+    /// </summary>
+    public GameObject GetItem(string name)
+    {
+        var prefab = GetPrefab(name);
+        return prefab ? Instantiate(prefab) : null;
+    }
+
+    public T GetItem<T>(string name) where T : Component
+    {
+        var item = GetItem(name);
+        return item ? item.GetComponent<T>() : null;
+    }
+
     public T GetPrefab<T>(string name) where T : Component
     {
         var prefab = GetPrefab(name);

@@ -1,11 +1,29 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Berry.Utils;
 using UnityEngine;
 
 /// <summary>
-/// Builds and runs the field of the chosen level.
+/// Builds the field of the chosen level from its profile: the slots, their generators and
+/// gravity, and the chips, with no line of three at the start; makes new chips and power-ups.
 /// </summary>
 public class FieldAssistant : MonoBehaviour
 {
     public static FieldAssistant main;
+
+    // The field's root in the scene; the slots go under a new child of it.
+    public Transform fieldRoot;
+    public Field field;
+    public bool FieldCreation;
+    public bool FieldAppeared;
+
+    public class Field
+    {
+        public int width;
+        public int height;
+        public List<ContentColorItem> colorItems;
+    }
 
     void Awake()
     {
@@ -15,5 +33,125 @@ public class FieldAssistant : MonoBehaviour
     public void StartLevel()
     {
         Debug.Log("StartLevel " + LevelProfile.main.level);
+        UIAssistant.main.ShowPage("Field");
+        StartCoroutine(CreateField());
+    }
+
+    IEnumerator CreateField()
+    {
+        var profile = LevelProfile.main;
+        profile.RefreshColors();
+        profile.FixChipColorError(SessionAssistant.main.chipInfos.ToDictionary(x => x.name));
+        ClearField();
+        FieldCreation = true;
+        FieldAppeared = false;
+        field = new Field { width = profile.width, height = profile.height, colorItems = profile.colorItems };
+        Slot.folder = new GameObject("Slots").transform;
+        Slot.folder.SetParent(fieldRoot, false);
+
+        var settings = profile.slots.Count > 0 ? profile.slots : AllSlots(profile);
+        foreach (var setting in settings)
+        {
+            var slot = new GameObject(setting.position.x + "," + setting.position.y).AddComponent<Slot>();
+            slot.transform.SetParent(Slot.folder, false);
+            slot.transform.localPosition = SlotPosition(setting.position);
+            slot.coord = setting.position.GetClone();
+            slot.generator = setting.generator;
+            slot.slotGravity.gravityDirection = setting.gravity;
+            Slot.all[slot.coord] = slot;
+        }
+        foreach (var setting in settings.OrderBy(x => x.position.y).ThenBy(x => x.position.x))
+        {
+            var slot = Slot.GetSlot(setting.position);
+            if (string.IsNullOrEmpty(setting.chip))
+            {
+                GetNewChip(slot, "SimpleChip", FreeColor(slot), false);
+            }
+            else
+            {
+                GetNewChip(slot, setting.chip, setting.color_id, false);
+            }
+        }
+        FieldCreation = false;
+        GamePauseController.main.AddSlots();
+        while (CPanel.uiAnimation > 0)
+        {
+            yield return null;
+        }
+        FieldAppeared = true;
+        SessionAssistant.main.StartSession();
+    }
+
+    // A full rectangle whose top row makes new chips.
+    static List<SlotSettings> AllSlots(LevelProfile profile)
+    {
+        var settings = new List<SlotSettings>();
+        for (int x = 0; x < profile.width; x++)
+        {
+            for (int y = 0; y < profile.height; y++)
+            {
+                settings.Add(new SlotSettings(x, y) { generator = y == profile.height - 1 });
+            }
+        }
+        return settings;
+    }
+
+    Vector3 SlotPosition(int2 coord)
+    {
+        float offset = ProjectParameters.main.slot_offset;
+        return new Vector3((coord.x - (field.width - 1) / 2f) * offset, (coord.y - (field.height - 1) / 2f) * offset, 0f);
+    }
+
+    // A colour that makes no line of three with the chips to the left and below.
+    int FreeColor(Slot slot)
+    {
+        var colors = Enumerable.Range(0, field.colorItems.Count).Where(color =>
+            !SameTwice(slot, Side.Left, color) && !SameTwice(slot, Side.Bottom, color)).ToList();
+        return colors.Count > 0 ? colors.GetRandom() : Random.Range(0, field.colorItems.Count);
+    }
+
+    static bool SameTwice(Slot slot, Side side, int color)
+    {
+        var first = slot[side];
+        var second = first ? first[side] : null;
+        return second && first.chip && second.chip && first.chip.id == color && second.chip.id == color;
+    }
+
+    /// <summary>
+    /// A new chip of the type in the slot (a random colour for -1), coming from above the slot
+    /// when falling in.
+    /// </summary>
+    public Chip GetNewChip(Slot slot, string type, int color, bool fromAbove)
+    {
+        var chip = Instantiate(ContentAssistant.main.GetPrefab(type), slot.transform).GetComponent<Chip>();
+        chip.name = type;
+        chip.id = color < 0 ? Random.Range(0, field.colorItems.Count) : color;
+        chip.GetComponentInChildren<SpriteRenderer>().sprite = Sprite.Blank((type == "SimpleChip" ? "" : type + " ") + field.colorItems[chip.id].colorName);
+        chip.slot = slot;
+        var up = Utils.SideOffset(Utils.MirrorSide(slot.slotGravity.gravityDirection));
+        chip.transform.localPosition = fromAbove ? new Vector3(up.x, up.y, 0f) * ProjectParameters.main.slot_offset : Vector3.zero;
+        chip.logic.Initialize();
+        return chip;
+    }
+
+    public Chip AddPowerup(int2 coord, string type)
+    {
+        var slot = Slot.GetSlot(coord);
+        if (slot.chip)
+        {
+            slot.chip.HideChip(true);
+        }
+        return GetNewChip(slot, type, -1, false);
+    }
+
+    public void ClearField()
+    {
+        SessionAssistant.main.isPlaying = false;
+        if (Slot.folder)
+        {
+            Destroy(Slot.folder.gameObject);
+        }
+        Slot.all.Clear();
+        FieldAppeared = false;
     }
 }

@@ -22,4 +22,10 @@ public static class Messenger
             listeners[message] = current - listener;
     }
 
+    public static void Broadcast(string message)
+    {
+        Action current;
+        if (listeners.TryGetValue(message, out current) && current != null)
+            current();
+    }
 }

@@ -1,4 +1,3 @@
-using Lean.Gui;
 using UnityEngine;
 using UnityEngine.UI;
 

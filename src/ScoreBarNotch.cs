@@ -1,4 +1,3 @@
-using Lean.Gui;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

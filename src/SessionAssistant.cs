@@ -1,15 +1,27 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MEC;
 using UnityEngine;
 
 /// <summary>
-/// The session of play: the level list it returns to and the UI it runs over.
+/// The session of a level: swaps, matches and cascades, falling and new chips, the limit, score,
+/// goals and the level's end; the level list it returns to and the UI it runs over.
 /// </summary>
 public class SessionAssistant : MonoBehaviour
 {
     public static SessionAssistant main;
 
+    // Below this a colour is no goal.
+    public const int NoTarget = -1000000;
+
     public GameObject BaseUI;
     public LevelList levelList;
+    public Camera FieldCamera;
+    public List<ChipInfo> chipInfos = new List<ChipInfo>();
+    // Seconds between the end of a level and the map.
+    public float endDelay = 1f;
 
     [Serializable]
     public class ChipInfo
@@ -18,8 +30,358 @@ public class SessionAssistant : MonoBehaviour
         public bool color;
     }
 
+    public bool isPlaying;
+    // The player may swap.
+    public bool interaction;
+    public int swapEvent;
+    public int eventCount;
+    public int matchCount;
+    // Cascades of the current move.
+    public int combo;
+    public int movesCount;
+    public float timeLeft;
+    public int score;
+    public int stars;
+    // Colour goals left, by colour.
+    public int[] countOfEachTargetCount = new int[6];
+    // Field goals left, by FieldTarget.
+    public IntPairContainer FieldTargetCounts = new IntPairContainer();
+    public bool reachedTheTarget;
+    public bool limitationRoutineIsOver;
+    public bool targetRoutineIsOver;
+    // Flyers still on their way; the level waits for them.
+    public int CanStopGameCounter;
+
+    int mMovementId;
+    bool mSwapping;
+    bool mMoved;
+
     void Awake()
     {
         main = this;
+        JalvitoLabel.words["moves"] = () => movesCount.ToString();
+        JalvitoLabel.words["time"] = () => TimeSpan.FromSeconds(Mathf.CeilToInt(Mathf.Max(0f, timeLeft))).ToString(@"m\:ss");
+    }
+
+    public void StartSession()
+    {
+        var profile = LevelProfile.main;
+        swapEvent = eventCount = matchCount = combo = score = stars = CanStopGameCounter = 0;
+        reachedTheTarget = limitationRoutineIsOver = targetRoutineIsOver = false;
+        movesCount = profile.limit;
+        timeLeft = profile.limit;
+        countOfEachTargetCount = new int[6];
+        for (int i = 0; i < countOfEachTargetCount.Length; i++)
+        {
+            int count = profile.GetTargetCount(i);
+            countOfEachTargetCount[i] = profile.targets.Contains(FieldTarget.Color) && count > 0 ? count : NoTarget;
+        }
+        FieldTargetCounts = new IntPairContainer();
+        foreach (var target in profile.FieldTargetCounts.container)
+        {
+            FieldTargetCounts[target.Key] = target.Value;
+        }
+        isPlaying = true;
+        StartCoroutine(SessionRoutine());
+        if (profile.limitation == Limitation.Time)
+        {
+            Timing.RunCoroutine(TimeRoutine());
+        }
+    }
+
+    /// <summary>
+    /// Whether the board rests: no chip moves, falls or goes, no slot waits for a chip.
+    /// </summary>
+    public bool CanIWait()
+    {
+        return !mMoved && !mSwapping && CanStopGameCounter == 0
+            && Slot.all.Values.All(x => !x.chip || (x.chip.IsResting && x.chip.FreeForCatch));
+    }
+
+    /// <summary>
+    /// A change on the board: the session lets chips fall again.
+    /// </summary>
+    public int GetMovementID()
+    {
+        mMoved = true;
+        return ++mMovementId;
+    }
+
+    public void EventCounter()
+    {
+        eventCount++;
+    }
+
+    public void OnChipDestroyed(Chip chip)
+    {
+        if (chip.IsColored() && chip.id < countOfEachTargetCount.Length && countOfEachTargetCount[chip.id] > 0)
+        {
+            countOfEachTargetCount[chip.id]--;
+        }
+    }
+
+    public bool IsLimitReached()
+    {
+        return LevelProfile.main.limitation == Limitation.Moves ? movesCount <= 0 : timeLeft <= 0f;
+    }
+
+    /// <summary>
+    /// The player's swap of two neighbouring chips; false when it can't be made now.
+    /// </summary>
+    public bool SwapByPlayer(Slot a, Slot b)
+    {
+        if (!isPlaying || !interaction || !a.chip || !b.chip || a.block || b.block
+            || !a.chip.logic.Swapable || !b.chip.logic.Swapable || !CanIWait())
+        {
+            return false;
+        }
+        StartCoroutine(SwapRoutine(a, b));
+        return true;
+    }
+
+    IEnumerator SwapRoutine(Slot a, Slot b)
+    {
+        mSwapping = true;
+        interaction = false;
+        Chip first = a.chip;
+        Chip second = b.chip;
+        Swap(a, b);
+        while (!first.IsResting || !second.IsResting)
+        {
+            yield return null;
+        }
+        var matched = FindMatches();
+        if (!matched.Contains(first) && !matched.Contains(second))
+        {
+            Swap(a, b);
+            while (!first.IsResting || !second.IsResting)
+            {
+                yield return null;
+            }
+            interaction = true;
+        }
+        else
+        {
+            movesCount--;
+            swapEvent++;
+            Messenger.Broadcast("MovesCounterWasChanged");
+            Messenger.Broadcast("CanDecreaseTimeBombCounter");
+        }
+        mSwapping = false;
+    }
+
+    static void Swap(Slot a, Slot b)
+    {
+        Chip first = a.chip;
+        Chip second = b.chip;
+        first.slot = null;
+        second.slot = a;
+        first.slot = b;
+    }
+
+    /// <summary>
+    /// Every resting chip in a line of three or more of one colour, across and down.
+    /// </summary>
+    public List<Chip> FindMatches()
+    {
+        int lines;
+        return FindMatches(out lines);
+    }
+
+    List<Chip> FindMatches(out int lines)
+    {
+        var matched = new HashSet<Chip>();
+        lines = 0;
+        foreach (var start in Slot.all.Values)
+        {
+            foreach (var step in new[] { new int2(1, 0), new int2(0, 1) })
+            {
+                var run = new List<Chip>();
+                // Only the first slot of a run starts it.
+                if (Matches(Slot.GetSlot(new int2(start.coord.x - step.x, start.coord.y - step.y)), start))
+                {
+                    continue;
+                }
+                for (var slot = start; slot && Matches(start, slot); slot = Slot.GetSlot(slot.coord + step))
+                {
+                    run.Add(slot.chip);
+                }
+                if (run.Count >= 3)
+                {
+                    lines++;
+                    matched.UnionWith(run);
+                }
+            }
+        }
+        return matched.ToList();
+    }
+
+    static bool Matchable(Slot slot)
+    {
+        return slot && slot.chip && !slot.block && slot.chip.IsColored() && slot.chip.IsResting
+            && slot.chip.FreeForCatch && slot.chip.logic.IsMatchable();
+    }
+
+    static bool Matches(Slot a, Slot b)
+    {
+        return Matchable(a) && Matchable(b) && a.chip.id == b.chip.id;
+    }
+
+    /// <summary>
+    /// Sets off the given power-ups, and the session goes on with what they leave.
+    /// </summary>
+    public void CollapsePowerupsAndContinue(List<Chip> powerups, bool byPlayer)
+    {
+        EventCounter();
+        foreach (var chip in powerups)
+        {
+            chip.logic.SetScoreForShow(byPlayer ? DestroyByWho.Booster : DestroyByWho.BombExplotion);
+            chip.DestroyChip();
+        }
+        GetMovementID();
+    }
+
+    public void TimeBombFinishGame()
+    {
+        EndLevel(false);
+    }
+
+    void Update()
+    {
+        if (isPlaying)
+        {
+            mMoved = Fall() || SlotGravity.changed;
+            SlotGravity.changed = false;
+        }
+    }
+
+    /// <summary>
+    /// Each empty slot takes the chip above it, or a new chip at a generator; true if any moved.
+    /// </summary>
+    bool Fall()
+    {
+        bool moved = false;
+        foreach (var slot in Slot.all.Values.OrderBy(x => x.coord.y))
+        {
+            if (slot.chip || slot.block || !slot.slotGravity.enabled)
+            {
+                continue;
+            }
+            var above = slot[Berry.Utils.Utils.MirrorSide(slot.slotGravity.gravityDirection)];
+            if (above)
+            {
+                var chip = above.chip;
+                if (chip && !above.block && chip.FreeForCatch && chip.gravity && chip.logic.Gravity)
+                {
+                    slot.chip = chip;
+                    moved = true;
+                }
+            }
+            else if (slot.generator)
+            {
+                FieldAssistant.main.GetNewChip(slot, "SimpleChip", -1, true);
+                moved = true;
+            }
+        }
+        return moved;
+    }
+
+    IEnumerator SessionRoutine()
+    {
+        while (isPlaying)
+        {
+            yield return null;
+            if (!CanIWait())
+            {
+                continue;
+            }
+            int lines;
+            var matched = FindMatches(out lines);
+            if (matched.Count > 0)
+            {
+                combo++;
+                matchCount += lines;
+                EventCounter();
+                foreach (var chip in matched)
+                {
+                    chip.logic.SetScoreForShow(DestroyByWho.Match, combo);
+                    chip.DestroyChip();
+                }
+                continue;
+            }
+            combo = 0;
+            reachedTheTarget = IsTargetReached();
+            if (reachedTheTarget || IsLimitReached())
+            {
+                EndLevel(reachedTheTarget);
+                yield break;
+            }
+            interaction = true;
+        }
+    }
+
+    bool IsTargetReached()
+    {
+        foreach (var target in LevelProfile.main.targets)
+        {
+            bool reached = target == FieldTarget.Color ? countOfEachTargetCount.All(x => x <= 0)
+                : target == FieldTarget.None ? score >= LevelProfile.main.firstStarScore
+                : FieldTargetCounts[(int)target] <= 0;
+            if (!reached)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    IEnumerator<float> TimeRoutine()
+    {
+        while (isPlaying && timeLeft > 0f)
+        {
+            yield return Timing.WaitForOneFrame;
+            if (!reachedTheTarget)
+            {
+                timeLeft -= Time.deltaTime;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Won: the stage, stars and the next level are kept. Lost: a life goes. Then back to the map.
+    /// </summary>
+    void EndLevel(bool win)
+    {
+        isPlaying = false;
+        interaction = false;
+        var profile = ProfileAssistant.main.local_profile;
+        var level = LevelProfile.main;
+        if (win)
+        {
+            targetRoutineIsOver = true;
+            var info = profile.levels[level.level];
+            info.Stage = Mathf.Max(info.Stage, level.stageNumber + 1);
+            info.Stars = Mathf.Max(info.Stars, stars);
+            profile.last_open_level = Mathf.Max(profile.last_open_level, level.levelNumber + 1);
+            profile.current_level = Mathf.Max(profile.current_level, level.levelNumber + 1);
+        }
+        else
+        {
+            limitationRoutineIsOver = true;
+            if (!GameVariant.main.InfinityLife)
+            {
+                profile["life"]--;
+            }
+        }
+        ProfileAssistant.main.SaveUserInventory();
+        Debug.Log((win ? "Level won " : "Level lost ") + level.level);
+        StartCoroutine(ToMapRoutine());
+    }
+
+    IEnumerator ToMapRoutine()
+    {
+        yield return new WaitForSeconds(endDelay);
+        FieldAssistant.main.ClearField();
+        LevelList.ShowPage();
     }
 }

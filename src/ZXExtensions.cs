@@ -29,4 +29,11 @@ public static class ZXExtensions
         foreach (Transform child in parent)
             child.gameObject.SetActive(active);
     }
+
+    public static void SetLayerRecursively(this GameObject obj, int layer)
+    {
+        obj.layer = layer;
+        foreach (Transform child in obj.transform)
+            child.gameObject.SetLayerRecursively(layer);
+    }
 }

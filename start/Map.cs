@@ -20,10 +20,40 @@ public static partial class Scenes
 
     class LevelEntry
     {
-        public LevelProfile profile;
+        public JObject profile;
         public List<JObject> stages = new List<JObject>();
         public string reward;
         public int rewardStage;
+    }
+
+    /// <summary>
+    /// A stage: the given one (or a new profile) with the entry's fields; colour goals by colour,
+    /// holes and chips placed by coordinates make its own counts and slots.
+    /// </summary>
+    static LevelProfile Stage(JObject entry, LevelProfile from)
+    {
+        var profile = from == null ? new LevelProfile() : from.GetClone();
+        JsonConvert.PopulateObject(entry.ToString(), profile);
+        var goals = entry["colorTargets"] as JObject;
+        if (goals != null)
+        {
+            profile.countOfEachTargetCount = new int[100];
+            foreach (var goal in goals)
+                profile.SetTargetCount(int.Parse(goal.Key), (int)goal.Value);
+        }
+        var holes = entry["holes"];
+        var chips = entry["chips"];
+        if (holes != null || chips != null)
+        {
+            profile.slots = new List<SlotSettings>();
+            for (int x = 0; x < profile.width; x++)
+                for (int y = 0; y < profile.height; y++)
+                    if (holes == null || !holes.Any(h => (int)h[0] == x && (int)h[1] == y))
+                        profile.slots.Add(new SlotSettings(x, y) { generator = y == profile.height - 1 });
+            foreach (var chip in chips ?? new JArray())
+                JsonConvert.PopulateObject(chip.ToString(), profile.slots.Find(s => s.position.Equals(new int2((int)chip["x"], (int)chip["y"]))));
+        }
+        return profile;
     }
 
     static void BuildMapAssistants(GameObject root, GameObject ui)
@@ -51,17 +81,15 @@ public static partial class Scenes
         var root = Root("WorldLevels");
         foreach (var entry in mLevels)
         {
-            var first = entry.profile;
+            var first = Stage(entry.profile, null);
             first.level = first.levelID = Level.GenerateLevelID(first.world, first.path, first.levelNumber);
             var level = Node(root.transform, first.level.ToString()).AddComponent<Level>();
             level.profiles = new LevelProfile[3];
             level.profiles[0] = first;
             for (int i = 0; i < entry.stages.Count; i++)
             {
-                var stage = first.GetClone();
-                stage.levelID = first.level;
-                JsonConvert.PopulateObject(entry.stages[i].ToString(), stage);
-                level.profiles[i + 1] = stage;
+                level.profiles[i + 1] = Stage(entry.stages[i], first);
+                level.profiles[i + 1].levelID = first.level;
             }
             if (entry.reward != null)
                 level.SetRewardPrefab(entry.reward, RewardPrefab(entry.reward), entry.rewardStage);
@@ -83,12 +111,13 @@ public static partial class Scenes
     }
 
     /// <summary>The map: a location per world, a level button per level of the world, in a row.</summary>
-    static GameObject BuildMap()
+    static GameObject BuildMap(GameObject levels)
     {
         var root = Root("Map");
         var map = root.AddComponent<LevelMap>();
         map.mapCamera = Node<Camera>(root.transform, "MapCamera");
-        foreach (var world in mLevels.GroupBy(x => x.profile.world))
+        var profiles = levels.GetComponentsInChildren<Level>(true).Select(x => x.FirstStageProfile).ToList();
+        foreach (var world in profiles.GroupBy(x => x.world))
         {
             var location = Node<MapLocation>(root.transform, "World" + world.Key);
             location.world = world.Key;
@@ -96,12 +125,12 @@ public static partial class Scenes
             int index = 0;
             foreach (var entry in world)
             {
-                var button = Node<LevelButton>(location.transform, "Level" + entry.profile.levelNumber);
+                var button = Node<LevelButton>(location.transform, "Level" + entry.levelNumber);
                 button.transform.position = new Vector3(150f * index++, 0f, 0f);
                 button.GetComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
-                button.path = entry.profile.path;
-                button.levelNumber = entry.profile.levelNumber;
-                button.level = entry.profile.level;
+                button.path = entry.path;
+                button.levelNumber = entry.levelNumber;
+                button.level = entry.level;
                 Node<TextMeshProUGUI>(button.transform, "Number");
                 button.lockObject = Node(button.transform, "Lock");
             }

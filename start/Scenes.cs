@@ -23,10 +23,10 @@ public static partial class Scenes
         BuildMapAssistants(assistants, ui);
         BuildMapUI(ui.transform, ui.GetComponent<UIAssistant>(), assistants);
         var levels = BuildLevels();
-        var map = BuildMap();
+        var map = BuildMap(levels);
         BuildWorlds(ui, map);
         BuildBuildings(map, ui, assistants);
-        var roots = new[] { assistants, ui, levels, map };
+        var roots = new[] { assistants, ui, levels, map, BuildField(assistants, ui, map) };
         foreach (var root in roots)
             root.SetActive(true);
     }

@@ -49,7 +49,7 @@ public class MapTests : Play
         Assert.Contains("Stage 1\n    Passed", popup);
         Assert.Contains("Stage 2\n    Current\n      Reward\n        UI(Clone)\n          Icon [Chest]", popup);
         Assert.Equal(80, LevelProfile.main.limit);
-        Assert.Equal(Limitation.Time, LevelProfile.main.limitation);
+        Assert.Equal(LevelData.UsefulStat.Time, LevelProfile.main.limitation);
     }
 
     [Fact]

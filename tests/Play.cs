@@ -19,6 +19,8 @@ public abstract class Play
     // The game's statics outlive the scene they were set in; a new process would start them afresh.
     static void Start()
     {
+        Level.all.Clear();
+        UnityEngine.Random.InitState(1);
         Scenes.Start();
         CPanel.uiAnimation = 0;
         MapCutScene.isPlaying = false;

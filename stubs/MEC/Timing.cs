@@ -302,21 +302,25 @@ namespace MEC
         {
             get { return s_Paused; }
         }
+    }
+}
 
-        public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, GameObject gameObject)
-        {
-            return CancelWith(coroutine, () => gameObject && gameObject.activeInHierarchy);
-        }
+// The extension methods stand outside the namespace, so a file need not import MEC to use them.
+public static class MECExtensionMethods
+{
+    public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, GameObject gameObject)
+    {
+        return CancelWith(coroutine, () => gameObject && gameObject.activeInHierarchy);
+    }
 
-        public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, GameObject gameObject1, GameObject gameObject2)
-        {
-            return CancelWith(coroutine, () => gameObject1 && gameObject1.activeInHierarchy && gameObject2 && gameObject2.activeInHierarchy);
-        }
+    public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, GameObject gameObject1, GameObject gameObject2)
+    {
+        return CancelWith(coroutine, () => gameObject1 && gameObject1.activeInHierarchy && gameObject2 && gameObject2.activeInHierarchy);
+    }
 
-        public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, Func<bool> condition)
-        {
-            while (condition() && coroutine.MoveNext())
-                yield return coroutine.Current;
-        }
+    public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, Func<bool> condition)
+    {
+        while (condition() && coroutine.MoveNext())
+            yield return coroutine.Current;
     }
 }

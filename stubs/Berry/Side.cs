@@ -1,3 +1,4 @@
+// The Berry library's field directions.
 /// <summary>
 /// A direction on the field.
 /// </summary>

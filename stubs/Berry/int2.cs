@@ -1,3 +1,4 @@
+// The Berry library's field coordinate.
 using System;
 
 /// <summary>
@@ -22,6 +23,21 @@ public class int2
     public int2 GetClone()
     {
         return new int2(x, y);
+    }
+
+    public static int2 operator +(int2 a, int2 b)
+    {
+        return new int2(a.x + b.x, a.y + b.y);
+    }
+
+    public static int2 operator *(int2 a, int b)
+    {
+        return new int2(a.x * b, a.y * b);
+    }
+
+    public override string ToString()
+    {
+        return "(" + x + ", " + y + ")";
     }
 
     public override bool Equals(object obj)

@@ -1,0 +1,6 @@
+/// <summary>
+/// The trail of an object flying to a chip.
+/// </summary>
+public class FlyToChipParticle : FlyParticleBase
+{
+}

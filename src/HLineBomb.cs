@@ -1,0 +1,10 @@
+/// <summary>
+/// Destroys its row.
+/// </summary>
+public class HLineBomb : LineBomb
+{
+    protected override bool Horizontal
+    {
+        get { return true; }
+    }
+}

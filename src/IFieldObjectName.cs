@@ -1,0 +1,7 @@
+/// <summary>
+/// A field object's type name, as level data and goals name it.
+/// </summary>
+public interface IFieldObjectName
+{
+    string ObjectName { get; }
+}

@@ -1,8 +1,0 @@
-/// <summary>
-/// What runs out in a level: moves or time.
-/// </summary>
-public enum Limitation
-{
-    Moves,
-    Time
-}

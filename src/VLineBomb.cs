@@ -1,0 +1,10 @@
+/// <summary>
+/// Destroys its column.
+/// </summary>
+public class VLineBomb : LineBomb
+{
+    protected override bool Horizontal
+    {
+        get { return false; }
+    }
+}

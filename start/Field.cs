@@ -1,0 +1,82 @@
+// The field: its assistants, the chip prefabs, the field's root where the slots are built, and
+// the field page's HUD (moves or time, score, score bar with its star notches, colour goals,
+// combo feedback).
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static GameObject BuildField(GameObject assistants, GameObject baseUI, GameObject map)
+    {
+        var session = assistants.GetComponent<SessionAssistant>();
+        session.FieldCamera = map.GetComponent<LevelMap>().fieldCamera;
+        assistants.AddComponent<ScoreAssistant>();
+        assistants.GetComponent<ProjectParameters>().feedbacks = new[]
+        {
+            new ComboFeedback.Feedback { text = "combo_sweet", audioClipName = "combo_sound", vertexColor = Color.yellow },
+        };
+        assistants.GetComponent<AudioAssistant>().sounds.Add(AudioClip.Create("Combo", 0.5f));
+        assistants.AddComponent<AnimationAssistant>();
+        var content = assistants.GetComponent<ContentAssistant>();
+        content.prefabs.Add(ChipPrefab<SimpleChip>("SimpleChip"));
+        content.prefabs.Add(ChipPrefab<HLineBomb>("HLineBomb"));
+        content.prefabs.Add(ChipPrefab<VLineBomb>("VLineBomb"));
+        foreach (var type in new[] { "SimpleChip", "HLineBomb", "VLineBomb" })
+            session.chipInfos.Add(new SessionAssistant.ChipInfo { name = type, color = true });
+
+        var page = Page(baseUI.transform, "Field", false);
+        page.AddComponent<FieldUISingleton>();
+        Limit(page.transform, "Moves", LevelData.UsefulStat.Moves, "moves", "Moves: {0}");
+        Limit(page.transform, "Time", LevelData.UsefulStat.Time, "time", "Time: {0}");
+        Node<TextMeshProUGUI>(page.transform, "Score").gameObject.AddComponent<ScoreCounter>();
+        var bar = Node<Slider>(page.transform, "ScoreBar");
+        bar.gameObject.AddComponent<ScoreBar>();
+        foreach (var star in new[] { StarType.First, StarType.Second, StarType.Third })
+            Node<ScoreBarNotch>(bar.transform, star + "Star").star = star;
+        var goals = Node(page.transform, "Goals", false);
+        goals.AddComponent<ModeMask>().visibleMask = new[] { GameCoreLogic.Model.Levels.FieldTarget.Color };
+        var colors = goals.AddComponent<ColorTargetBar>();
+        colors.items = new Transform[6];
+        colors.counters = new TextMeshProUGUI[6];
+        for (int i = 0; i < 6; i++)
+        {
+            colors.items[i] = Node(goals.transform, "Color" + i).transform;
+            colors.counters[i] = Node<TextMeshProUGUI>(colors.items[i], "Count");
+        }
+        goals.SetActive(true);
+        var combo = Node<ComboFeedback>(page.transform, "Combo", false);
+        var cheer = combo.gameObject.AddComponent<Animation>();
+        cheer.clip = new AnimationClip("Combo", 1f);
+        cheer.AddClip(cheer.clip, "Combo");
+        Node<TextMeshProUGUI>(combo.transform, "Text");
+        combo.gameObject.SetActive(true);
+
+        var root = Root("Field");
+        root.AddComponent<ControlAssistant>();
+        assistants.GetComponent<FieldAssistant>().fieldRoot = root.transform;
+        return root;
+    }
+
+    static void Limit(Transform parent, string name, LevelData.UsefulStat limitation, string word, string format)
+    {
+        var mask = Node<LimitationMask>(parent, name + "Limit", false);
+        mask.visibleMask = new[] { limitation };
+        var label = Node<JalvitoLabel>(mask.transform, name);
+        label.masks = new List<JalvitoLabel.Mask> { new JalvitoLabel.Mask { value = word } };
+        label.format = format;
+        mask.gameObject.SetActive(true);
+    }
+
+    static GameObject ChipPrefab<T>(string name) where T : AChipBase
+    {
+        var prefab = GameObject.CreatePrefab(name);
+        prefab.AddComponent<Chip>();
+        prefab.AddComponent<T>().ChipType = name;
+        prefab.AddComponent<Animation>().AddClip(new AnimationClip("Destroying", 0.2f), "Destroying");
+        var sprite = Node<ChipPhysics>(prefab.transform, "Sprite");
+        sprite.gameObject.AddComponent<SpriteRenderer>();
+        return prefab;
+    }
+}

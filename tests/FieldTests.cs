@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FieldTests : Play
+{
+    // Opens the level from the map (its button at x) and plays it.
+    void StartLevel(int number, float x)
+    {
+        ProfileAssistant.main.local_profile.last_open_level = number;
+        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap " + x + " 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
+    }
+
+    static Chip At(int x, int y)
+    {
+        return Slot.GetSlot(new int2(x, y)).chip;
+    }
+
+    // Colours every chip so that no line stands: (x + 2y) mod 4.
+    static void Paint()
+    {
+        foreach (var slot in Slot.all.Values)
+            slot.chip.id = (slot.coord.x + 2 * slot.coord.y) % 4;
+    }
+
+    static string Drag(int x1, int y1, int x2, int y2)
+    {
+        Vector3 from = Slot.GetSlot(new int2(x1, y1)).transform.position;
+        Vector3 to = Slot.GetSlot(new int2(x2, y2)).transform.position;
+        return "drag " + from.x + " " + from.y + " " + to.x + " " + to.y;
+    }
+
+    [Fact]
+    public void LevelStartsWithItsBoardAndHud()
+    {
+        StartLevel(2, 150);
+        Assert.Equal(7 * 8 - 3, Slot.all.Count);
+        Assert.Null(Slot.GetSlot(new int2(3, 4)));
+        Assert.All(Slot.all.Values, x => Assert.NotNull(x.chip));
+        Assert.Empty(SessionAssistant.main.FindMatches());
+        var hud = Run("show BaseUI/Field");
+        Assert.Contains("Moves \"Moves: 25\"", hud);
+        Assert.Contains("Score \"0\"", hud);
+        Assert.DoesNotContain("Goals\n    Color", hud.Replace("\r", ""));
+    }
+
+    [Fact]
+    public void SwapThatMakesALineDestroysItAndRefillsElseSwapsBack()
+    {
+        StartLevel(1, 0);
+        Paint();
+        At(1, 0).id = 0;
+        Run(Drag(4, 5, 5, 5), "wait 0.5");
+        Assert.Equal(20, SessionAssistant.main.movesCount);
+        Assert.Equal(2, At(4, 5).id);
+        var bottom = new[] { At(0, 0), At(1, 0), At(2, 1) };
+        Run(Drag(2, 0, 2, 1), "wait 1");
+        Assert.Equal(19, SessionAssistant.main.movesCount);
+        Assert.All(bottom, x => Assert.True(x == null));
+        Assert.True(SessionAssistant.main.score >= 30);
+        Assert.True(SessionAssistant.main.countOfEachTargetCount[0] <= 7);
+        Run("wait 2");
+        Assert.All(Slot.all.Values, x => Assert.True(x.chip && x.chip.IsResting));
+        Assert.Empty(SessionAssistant.main.FindMatches());
+    }
+
+    [Fact]
+    public void FallingChipsThatMakeALineGoTooAndABigMoveIsCheered()
+    {
+        StartLevel(1, 0);
+        Paint();
+        At(0, 1).id = 0; At(0, 2).id = 1; At(1, 2).id = 0; At(0, 3).id = 3;
+        At(1, 0).id = 3; At(2, 0).id = 3; At(3, 0).id = 1;
+        Run(Drag(0, 2, 1, 2), "wait 2");
+        Assert.True(SessionAssistant.main.matchCount >= 2);
+        Assert.True(SessionAssistant.main.score >= 30 + 60);
+        Assert.DoesNotContain("Sweet!", Run("show BaseUI/Field/Combo"));
+
+        Paint();
+        foreach (var cell in new[] { (2, 3), (4, 3), (5, 3), (3, 4), (3, 5) })
+            At(cell.Item1, cell.Item2).id = 2;
+        foreach (var cell in new[] { (3, 3), (0, 3), (1, 3), (2, 1), (2, 2) })
+            At(cell.Item1, cell.Item2).id = 3;
+        Run(Drag(2, 3, 3, 3));
+        Assert.Contains("Text \"Sweet!\"", string.Concat(Enumerable.Range(0, 15).Select(i => Run("wait 0.2", "show BaseUI/Field/Combo"))));
+    }
+}
