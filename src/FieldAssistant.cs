@@ -23,6 +23,9 @@ public class FieldAssistant : MonoBehaviour
         public int width;
         public int height;
         public List<ContentColorItem> colorItems;
+        // Walls on top of (horizontal) or to the right of (vertical) these slots.
+        public List<int2> wall_horizontal;
+        public List<int2> wall_vertical;
     }
 
     void Awake()
@@ -45,7 +48,7 @@ public class FieldAssistant : MonoBehaviour
         ClearField();
         FieldCreation = true;
         FieldAppeared = false;
-        field = new Field { width = profile.width, height = profile.height, colorItems = profile.colorItems };
+        field = new Field { width = profile.width, height = profile.height, colorItems = profile.colorItems, wall_horizontal = profile.wall_horizontal, wall_vertical = profile.wall_vertical };
         Slot.folder = new GameObject("Slots").transform;
         Slot.folder.SetParent(fieldRoot, false);
 
@@ -59,6 +62,14 @@ public class FieldAssistant : MonoBehaviour
             slot.generator = setting.generator;
             slot.slotGravity.gravityDirection = setting.gravity;
             Slot.all[slot.coord] = slot;
+        }
+        foreach (var wall in field.wall_horizontal)
+        {
+            Wall(wall, new Vector3(0f, 0.5f, 0f));
+        }
+        foreach (var wall in field.wall_vertical)
+        {
+            Wall(wall, new Vector3(0.5f, 0f, 0f));
         }
         foreach (var setting in settings.OrderBy(x => x.position.y).ThenBy(x => x.position.x))
         {
@@ -96,6 +107,23 @@ public class FieldAssistant : MonoBehaviour
         return settings;
     }
 
+    void Wall(int2 coord, Vector3 side)
+    {
+        var wall = new GameObject("Wall " + coord.x + "," + coord.y);
+        wall.transform.SetParent(Slot.folder, false);
+        wall.transform.localPosition = SlotPosition(coord) + side * ProjectParameters.main.slot_offset;
+        wall.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("wall");
+    }
+
+    /// <summary>
+    /// Whether a wall stands between two neighbouring slots.
+    /// </summary>
+    public bool IsWall(Slot a, Slot b)
+    {
+        var low = a.coord.x + a.coord.y <= b.coord.x + b.coord.y ? a.coord : b.coord;
+        return a.coord.x == b.coord.x ? field.wall_horizontal.Contains(low) : field.wall_vertical.Contains(low);
+    }
+
     Vector3 SlotPosition(int2 coord)
     {
         float offset = ProjectParameters.main.slot_offset;
@@ -124,7 +152,7 @@ public class FieldAssistant : MonoBehaviour
     public Chip GetNewChip(Slot slot, string type, int color, bool fromAbove)
     {
         var chip = Instantiate(ContentAssistant.main.GetPrefab(type), slot.transform).GetComponent<Chip>();
-        chip.name = type;
+        chip.name = chip.chipType = type;
         chip.id = color < 0 ? Random.Range(0, field.colorItems.Count) : color;
         chip.GetComponentInChildren<SpriteRenderer>().sprite = Sprite.Blank((type == "SimpleChip" ? "" : type + " ") + field.colorItems[chip.id].colorName);
         chip.slot = slot;

@@ -130,7 +130,7 @@ public class SessionAssistant : MonoBehaviour
     /// </summary>
     public bool SwapByPlayer(Slot a, Slot b)
     {
-        if (!isPlaying || !interaction || !a.chip || !b.chip || a.block || b.block
+        if (!isPlaying || !interaction || !a.chip || !b.chip || a.block || b.block || FieldAssistant.main.IsWall(a, b)
             || !a.chip.logic.Swapable || !b.chip.logic.Swapable || !CanIWait())
         {
             return false;
@@ -268,7 +268,7 @@ public class SessionAssistant : MonoBehaviour
                 continue;
             }
             var above = slot[Berry.Utils.Utils.MirrorSide(slot.slotGravity.gravityDirection)];
-            if (above)
+            if (above && !FieldAssistant.main.IsWall(slot, above))
             {
                 var chip = above.chip;
                 if (chip && !above.block && chip.FreeForCatch && chip.gravity && chip.logic.Gravity)

@@ -29,7 +29,14 @@ public static partial class Scenes
         var page = Page(baseUI.transform, "Field", false);
         page.AddComponent<FieldUISingleton>();
         Limit(page.transform, "Moves", LevelData.UsefulStat.Moves, "moves", "Moves: {0}");
-        Limit(page.transform, "Time", LevelData.UsefulStat.Time, "time", "Time: {0}");
+        var time = Limit(page.transform, "Time", LevelData.UsefulStat.Time, "time", "Time: {0}");
+        time.gameObject.AddComponent<FlyerTarget>().flyerType = IconFlyer.FlyerType.Time;
+        var area = Node<Animation>(time.transform, "TimerArea");
+        area.clip = new AnimationClip("TimerArea", 0.3f);
+        area.AddClip(area.clip, "TimerArea");
+        var timer = Node<TimerOnStartLevel>(time.transform.parent, "TimerOnStart");
+        timer.Launcher = timer.gameObject.AddComponent<TimeLimitationLauncher>();
+        timer.flyerUIPrefab = TimerIcon();
         Node<TextMeshProUGUI>(page.transform, "Score").gameObject.AddComponent<ScoreCounter>();
         var bar = Node<Slider>(page.transform, "ScoreBar");
         bar.gameObject.AddComponent<ScoreBar>();
@@ -53,13 +60,23 @@ public static partial class Scenes
         Node<TextMeshProUGUI>(combo.transform, "Text");
         combo.gameObject.SetActive(true);
 
+        var ui = baseUI.GetComponent<UIAssistant>();
+        var pause = assistants.GetComponent<GamePauseController>();
+        var pauseButton = Button(page.transform, "Pause", "Pause");
+        pauseButton.onClick.AddPersistentListener(pause, "Pause");
+        pauseButton.onClick.AddPersistentListener(ui, "ShowPage", "Pause");
+        var paused = Page(baseUI.transform, "Pause", true);
+        var resume = Button(paused.transform, "Resume", "Resume");
+        resume.onClick.AddPersistentListener(pause, "Resume");
+        resume.onClick.AddPersistentListener(ui, "ShowPreviousPage");
+
         var root = Root("Field");
         root.AddComponent<ControlAssistant>();
         assistants.GetComponent<FieldAssistant>().fieldRoot = root.transform;
         return root;
     }
 
-    static void Limit(Transform parent, string name, LevelData.UsefulStat limitation, string word, string format)
+    static JalvitoLabel Limit(Transform parent, string name, LevelData.UsefulStat limitation, string word, string format)
     {
         var mask = Node<LimitationMask>(parent, name + "Limit", false);
         mask.visibleMask = new[] { limitation };
@@ -67,6 +84,15 @@ public static partial class Scenes
         label.masks = new List<JalvitoLabel.Mask> { new JalvitoLabel.Mask { value = word } };
         label.format = format;
         mask.gameObject.SetActive(true);
+        return label;
+    }
+
+    static GameObject TimerIcon()
+    {
+        var prefab = GameObject.CreatePrefab("TimerOnStartLevelLimitUI", true);
+        prefab.AddComponent<Image>().sprite = Sprite.Blank("timer");
+        prefab.AddComponent<PoolObject>();
+        return prefab;
     }
 
     static GameObject ChipPrefab<T>(string name) where T : AChipBase

@@ -28,7 +28,8 @@ public static partial class Scenes
 
     /// <summary>
     /// A stage: the given one (or a new profile) with the entry's fields; colour goals by colour,
-    /// holes and chips placed by coordinates make its own counts and slots.
+    /// holes and chips placed by coordinates make its own counts and slots, new chips coming in at
+    /// the top and under walls.
     /// </summary>
     static LevelProfile Stage(JObject entry, LevelProfile from)
     {
@@ -49,7 +50,7 @@ public static partial class Scenes
             for (int x = 0; x < profile.width; x++)
                 for (int y = 0; y < profile.height; y++)
                     if (holes == null || !holes.Any(h => (int)h[0] == x && (int)h[1] == y))
-                        profile.slots.Add(new SlotSettings(x, y) { generator = y == profile.height - 1 });
+                        profile.slots.Add(new SlotSettings(x, y) { generator = y == profile.height - 1 || profile.wall_horizontal.Contains(new int2(x, y)) });
             foreach (var chip in chips ?? new JArray())
                 JsonConvert.PopulateObject(chip.ToString(), profile.slots.Find(s => s.position.Equals(new int2((int)chip["x"], (int)chip["y"]))));
         }

@@ -1,3 +1,4 @@
+using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -43,6 +44,18 @@ public class FieldTests : Play
         Assert.Contains("Moves \"Moves: 25\"", hud);
         Assert.Contains("Score \"0\"", hud);
         Assert.DoesNotContain("Goals\n    Color", hud.Replace("\r", ""));
+
+        Restart();
+        StartLevel(4, 450);
+        Assert.Equal(81, Slot.all.Count);
+        Assert.Equal(5, FieldAssistant.main.field.colorItems.Count);
+        Assert.True(FieldAssistant.main.IsWall(Slot.GetSlot(new int2(2, 5)), Slot.GetSlot(new int2(2, 6))));
+        Assert.True(Slot.GetSlot(new int2(2, 5)).generator);
+        Assert.Contains("Wall 4,0", Run("show Field/Slots"));
+        Assert.Equal("VLineBomb", At(4, 4).chipType);
+        int moves = SessionAssistant.main.movesCount;
+        Run(Drag(4, 1, 5, 1), "wait 0.5");
+        Assert.Equal(moves, SessionAssistant.main.movesCount);
     }
 
     [Fact]
@@ -84,5 +97,94 @@ public class FieldTests : Play
             At(cell.Item1, cell.Item2).id = 3;
         Run(Drag(2, 3, 3, 3));
         Assert.Contains("Text \"Sweet!\"", string.Concat(Enumerable.Range(0, 15).Select(i => Run("wait 0.2", "show BaseUI/Field/Combo"))));
+    }
+
+    [Fact]
+    public void LineBombsClearTheirLineWhenSetOffOrMatched()
+    {
+        StartLevel(3, 300);
+        var bomb = At(3, 3);
+        Assert.IsType<HLineBomb>(bomb.logic);
+        var row = Slot.all.Values.Where(x => x.coord.y == 3).Select(x => x.chip).ToList();
+        SessionAssistant.main.CollapsePowerupsAndContinue(new List<Chip> { bomb }, false);
+        Run("wait 0.1");
+        Assert.All(row, x => Assert.True(x == null || x.destroying));
+        Run("wait 2");
+
+        Paint();
+        var column = FieldAssistant.main.AddPowerup(new int2(2, 2), "VLineBomb");
+        column.id = 2;
+        var others = Slot.all.Values.Where(x => x.coord.x == 2 && x.coord.y > 3).Select(x => x.chip).ToList();
+        At(0, 3).id = 2; At(1, 3).id = 2; At(2, 3).id = 1;
+        Run(Drag(2, 2, 2, 3), "wait 0.4");
+        Assert.All(others, x => Assert.True(x == null || x.destroying));
+    }
+
+    [Fact]
+    public void TimeRunsWhileNotPausedAndTheLevelIsLostWhenItEnds()
+    {
+        StartLevel(3, 300);
+        Assert.Contains("Time \"Time: 1:30\"", Run("show BaseUI/Field"));
+        Assert.Equal("TimerArea", UIAssistant.main.GetCPanelByName("Field").transform.FindDeepChild("TimerArea").GetComponent<Animation>().played.Last());
+        Assert.StartsWith("no object", Run("show BaseUI/Field/TimeLimit/TimerOnStart"));
+        Run("wait 2");
+        Assert.InRange(SessionAssistant.main.timeLeft, 87f, 88.5f);
+        Run("click BaseUI/Field/Pause", "wait 2");
+        Assert.InRange(SessionAssistant.main.timeLeft, 87f, 88.5f);
+        Run("click BaseUI/Pause/Resume", "wait 0.5");
+        Assert.InRange(SessionAssistant.main.timeLeft, 86.5f, 88f);
+        SessionAssistant.main.timeLeft = 0.5f;
+        Run("wait 1.5");
+        Assert.True(SessionAssistant.main.limitationRoutineIsOver);
+        Assert.Equal(4, ProfileAssistant.main.local_profile["life"]);
+        Run("wait 1");
+        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+        Assert.Empty(Slot.all);
+    }
+
+    [Fact]
+    public void ScoreBarAwardsTheStarsAtTheLevelsStarScores()
+    {
+        StartLevel(1, 0);
+        SessionAssistant.main.score = 999;
+        Run("wait 0.5");
+        Assert.Equal(0, SessionAssistant.main.stars);
+        Assert.True(UIAssistant.main.GetCPanelByName("Field").GetComponentInChildren<Slider>().value > 0.3f);
+        SessionAssistant.main.score = 1500;
+        Run("wait 0.1");
+        Assert.Equal(2, SessionAssistant.main.stars);
+        SessionAssistant.main.score = 2000;
+        Run("wait 0.1");
+        Assert.Equal(3, SessionAssistant.main.stars);
+    }
+
+    [Fact]
+    public void ReachingTheGoalsWinsTheStageAndOpensTheNextLevelRunningOutOfMovesLoses()
+    {
+        StartLevel(1, 0);
+        Paint();
+        At(1, 0).id = 0;
+        SessionAssistant.main.countOfEachTargetCount[0] = 3;
+        SessionAssistant.main.countOfEachTargetCount[1] = 0;
+        SessionAssistant.main.score = 1200;
+        Run(Drag(2, 0, 2, 1), "wait 2");
+        var profile = ProfileAssistant.main.local_profile;
+        Assert.Equal(1, profile.levels[Level.GenerateLevelID(1, 0, 1)].Stage);
+        Assert.Equal(1, profile.levels[Level.GenerateLevelID(1, 0, 1)].Stars);
+        Assert.Equal(2, profile.last_open_level);
+        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+        Assert.False(LevelMap.main.levelButtons[1].lockObject.activeSelf);
+
+        Restart();
+        Assert.Equal(2, ProfileAssistant.main.local_profile.last_open_level);
+        StartLevel(1, 0);
+        Assert.Equal(1, LevelProfile.main.stageNumber);
+        Paint();
+        At(1, 0).id = 0;
+        SessionAssistant.main.movesCount = 1;
+        Run(Drag(2, 0, 2, 1), "wait 3");
+        Assert.Equal(4, ProfileAssistant.main.local_profile["life"]);
+        Assert.Equal(1, ProfileAssistant.main.local_profile.levels[Level.GenerateLevelID(1, 0, 1)].Stage);
+        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
     }
 }
