@@ -1,5 +1,3 @@
-using BaseCore.Prefabs;
-using BerryCore.Utils;
 using MEC;
 using System.Collections.Generic;
 using TMPro;

@@ -36,6 +36,7 @@ public class FieldAssistant : MonoBehaviour
     public void StartLevel()
     {
         Debug.Log("StartLevel " + LevelProfile.main.level);
+        SessionAssistant.main.StartSession();
         UIAssistant.main.ShowPage("Field");
         StartCoroutine(CreateField());
     }
@@ -90,7 +91,7 @@ public class FieldAssistant : MonoBehaviour
             yield return null;
         }
         FieldAppeared = true;
-        SessionAssistant.main.StartSession();
+        SessionAssistant.main.BeginPlay();
     }
 
     // A full rectangle whose top row makes new chips.

@@ -9,9 +9,16 @@ public class GameVariant : MonoBehaviour
 
     public bool InfinityLife;
     public AssetsPathType AssetsBundlesType = AssetsPathType.Local;
+    // Seed multipliers of the alchemist's bottles by stage.
+    public float[] stageMultipliers = { 1f, 1.5f, 2f, 3f, 4f };
 
     void Awake()
     {
         main = this;
+    }
+
+    public float GetStageMultiplier(int stage)
+    {
+        return stageMultipliers[Mathf.Clamp(stage, 0, stageMultipliers.Length - 1)];
     }
 }

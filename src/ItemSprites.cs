@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +8,15 @@ using UnityEngine;
 public class ItemSprites : MonoBehaviour
 {
     public ItemSpriteInfo[] Sprites = new ItemSpriteInfo[0];
+
+    /// <summary>
+    /// The sprite of an item in the game's item sprites.
+    /// </summary>
+    public static Sprite FindSprite(string itemId)
+    {
+        var sprite = ContentAssistant.main.GetPrefab<ItemSprites>("RewardItemSprites").Sprites.FirstOrDefault(x => x.ItemID == itemId);
+        return sprite != null ? sprite.SpriteRef : null;
+    }
 
     [Serializable]
     public class ItemSpriteInfo

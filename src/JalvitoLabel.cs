@@ -21,15 +21,25 @@ public class JalvitoLabel : MonoBehaviour
 
     public List<Mask> masks = new List<Mask>();
     public string format = "{0}";
+    // Refreshed every frame; else only on Init and UpdateLabel.
+    public bool update;
 
     public void Init()
     {
         UpdateLabel();
     }
 
-    void Update()
+    void OnEnable()
     {
         UpdateLabel();
+    }
+
+    void Update()
+    {
+        if (update)
+        {
+            UpdateLabel();
+        }
     }
 
     public void UpdateLabel()

@@ -10,9 +10,9 @@ public class LevelList : MonoBehaviour
         LevelMap.main.Refresh();
     }
 
-    public static void ShowPage()
+    public static void ShowPage(bool immediate = false)
     {
-        UIAssistant.main.ShowPage("LevelList");
+        UIAssistant.main.ShowPage("LevelList", immediate, false);
     }
 
     public void LoadMap(int world)

@@ -47,6 +47,9 @@ public class LoseTargetLayout : MonoBehaviour
 	{
 		foreach (Transform child in this.transform)
 		{
+			// The goals made on enable go again.
+			if (child.name.EndsWith("(Clone)"))
+				Destroy(child.gameObject);
 		}
 	}
 

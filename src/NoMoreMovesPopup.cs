@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Main;
 
 public class NoMoreMovesPopup : MonoBehaviour {
 	static Action fEventAfterAD;

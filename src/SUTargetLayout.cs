@@ -45,6 +45,9 @@ public class SUTargetLayout : MonoBehaviour
 	{
 		foreach (Transform child in this.transform)
 		{
+			// The goals made on enable go again.
+			if (child.name.EndsWith("(Clone)"))
+				Destroy(child.gameObject);
 		}
 	}
 

@@ -22,6 +22,8 @@ public class SessionAssistant : MonoBehaviour
     public List<ChipInfo> chipInfos = new List<ChipInfo>();
     // Seconds between the end of a level and the map.
     public float endDelay = 1f;
+    // The page that shows a win's award: the common one or the alchemist's.
+    public string winAwardPage = "WinAward";
 
     [Serializable]
     public class ChipInfo
@@ -51,6 +53,13 @@ public class SessionAssistant : MonoBehaviour
     public bool targetRoutineIsOver;
     // Flyers still on their way; the level waits for them.
     public int CanStopGameCounter;
+    // Items earned in the level, credited when the win page closes.
+    public InventoryContainer buildingInventory = new InventoryContainer();
+    public RewardPrefabInfo collectedReward;
+    public RewardBoosterPrefabInfo collectedBoosterReward;
+    // Moves or seconds a continue adds.
+    public int extraMoves = 5;
+    public int extraTime = 15;
 
     int mMovementId;
     bool mSwapping;
@@ -61,12 +70,32 @@ public class SessionAssistant : MonoBehaviour
         main = this;
         JalvitoLabel.words["moves"] = () => movesCount.ToString();
         JalvitoLabel.words["time"] = () => TimeSpan.FromSeconds(Mathf.CeilToInt(Mathf.Max(0f, timeLeft))).ToString(@"m\:ss");
+        JalvitoLabel.words["score"] = () => score.ToString();
+        JalvitoLabel.words["target_score"] = () => LevelProfile.main.firstStarScore.ToString();
+        for (int i = 0; i < 6; i++)
+        {
+            int color = i;
+            JalvitoLabel.words["color_left_" + i] = () => countOfEachTargetCount[color].ToString();
+            JalvitoLabel.words["color_target_" + i] = () => LevelProfile.main.GetTargetCount(color).ToString();
+        }
+        foreach (FieldTarget target in Enum.GetValues(typeof(FieldTarget)))
+        {
+            int key = (int)target;
+            JalvitoLabel.words["left_" + target] = () => FieldTargetCounts[key].ToString();
+            JalvitoLabel.words["target_" + target] = () => LevelProfile.main.FieldTargetCounts[key].ToString();
+        }
     }
 
+    /// <summary>
+    /// The counts of a new level: its limit, goals and earnings.
+    /// </summary>
     public void StartSession()
     {
         var profile = LevelProfile.main;
         swapEvent = eventCount = matchCount = combo = score = stars = CanStopGameCounter = 0;
+        buildingInventory = new InventoryContainer();
+        collectedReward = null;
+        collectedBoosterReward = null;
         reachedTheTarget = limitationRoutineIsOver = targetRoutineIsOver = false;
         movesCount = profile.limit;
         timeLeft = profile.limit;
@@ -81,6 +110,14 @@ public class SessionAssistant : MonoBehaviour
         {
             FieldTargetCounts[target.Key] = target.Value;
         }
+    }
+
+    /// <summary>
+    /// Play starts on the field that has appeared.
+    /// </summary>
+    public void BeginPlay()
+    {
+        var profile = LevelProfile.main;
         isPlaying = true;
         StartCoroutine(SessionRoutine());
         if (profile.limitation == Limitation.Time)
@@ -117,6 +154,13 @@ public class SessionAssistant : MonoBehaviour
         if (chip.IsColored() && chip.id < countOfEachTargetCount.Length && countOfEachTargetCount[chip.id] > 0)
         {
             countOfEachTargetCount[chip.id]--;
+            foreach (var mask in FindObjectsOfType<TargetColorMask>())
+            {
+                if (mask.ColorItem.colorId == chip.id + 1)
+                {
+                    mask.ChangeOrUpdateCounter(1);
+                }
+            }
         }
     }
 
@@ -311,13 +355,55 @@ public class SessionAssistant : MonoBehaviour
             }
             combo = 0;
             reachedTheTarget = IsTargetReached();
-            if (reachedTheTarget || IsLimitReached())
+            if (reachedTheTarget)
             {
-                EndLevel(reachedTheTarget);
+                EndLevel(true);
                 yield break;
+            }
+            if (IsLimitReached())
+            {
+                yield return StartCoroutine(ContinueOfferRoutine());
+                if (!isPlaying)
+                {
+                    yield break;
+                }
             }
             interaction = true;
         }
+    }
+
+    /// <summary>
+    /// The "no more moves" page: taken, play goes on once its moves or time arrive; left for
+    /// another page, the level is lost.
+    /// </summary>
+    IEnumerator ContinueOfferRoutine()
+    {
+        isPlaying = false;
+        interaction = false;
+        UIAssistant.main.ShowPage("NoMoreMoves");
+        while (UIAssistant.main.GetCurrentPage() == "NoMoreMoves")
+        {
+            yield return null;
+        }
+        if (!isPlaying)
+        {
+            EndLevel(false);
+            yield break;
+        }
+        while (IsLimitReached())
+        {
+            yield return null;
+        }
+    }
+
+    public void AddExtraMoves()
+    {
+        movesCount += extraMoves;
+    }
+
+    public void AddExtraTime()
+    {
+        timeLeft += extraTime;
     }
 
     bool IsTargetReached()
@@ -337,10 +423,10 @@ public class SessionAssistant : MonoBehaviour
 
     IEnumerator<float> TimeRoutine()
     {
-        while (isPlaying && timeLeft > 0f)
+        while (!limitationRoutineIsOver && !targetRoutineIsOver)
         {
             yield return Timing.WaitForOneFrame;
-            if (!reachedTheTarget)
+            if (isPlaying && !reachedTheTarget && timeLeft > 0f)
             {
                 timeLeft -= Time.deltaTime;
             }
@@ -348,7 +434,8 @@ public class SessionAssistant : MonoBehaviour
     }
 
     /// <summary>
-    /// Won: the stage, stars and the next level are kept. Lost: a life goes. Then back to the map.
+    /// Won: the stage, stars and the next level are kept, the stage's reward (or its gold) earned,
+    /// and the map shows the award pages. Lost: a life goes and the lost page stays until left.
     /// </summary>
     void EndLevel(bool win)
     {
@@ -364,6 +451,19 @@ public class SessionAssistant : MonoBehaviour
             info.Stars = Mathf.Max(info.Stars, stars);
             profile.last_open_level = Mathf.Max(profile.last_open_level, level.levelNumber + 1);
             profile.current_level = Mathf.Max(profile.current_level, level.levelNumber + 1);
+            var source = Level.all[level.level];
+            if (source.RewardPrefab != null && source.RewardPrefab.Prefab && source.RewardPrefab.Stage == level.stageNumber + 1)
+            {
+                collectedReward = source.RewardPrefab;
+            }
+            else
+            {
+                buildingInventory["seed"] += ProjectParameters.main.levelStagesGoldRewards[Mathf.Min(level.stageNumber, 2)];
+            }
+            if (source.RewardBoosterPrefab != null && !string.IsNullOrEmpty(source.RewardBoosterPrefab.BoosterID) && source.RewardBoosterPrefab.Stage == level.stageNumber + 1)
+            {
+                collectedBoosterReward = source.RewardBoosterPrefab;
+            }
         }
         else
         {
@@ -375,13 +475,56 @@ public class SessionAssistant : MonoBehaviour
         }
         ProfileAssistant.main.SaveUserInventory();
         Debug.Log((win ? "Level won " : "Level lost ") + level.level);
-        StartCoroutine(ToMapRoutine());
+        StartCoroutine(win ? WinRoutine() : LostRoutine());
     }
 
-    IEnumerator ToMapRoutine()
+    IEnumerator LostRoutine()
+    {
+        while (UIAssistant.main.GetCurrentPage() == "LevelLose")
+        {
+            yield return null;
+        }
+        FieldAssistant.main.ClearField();
+    }
+
+    IEnumerator WinRoutine()
     {
         yield return new WaitForSeconds(endDelay);
         FieldAssistant.main.ClearField();
         LevelList.ShowPage();
+        MapEventAssistant.main.AddEvent(MapEventNames.RewardLevelCommonWindow, () => StartCoroutine(AwardRoutine(MapEventNames.RewardLevelCommonWindow, winAwardPage, () =>
+        {
+            foreach (var item in buildingInventory.items)
+            {
+                ProfileAssistant.main.local_profile[item.Key] += item.Value;
+            }
+        })), 1);
+        if (collectedBoosterReward != null)
+        {
+            MapEventAssistant.main.AddEvent(MapEventNames.RewardLevelBoosterWindow, () => StartCoroutine(AwardRoutine(MapEventNames.RewardLevelBoosterWindow, "WinAwardBooster", () =>
+            {
+                ProfileAssistant.main.local_profile[collectedBoosterReward.BoosterID] += collectedBoosterReward.Quantity;
+            })));
+        }
+    }
+
+    /// <summary>
+    /// Shows an award page; the award is credited when the page's OK ends its map event.
+    /// </summary>
+    IEnumerator AwardRoutine(MapEventNames name, string page, Action credit)
+    {
+        UIAssistant.main.ShowPage(page, false, true);
+        UIAssistant.main.GetCPanelByName(page).SendMessage("UpdateContent");
+        while (MapEventAssistant.main.current != null && MapEventAssistant.main.current.name == name)
+        {
+            yield return null;
+        }
+        credit();
+        ProfileAssistant.main.SaveUserInventory();
+        ItemCounter.RefreshAll();
+        if (UIAssistant.main.GetCurrentPage() == page)
+        {
+            UIAssistant.main.ShowPage("LevelList");
+        }
     }
 }

@@ -43,6 +43,9 @@ public class TargetLayout : MonoBehaviour
 	{
 		foreach (Transform item in base.transform)
 		{
+			// The goals made on enable go again.
+			if (item.name.EndsWith("(Clone)"))
+				Destroy(item.gameObject);
 		}
 	}
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-using Main;
 
 public class WinAwardPopup : MonoBehaviour, IOrientationUpdateListener
 {

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static readonly string[] Items = { "seed", "voucher", "wood", "mana", "gem", "life" };
+    static readonly string[] Items = { "seed", "voucher", "wood", "mana", "gem", "life", "goldStage0", "goldStage1", "goldStage2", "goldStage3" };
 
     static void BuildBuildings(GameObject map, GameObject baseUI, GameObject assistants)
     {

@@ -1,6 +1,6 @@
 // The field: its assistants, the chip prefabs, the field's root where the slots are built, and
-// the field page's HUD (moves or time, score, score bar with its star notches, colour goals,
-// combo feedback).
+// the field page's HUD (moves or time, score, score bar with its star notches, goals, combo
+// feedback, pause).
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -28,9 +28,12 @@ public static partial class Scenes
 
         var page = Page(baseUI.transform, "Field", false);
         page.AddComponent<FieldUISingleton>();
-        Limit(page.transform, "Moves", LevelData.UsefulStat.Moves, "moves", "Moves: {0}");
+        var moves = Limit(page.transform, "Moves", LevelData.UsefulStat.Moves, "moves", "Moves: {0}");
+        moves.gameObject.AddComponent<FlyerTarget>().flyerType = IconFlyer.FlyerType.Moves;
+        moves.tag = "FlyerTarget";
         var time = Limit(page.transform, "Time", LevelData.UsefulStat.Time, "time", "Time: {0}");
         time.gameObject.AddComponent<FlyerTarget>().flyerType = IconFlyer.FlyerType.Time;
+        time.tag = "FlyerTarget";
         var area = Node<Animation>(time.transform, "TimerArea");
         area.clip = new AnimationClip("TimerArea", 0.3f);
         area.AddClip(area.clip, "TimerArea");
@@ -42,17 +45,7 @@ public static partial class Scenes
         bar.gameObject.AddComponent<ScoreBar>();
         foreach (var star in new[] { StarType.First, StarType.Second, StarType.Third })
             Node<ScoreBarNotch>(bar.transform, star + "Star").star = star;
-        var goals = Node(page.transform, "Goals", false);
-        goals.AddComponent<ModeMask>().visibleMask = new[] { GameCoreLogic.Model.Levels.FieldTarget.Color };
-        var colors = goals.AddComponent<ColorTargetBar>();
-        colors.items = new Transform[6];
-        colors.counters = new TextMeshProUGUI[6];
-        for (int i = 0; i < 6; i++)
-        {
-            colors.items[i] = Node(goals.transform, "Color" + i).transform;
-            colors.counters[i] = Node<TextMeshProUGUI>(colors.items[i], "Count");
-        }
-        goals.SetActive(true);
+        HudGoals(page.transform);
         var combo = Node<ComboFeedback>(page.transform, "Combo", false);
         var cheer = combo.gameObject.AddComponent<Animation>();
         cheer.clip = new AnimationClip("Combo", 1f);
@@ -70,6 +63,7 @@ public static partial class Scenes
         resume.onClick.AddPersistentListener(pause, "Resume");
         resume.onClick.AddPersistentListener(ui, "ShowPreviousPage");
 
+        BuildEndPages(baseUI);
         var root = Root("Field");
         root.AddComponent<ControlAssistant>();
         assistants.GetComponent<FieldAssistant>().fieldRoot = root.transform;
@@ -83,6 +77,7 @@ public static partial class Scenes
         var label = Node<JalvitoLabel>(mask.transform, name);
         label.masks = new List<JalvitoLabel.Mask> { new JalvitoLabel.Mask { value = word } };
         label.format = format;
+        label.update = true;
         mask.gameObject.SetActive(true);
         return label;
     }

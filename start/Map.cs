@@ -15,6 +15,7 @@ public static partial class Scenes
     class LevelsData
     {
         public List<ColorGroupAssistant.ColorGroup> colorGroups;
+        public List<TrailerGroupItemInfo> trailerGroups;
         public List<LevelEntry> levels;
     }
 
@@ -27,7 +28,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A stage: the given one (or a new profile) with the entry's fields; colour goals by colour,
+    /// A stage: the given one (or a new profile) with the entry's fields; colour goals by colour
+    /// (the other colours are no goal),
     /// holes and chips placed by coordinates make its own counts and slots, new chips coming in at
     /// the top and under walls.
     /// </summary>
@@ -38,7 +40,7 @@ public static partial class Scenes
         var goals = entry["colorTargets"] as JObject;
         if (goals != null)
         {
-            profile.countOfEachTargetCount = new int[100];
+            profile.countOfEachTargetCount = Enumerable.Repeat(SessionAssistant.NoTarget, 100).ToArray();
             foreach (var goal in goals)
                 profile.SetTargetCount(int.Parse(goal.Key), (int)goal.Value);
         }
@@ -68,6 +70,7 @@ public static partial class Scenes
         content.prefabs.Add(backgrounds.gameObject);
         root.AddComponent<AssetBundleLoader>();
         root.AddComponent<ColorGroupAssistant>().ColorGroups = data.colorGroups;
+        root.AddComponent<TrailerGroupsAssistant>().TrailerGroupInfoList = data.trailerGroups;
         root.AddComponent<SessionAssistant>().BaseUI = ui;
         root.AddComponent<FieldAssistant>();
         root.AddComponent<MapEventAssistant>();
@@ -172,6 +175,7 @@ public static partial class Scenes
             }
         }
         stages.gameObject.SetActive(true);
+        PreviewGoals(popup.transform);
         Button(popup.transform, "Play", "Play").onClick.AddPersistentListener(selected, "PlayGame");
         Button(popup.transform, "Close", "Close").onClick.AddPersistentListener(selected, "ClosePage");
 

@@ -6,32 +6,6 @@ using Xunit;
 
 public class FieldTests : Play
 {
-    // Opens the level from the map (its button at x) and plays it.
-    void StartLevel(int number, float x)
-    {
-        ProfileAssistant.main.local_profile.last_open_level = number;
-        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap " + x + " 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
-    }
-
-    static Chip At(int x, int y)
-    {
-        return Slot.GetSlot(new int2(x, y)).chip;
-    }
-
-    // Colours every chip so that no line stands: (x + 2y) mod 4.
-    static void Paint()
-    {
-        foreach (var slot in Slot.all.Values)
-            slot.chip.id = (slot.coord.x + 2 * slot.coord.y) % 4;
-    }
-
-    static string Drag(int x1, int y1, int x2, int y2)
-    {
-        Vector3 from = Slot.GetSlot(new int2(x1, y1)).transform.position;
-        Vector3 to = Slot.GetSlot(new int2(x2, y2)).transform.position;
-        return "drag " + from.x + " " + from.y + " " + to.x + " " + to.y;
-    }
-
     [Fact]
     public void LevelStartsWithItsBoardAndHud()
     {
@@ -121,7 +95,7 @@ public class FieldTests : Play
     }
 
     [Fact]
-    public void TimeRunsWhileNotPausedAndTheLevelIsLostWhenItEnds()
+    public void TimeRunsWhileNotPausedAndItsEndStopsPlay()
     {
         StartLevel(3, 300);
         Assert.Contains("Time \"Time: 1:30\"", Run("show BaseUI/Field"));
@@ -135,11 +109,9 @@ public class FieldTests : Play
         Assert.InRange(SessionAssistant.main.timeLeft, 86.5f, 88f);
         SessionAssistant.main.timeLeft = 0.5f;
         Run("wait 1.5");
-        Assert.True(SessionAssistant.main.limitationRoutineIsOver);
-        Assert.Equal(4, ProfileAssistant.main.local_profile["life"]);
-        Run("wait 1");
-        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
-        Assert.Empty(Slot.all);
+        Assert.False(SessionAssistant.main.isPlaying);
+        Assert.Equal("NoMoreMoves", UIAssistant.main.GetCurrentPage());
+        Assert.Contains("AddTime (button)", Run("show BaseUI/NoMoreMoves"));
     }
 
     [Fact]
@@ -159,7 +131,7 @@ public class FieldTests : Play
     }
 
     [Fact]
-    public void ReachingTheGoalsWinsTheStageAndOpensTheNextLevelRunningOutOfMovesLoses()
+    public void ReachingTheGoalsWinsTheStageAndOpensTheNextLevelRunningOutOfMovesStopsPlay()
     {
         StartLevel(1, 0);
         Paint();
@@ -172,7 +144,7 @@ public class FieldTests : Play
         Assert.Equal(1, profile.levels[Level.GenerateLevelID(1, 0, 1)].Stage);
         Assert.Equal(1, profile.levels[Level.GenerateLevelID(1, 0, 1)].Stars);
         Assert.Equal(2, profile.last_open_level);
-        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+        Assert.Equal("WinAward", UIAssistant.main.GetCurrentPage());
         Assert.False(LevelMap.main.levelButtons[1].lockObject.activeSelf);
 
         Restart();
@@ -183,8 +155,7 @@ public class FieldTests : Play
         At(1, 0).id = 0;
         SessionAssistant.main.movesCount = 1;
         Run(Drag(2, 0, 2, 1), "wait 3");
-        Assert.Equal(4, ProfileAssistant.main.local_profile["life"]);
-        Assert.Equal(1, ProfileAssistant.main.local_profile.levels[Level.GenerateLevelID(1, 0, 1)].Stage);
-        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+        Assert.Equal(0, SessionAssistant.main.movesCount);
+        Assert.Equal("NoMoreMoves", UIAssistant.main.GetCurrentPage());
     }
 }

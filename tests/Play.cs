@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,5 +42,37 @@ public abstract class Play
         foreach (var command in commands)
             player.Execute(command);
         return output.ToString();
+    }
+
+    // Opens the level from the map (its button at x) and plays it.
+    protected void StartLevel(int number, float x)
+    {
+        ProfileAssistant.main.local_profile.last_open_level = number;
+        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap " + x + " 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
+    }
+
+    protected static Chip At(int x, int y)
+    {
+        return Slot.GetSlot(new int2(x, y)).chip;
+    }
+
+    // Colours every chip so that no line stands: (x + 2y) mod 4.
+    protected static void Paint()
+    {
+        foreach (var slot in Slot.all.Values)
+            slot.chip.id = (slot.coord.x + 2 * slot.coord.y) % 4;
+    }
+
+    protected static string Drag(int x1, int y1, int x2, int y2)
+    {
+        Vector3 from = Slot.GetSlot(new int2(x1, y1)).transform.position;
+        Vector3 to = Slot.GetSlot(new int2(x2, y2)).transform.position;
+        return "drag " + from.x + " " + from.y + " " + to.x + " " + to.y;
+    }
+
+    // A shown hierarchy as one line, its lines trimmed and joined by "|".
+    protected static string Flat(string shown)
+    {
+        return string.Join("|", shown.Replace("\r", "").Split('\n').Select(x => x.Trim()));
     }
 }

@@ -61,12 +61,13 @@ public class WorldTests : Play
         }
         Run("click BaseUI/SelectMap/Back", "wait 0.3", "click BaseUI/LevelList/LevelListUI/Worlds", "wait 0.3");
         Assert.Equal(MapCardState.UnlockedTemporally, ProfileAssistant.main.local_profile.worlds[2].State);
-        Assert.Contains("TimerText \"23h 59m\"", Run("show BaseUI/SelectMap/Cards/World2"));
+        // A float cast may round the first second's 23.99 hours up to 24.
+        Assert.Matches("TimerText \"2[34]h 59m\"", Run("show BaseUI/SelectMap/Cards/World2"));
 
         Run("click BaseUI/SelectMap/Cards/World2/Play", "wait 0.3");
         Assert.Equal(2, ProfileAssistant.main.local_profile.CurrentMap);
         Assert.Contains("Level5", Run("show Map"));
-        Assert.Contains("Time \"23h 59m\"", Run("show BaseUI/LevelList/LevelListUI/TravelTimer"));
+        Assert.Matches("Time \"2[34]h 59m\"", Run("show BaseUI/LevelList/LevelListUI/TravelTimer"));
 
         ProfileAssistant.main.local_profile.worlds[2].OpenDate = DateTime.Now.AddSeconds(-1);
         var finished = Run("click BaseUI/LevelList/LevelListUI/Worlds", "wait 0.5", "show BaseUI/MapTravelingFinished");

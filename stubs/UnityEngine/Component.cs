@@ -112,6 +112,9 @@ namespace UnityEngine
         [NonSerialized] internal bool m_Enabled = true;
         [NonSerialized] internal bool m_Awoken;
         [NonSerialized] internal bool m_Started;
+        // OnEnables called so far: an activation calls OnEnable once, even when a parent's
+        // OnEnable already switched the child off and on.
+        [NonSerialized] internal int m_EnableCount;
 
         public bool enabled
         {
@@ -122,7 +125,12 @@ namespace UnityEngine
                     return;
                 m_Enabled = value;
                 if (m_Awoken && m_GameObject.activeInHierarchy && !m_Destroyed)
-                    Engine.Call(this, value ? "OnEnable" : "OnDisable");
+                {
+                    if (value)
+                        Engine.Enable(this);
+                    else
+                        Engine.Call(this, "OnDisable");
+                }
             }
         }
 

@@ -210,7 +210,13 @@ namespace UnityEngine
                 Call(b, "Awake");
             }
             if (b.m_Enabled && !b.m_Destroyed && b.m_GameObject.activeInHierarchy)
-                Call(b, "OnEnable");
+                Enable(b);
+        }
+
+        internal static void Enable(Behaviour b)
+        {
+            b.m_EnableCount++;
+            Call(b, "OnEnable");
         }
 
         /// <summary>Wakes a newly active hierarchy: every Awake first, then the OnEnables, so a parent's OnEnable finds its children awake.</summary>
@@ -218,6 +224,7 @@ namespace UnityEngine
         {
             var active = new List<Component>();
             Collect(go, active);
+            var enables = active.Select(c => c is Behaviour b ? b.m_EnableCount : 0).ToList();
             foreach (var c in active)
             {
                 if (c is Behaviour b && !b.m_Awoken && !b.m_Destroyed && b.m_GameObject.activeInHierarchy)
@@ -226,10 +233,10 @@ namespace UnityEngine
                     Call(b, "Awake");
                 }
             }
-            foreach (var c in active)
+            for (int i = 0; i < active.Count; i++)
             {
-                if (c is Behaviour b && b.m_Awoken && b.m_Enabled && !b.m_Destroyed && b.m_GameObject.activeInHierarchy)
-                    Call(b, "OnEnable");
+                if (active[i] is Behaviour b && b.m_Awoken && b.m_Enabled && !b.m_Destroyed && b.m_GameObject.activeInHierarchy && b.m_EnableCount == enables[i])
+                    Enable(b);
             }
         }
 
