@@ -180,10 +180,12 @@ public class Building : MonoBehaviour
     }
 
     /// <summary>
-    /// The cloud with the levels still to play; the map event ends when it hides.
+    /// The reward has arrived: the cloud with the levels still to play; the map event ends when it
+    /// hides.
     /// </summary>
     protected void ShowRewardDialogCloud(object param)
     {
+        SessionAssistant.main.ObjectsToCheck.Remove(name);
         RefreshCollectedRewards();
         var cloud = DialogCloudAssistant.main.ShowDialog(CloudDirection, new List<DialogCloudInfo> { GetMessageForCloud() });
         cloud.transform.position = transform.position;

@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// A number label that counts to its value a step a frame.
+/// A number label that counts from what it shows to its new value, a step a frame.
 /// </summary>
 public class CounterIncrementer : MonoBehaviour
 {
@@ -12,6 +12,7 @@ public class CounterIncrementer : MonoBehaviour
 
     int mValue;
     float mShown;
+    bool mCounting;
 
     void Awake()
     {
@@ -19,23 +20,39 @@ public class CounterIncrementer : MonoBehaviour
         {
             Label = GetComponent<TextMeshProUGUI>();
         }
-        int.TryParse(Label.text, out mValue);
-        mShown = mValue;
     }
 
     public void SetValue(int value)
     {
+        Begin();
         mValue = value;
     }
 
     public void Increment(int by)
     {
+        Begin();
         mValue += by;
+    }
+
+    // Counting starts from the number shown.
+    void Begin()
+    {
+        if (!mCounting)
+        {
+            int.TryParse(Label.text, out mValue);
+            mShown = mValue;
+            mCounting = true;
+        }
     }
 
     void Update()
     {
+        if (!mCounting)
+        {
+            return;
+        }
         mShown = Mathf.Abs(mValue - mShown) < 1f ? mValue : Mathf.Lerp(mShown, mValue, rate);
         Label.text = Mathf.RoundToInt(mShown).ToString();
+        mCounting = mShown != mValue;
     }
 }

@@ -22,6 +22,8 @@ public class LocalProfile
     public int AdsStartLevelLoseCount;
     public bool FirstTraveling = true;
     public BuildingsContainer buildings = new BuildingsContainer();
+    // Achievement progress by "global_type_param_map".
+    public InventoryContainer achievProgress = new InventoryContainer();
     public Dictionary<MapCutScene.MapTutorialType, int> mapTutorShows = new Dictionary<MapCutScene.MapTutorialType, int>();
 
     public int this[string item]

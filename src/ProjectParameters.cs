@@ -15,6 +15,9 @@ public class ProjectParameters : MonoBehaviour
     // World units between the centres of two slots.
     public float slot_offset = 100f;
     public ComboFeedback.Feedback[] feedbacks = new ComboFeedback.Feedback[0];
+    // A mine's full store and the minutes it takes to fill, by mine level.
+    public int[] mineLevelRewardCounts = { 180, 250, 350 };
+    public float[] mineTimesFilling = { 60f, 50f, 40f };
 
     void Awake()
     {

@@ -56,6 +56,8 @@ public class SessionAssistant : MonoBehaviour
     // Items earned in the level, credited when the win page closes.
     public InventoryContainer buildingInventory = new InventoryContainer();
     public RewardPrefabInfo collectedReward;
+    // Buildings a reward is still flying to: they wait for it before they change.
+    public List<string> ObjectsToCheck = new List<string>();
     public RewardBoosterPrefabInfo collectedBoosterReward;
     // Moves or seconds a continue adds.
     public int extraMoves = 5;
@@ -285,6 +287,15 @@ public class SessionAssistant : MonoBehaviour
         GetMovementID();
     }
 
+    /// <summary>
+    /// A burst of item icons from a map object to their counter, crediting nothing.
+    /// </summary>
+    public void CreateFlyer(Transform from, string itemId, int count)
+    {
+        var data = new IconFlyerData { key = itemId, itemCount = count, startPos = LevelMap.main.mapCamera.WorldToScreenPoint(from.position) };
+        FlyerHelper.LaunchHangingFromTemplate(data);
+    }
+
     public void TimeBombFinishGame()
     {
         EndLevel(false);
@@ -455,6 +466,7 @@ public class SessionAssistant : MonoBehaviour
             if (source.RewardPrefab != null && source.RewardPrefab.Prefab && source.RewardPrefab.Stage == level.stageNumber + 1)
             {
                 collectedReward = source.RewardPrefab;
+                ObjectsToCheck.Add(collectedReward.Name);
             }
             else
             {

@@ -61,6 +61,12 @@ public class UIAssistant : MonoBehaviour
         return panels.TryGetValue(name, out panel) ? panel : null;
     }
 
+    public PagesEnum CurrentPageId
+    {
+        get { return (PagesEnum)System.Enum.Parse(typeof(PagesEnum), GetCurrentPage()); }
+        set { ShowPage(value.ToString()); }
+    }
+
     public string GetCurrentPage()
     {
         return pageStack.Count > 0 ? pageStack[pageStack.Count - 1] : string.Empty;

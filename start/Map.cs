@@ -74,6 +74,8 @@ public static partial class Scenes
         root.AddComponent<SessionAssistant>().BaseUI = ui;
         root.AddComponent<FieldAssistant>();
         root.AddComponent<MapEventAssistant>();
+        root.AddComponent<AchievAssistant>();
+        root.AddComponent<AnalyticsAssistant>();
         mLevels = data.levels;
     }
 

@@ -102,7 +102,7 @@ public class GoalTests : Play
         Level.all[Level.GenerateLevelID(1, 0, 3)].SetRewardBoosterPrefab("spoon", Sprite.Blank("spoon"), 2, 3);
         WinSecondStageOfLevel3();
         var award = Flat(Run("show BaseUI/WinAward"));
-        Assert.Contains("QuestObject|QuestContainer|UI(Clone)|Icon [Gift]", award);
+        Assert.Contains("QuestObject|QuestContainer|UI(Clone)|Icon [Bridge]", award);
         Assert.DoesNotContain("Coins", award);
         Run("click BaseUI/WinAward/OK", "wait 0.5");
         Assert.Equal("WinAwardBooster", UIAssistant.main.GetCurrentPage());

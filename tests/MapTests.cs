@@ -47,7 +47,7 @@ public class MapTests : Play
         OpenMap();
         var popup = Run("tap 300 0", "wait 0.3", "show BaseUI/LevelSelectedPopup/Stages").Replace("\r", "");
         Assert.Contains("Stage 1\n    Passed", popup);
-        Assert.Contains("Stage 2\n    Current\n      Reward\n        UI(Clone)\n          Icon [Gift]", popup);
+        Assert.Contains("Stage 2\n    Current\n      Reward\n        UI(Clone)\n          Icon [Bridge]", popup);
         Assert.Equal(80, LevelProfile.main.limit);
         Assert.Equal(LevelData.UsefulStat.Time, LevelProfile.main.limitation);
     }

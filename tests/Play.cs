@@ -27,6 +27,7 @@ public abstract class Play
         CPanel.uiAnimation = 0;
         MapCutScene.isPlaying = false;
         ZXInteraction.SetGlobalInteraction(true);
+        IconFlyer.FlyerCount = 0;
     }
 
     /// <summary>A second start of the program on the same data folder.</summary>

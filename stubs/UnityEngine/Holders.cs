@@ -596,6 +596,11 @@ namespace UnityEngine
             get { return string.Join(" ", m_Parameters.Where(p => p.Value is int).Select(p => p.Key + "=" + p.Value).Concat(new[] { m_State }.Where(x => x != ""))); }
         }
 
+        public int GetLayerIndex(string layerName)
+        {
+            return 0;
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo { m_Name = m_State, normalizedTime = 1f };

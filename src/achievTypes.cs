@@ -1,0 +1,12 @@
+/// <summary>
+/// What an achievement counts.
+/// </summary>
+public enum achievTypes
+{
+    DestroySlotContent,
+    GetMineResources,
+    SecBuildAllBuildings,
+    SecBuildAllMines,
+    SecModernAllMines,
+    UseBooster
+}

@@ -1,0 +1,132 @@
+using System;
+using System.Linq;
+using GameCoreLogic.Model.Board.Base;
+using UnityEngine;
+using Xunit;
+
+public class BuildingTests : Play
+{
+    LocalProfile Profile
+    {
+        get { return ProfileAssistant.main.local_profile; }
+    }
+
+    // Levels up to this one passed, then the map.
+    string OpenMap(int passed)
+    {
+        for (int level = 1; level <= passed; level++)
+            Profile.levels[Level.GenerateLevelID(1, 0, level)].Stage = 1;
+        Profile.last_open_level = Profile.current_level = passed + 1;
+        return Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.5");
+    }
+
+    T Building<T>(string name) where T : Building
+    {
+        return (T)LevelMap.main.mapBuildings.Find(x => x.name == name);
+    }
+
+    [Fact]
+    public void GateShowsThenAsksForItsLevelsThenSignsAndIsBoughtForItsLevelsAndVouchers()
+    {
+        var bridge = Building<OpenLevelBuilding>("Bridge");
+        Assert.Null(bridge);
+        OpenMap(1);
+        bridge = Building<OpenLevelBuilding>("Bridge");
+        Assert.Equal(BuildingState.SHOW, bridge.State);
+        Assert.Contains("\"Bring the planks from level 3.\"", Run("tap 450 200", "wait 0.3", "show BaseUI/DialogClouds"));
+
+        Restart();
+        Profile["seed"] = 50;
+        OpenMap(4);
+        bridge = Building<OpenLevelBuilding>("Bridge");
+        Run("wait 2");
+        Assert.Equal(BuildingState.READY_TO_PURCHASE, bridge.State);
+        Assert.Contains("SignImage [sign_red]", Run("show Map/World1/Bridge"));
+        Profile["seed"] = 150;
+        Assert.Contains("SignImage [sign_green]", Run("wait 3", "show Map/World1/Bridge"));
+
+        Run("tap 450 200", "wait 1");
+        Assert.Equal("BuyBuilding", UIAssistant.main.GetCurrentPage());
+        Assert.Contains("Price \"100 seed\"", Run("show BaseUI/BuyBuilding"));
+        Run("click BaseUI/BuyBuilding/BuyBuildings/Buy", "wait 0.5");
+        Assert.Equal(50, Profile["seed"]);
+        Assert.Equal(2, Profile["voucher"]);
+        Assert.Equal(5, Profile.last_open_level);
+        Assert.True(IconFlyer.FlyerCount > 0);
+        Run("wait 4");
+        Assert.Equal(0, IconFlyer.FlyerCount);
+        Assert.True(bridge.IsBuildingScenarioDone());
+        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+        Restart();
+        Assert.Equal(BuildingState.PURCHASED, Profile.buildings.GetItemForWorld(1, "Bridge").State);
+    }
+
+    [Fact]
+    public void MineIsBuiltCollectsWhatItMadeAndUpgrades()
+    {
+        Profile["seed"] = 300;
+        OpenMap(2);
+        var mine = Building<MineBuilding>("Mine");
+        Assert.Equal(BuildingState.READY_TO_PURCHASE, mine.State);
+        Run("tap 150 200", "wait 1");
+        Assert.Equal("SelectMine", UIAssistant.main.GetCurrentPage());
+        Assert.StartsWith("not active", Run("show BaseUI/SelectMine/Gem"));
+        Run("click BaseUI/SelectMine/Mana", "wait 0.5");
+        Assert.Equal(200, Profile["seed"]);
+        Assert.Equal(BuildingResourceType.Mana, mine.MineType);
+        Assert.Contains("MineMana_New(Clone)", Run("show Map/World1/Mine"));
+
+        Run("tap 150 200", "wait 1");
+        Assert.Equal("UpgradeMine", UIAssistant.main.GetCurrentPage());
+        Assert.Contains("PriceLabel \"150\"", Run("show BaseUI/UpgradeMine"));
+        Run("click BaseUI/UpgradeMine/Upgrade", "wait 0.5");
+        Assert.Equal(2, mine.UpgradeLevel);
+        Assert.Equal(50, Profile["seed"]);
+        Run("tap 150 200", "wait 1", "click BaseUI/UpgradeMine/Upgrade", "wait 0.5");
+        Assert.Equal("win_BuyCoins", UIAssistant.main.GetCurrentPage());
+        Assert.Contains("YouNeed \"150\"", Run("show BaseUI/win_BuyCoins"));
+        Run("click BaseUI/win_BuyCoins/Close", "click BaseUI/UpgradeMine/Close", "wait 0.5");
+
+        mine.LastUpdateTime = DateTime.Now.AddMinutes(-25);
+        Run("tap 150 200", "wait 0.1");
+        Assert.Equal(125, Profile["mana"]);
+        Assert.True(IconFlyer.FlyerCount > 0);
+        Assert.False(SessionAssistant.main.BaseUI.GetComponent<CanvasGroup>().blocksRaycasts);
+        Run("wait 4");
+        Assert.Equal(0, IconFlyer.FlyerCount);
+        Assert.True(SessionAssistant.main.BaseUI.GetComponent<CanvasGroup>().blocksRaycasts);
+        Assert.Contains("Count \"125\"", Run("show BaseUI/LevelList/LevelListUI/Mana"));
+    }
+
+    [Fact]
+    public void BonusAppearsAfterItsLevelAndGivesItsPresentOnce()
+    {
+        OpenMap(0);
+        Assert.Equal((int)BuildingStateNames.Hide, Building<BonusBuilding>("Gift").State);
+        Restart();
+        OpenMap(1);
+        Run("tap 0 200", "wait 2");
+        Assert.Contains("Count \"50\"", Run("show BaseUI/win_Getting_Bonus"));
+        Run("click BaseUI/win_Getting_Bonus/Take", "wait 0.5");
+        Assert.Equal(50, Profile["seed"]);
+        Run("tap 0 200", "wait 2");
+        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+        Restart();
+        OpenMap(1);
+        Run("tap 0 200", "wait 2");
+        Assert.Equal(50, Profile["seed"]);
+        Assert.Equal((int)BonusBuilding.BonusState.Done, Profile.buildings.GetItemForWorld(1, "Gift").State);
+    }
+
+    [Fact]
+    public void IconsHoverAndLandOnTheirCounterCreditingThere()
+    {
+        OpenMap(0);
+        FlyerHelper.LaunchHangingFromTemplate(new IconFlyerData { key = "gem", itemCount = 7, inventoryName = "gem", startPos = new Vector3(100f, 100f, 0f) });
+        Assert.Equal(7, IconFlyer.FlyerCount);
+        Assert.Equal(0, Profile["gem"]);
+        Run("wait 3");
+        Assert.Equal(0, IconFlyer.FlyerCount);
+        Assert.Equal(7, Profile["gem"]);
+    }
+}
