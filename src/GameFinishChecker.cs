@@ -7,7 +7,7 @@ public static class GameFinishChecker
 {
     public static void CheckGameCompletion()
     {
-        int last = Level.all.Values.Max(x => x.FirstStageProfile.levelNumber);
+        int last = Level.all.Values.Where(x => x.FirstStageProfile.path == 0).Max(x => x.FirstStageProfile.levelNumber);
         bool gatesBought = LevelMap.main.mapBuildings.OfType<OpenLevelBuilding>().All(x => x.IsBuildingScenarioDone());
         if (ProfileAssistant.main.local_profile.last_open_level > last && gatesBought)
         {

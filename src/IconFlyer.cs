@@ -186,7 +186,7 @@ public class IconFlyer : MonoBehaviour
         Destroy(gameObject);
     }
 
-    public void LaunchStraight(float delay, Action finishCallback = null)
+    public void LaunchStraight(float delay = 0f, Action finishCallback = null)
     {
         mFinishCallback = finishCallback;
         StartCoroutine(LaunchCoroutine(delay, Simulate1));

@@ -50,6 +50,15 @@ public class UIAssistant : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Turns the buttons of the owner's page on or off.
+    /// </summary>
+    public static void EnableButtons(MonoBehaviour owner, bool enable)
+    {
+        foreach (var button in owner.GetComponentsInChildren<UnityEngine.UI.Button>(true))
+            button.interactable = enable;
+    }
+
     public static bool isEscapeLocked()
     {
         return CPanel.uiAnimation > 0;

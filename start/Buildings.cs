@@ -51,6 +51,7 @@ public static partial class Scenes
 
         BuildBuildingPages(baseUI.transform, ui);
         BuildCounters(baseUI.transform, content);
+        BuildAltars(world, baseUI.transform, content);
 
         var present = Page(baseUI.transform, "win_Getting_Bonus", true).AddComponent<BonusPresentPopup>();
         Node<TextMeshProUGUI>(present.transform, "TitleText");

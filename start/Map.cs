@@ -122,7 +122,8 @@ public static partial class Scenes
         var root = Root("Map");
         var map = root.AddComponent<LevelMap>();
         map.mapCamera = Node<Camera>(root.transform, "MapCamera");
-        var profiles = levels.GetComponentsInChildren<Level>(true).Select(x => x.FirstStageProfile).ToList();
+        // Only the levels of path 0 have buttons; the others are played from altars.
+        var profiles = levels.GetComponentsInChildren<Level>(true).Select(x => x.FirstStageProfile).Where(x => x.path == 0).ToList();
         foreach (var world in profiles.GroupBy(x => x.world))
         {
             var location = Node<MapLocation>(root.transform, "World" + world.Key);
