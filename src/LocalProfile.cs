@@ -22,6 +22,10 @@ public class LocalProfile
     public int AdsStartLevelLoseCount;
     public bool FirstTraveling = true;
     public BuildingsContainer buildings = new BuildingsContainer();
+    // When the next daily reward may be taken, and how many were taken.
+    public DateTime daily_raward;
+    public int daily_day;
+    public InventoryItemsActivator inventoryItemsActivator = new InventoryItemsActivator();
     // Achievement progress by "global_type_param_map".
     public InventoryContainer achievProgress = new InventoryContainer();
     public Dictionary<MapCutScene.MapTutorialType, int> mapTutorShows = new Dictionary<MapCutScene.MapTutorialType, int>();

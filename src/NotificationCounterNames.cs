@@ -4,5 +4,6 @@ public enum NotificationCounterNames
     AchievementsMap,
     CollectionsCharactersPanel,
     CollectionsBuildingsPanel,
-    CollectionsObstaclesPanel
+    CollectionsObstaclesPanel,
+    DailyBonus
 }

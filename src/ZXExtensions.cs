@@ -36,4 +36,12 @@ public static class ZXExtensions
         foreach (Transform child in obj.transform)
             child.gameObject.SetLayerRecursively(layer);
     }
+
+    /// <summary>
+    /// "h:mm:ss" from an hour on, else "mm:ss".
+    /// </summary>
+    public static string ToShortString(this System.TimeSpan span)
+    {
+        return span.TotalHours >= 1 ? string.Format("{0}:{1:00}:{2:00}", (int)span.TotalHours, span.Minutes, span.Seconds) : string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
+    }
 }

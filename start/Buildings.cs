@@ -49,9 +49,15 @@ public static partial class Scenes
         foreach (BuildingResourceType type in System.Enum.GetValues(typeof(BuildingResourceType)))
             content.prefabs.Add(MinePrefab("Mine" + type + "_New"));
 
+        var well = MapBuilding<QuestBuilding>(world, "Well", new Vector3(300f, 200f, 0f));
+        well.LevelToVisible.Number = 4;
+        well.PopupTitle = Fields("well_wanted")[0];
+        well.PopupDescription = Fields("well_done")[0];
+
         BuildBuildingPages(baseUI.transform, ui);
         BuildCounters(baseUI.transform, content);
         BuildAltars(world, baseUI.transform, content);
+        BuildDailyBonus(baseUI.transform, assistants);
 
         var present = Page(baseUI.transform, "win_Getting_Bonus", true).AddComponent<BonusPresentPopup>();
         Node<TextMeshProUGUI>(present.transform, "TitleText");

@@ -25,6 +25,8 @@ public static partial class Scenes
         public List<JObject> stages = new List<JObject>();
         public string reward;
         public int rewardStage;
+        // The reward completes a quest building.
+        public bool quest;
     }
 
     /// <summary>
@@ -98,17 +100,20 @@ public static partial class Scenes
                 level.profiles[i + 1].levelID = first.level;
             }
             if (entry.reward != null)
-                level.SetRewardPrefab(entry.reward, RewardPrefab(entry.reward), entry.rewardStage);
+                level.SetRewardPrefab(entry.reward, RewardPrefab(entry.reward, entry.quest), entry.rewardStage);
         }
         return root;
     }
 
-    static GameObject RewardPrefab(string name)
+    static GameObject RewardPrefab(string name, bool quest)
     {
         var prefab = GameObject.CreatePrefab(name);
         var reward = prefab.AddComponent<RewardPrefab>();
         var icon = Node<RewardAnimator>(prefab.transform, "UI");
-        icon.gameObject.AddComponent<UIToMapFlyer>();
+        if (quest)
+            icon.gameObject.AddComponent<RewardQuestFlyer>();
+        else
+            icon.gameObject.AddComponent<UIToMapFlyer>();
         icon.IdleAnimationName = "Idle";
         icon.GetComponent<Animation>().AddClip(new AnimationClip("Idle", 1f), "Idle");
         Node<Image>(icon.transform, "Icon").sprite = Sprite.Blank(name);

@@ -129,4 +129,40 @@ public class BuildingTests : Play
         Assert.Equal(0, IconFlyer.FlyerCount);
         Assert.Equal(7, Profile["gem"]);
     }
+
+    [Fact]
+    public void AQuestRewardFliesFromTheWinPageToItsQuestBuildingAndCompletesIt()
+    {
+        OpenMap(3);
+        Assert.Equal(BuildingState.SHOW, Building<QuestBuilding>("Well").State);
+        Run("tap 450 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
+        Paint();
+        At(1, 0).id = 0;
+        SessionAssistant.main.countOfEachTargetCount[0] = 3;
+        SessionAssistant.main.countOfEachTargetCount[1] = SessionAssistant.main.countOfEachTargetCount[2] = 0;
+        Run(Drag(2, 0, 2, 1), "wait 2.5");
+        Assert.Contains("QuestContainer|UI(Clone)|Icon [Well]", Flat(Run("show BaseUI/WinAward")));
+        Run("click BaseUI/WinAward/OK", "wait 3");
+        var well = Building<QuestBuilding>("Well");
+        Assert.Equal(BuildingState.PURCHASED, well.State);
+        Assert.True(well.IsBuildingScenarioDone());
+        Assert.Contains("\"Fresh water for everyone!\"", Run("show BaseUI/DialogClouds"));
+    }
+
+    [Fact]
+    public void DailyPresentIsTakenOnceAfterTheCountdownWhichLightsTheBadge()
+    {
+        var button = Flat(OpenMap(0) + Run("show BaseUI/LevelList/LevelListUI/DailyBonus"));
+        Assert.Contains("Time \"00:00\"|Badge|Dot [badge]", button);
+        Run("click BaseUI/LevelList/LevelListUI/DailyBonus", "wait 0.3");
+        Assert.Contains("today", UIAssistant.main.GetCPanelByName("DailyBonus").transform.Find("Day1").GetComponentInChildren<Animation>().played);
+        Run("click BaseUI/DailyBonus/Take", "wait 0.3", "click BaseUI/YourPresent/GotIt", "wait 1");
+        Assert.Equal(20, Profile["seed"]);
+        Assert.Equal(1, Profile.daily_day);
+        Run("click BaseUI/DailyBonus/Take", "wait 0.3");
+        Assert.Equal("DailyBonus", UIAssistant.main.GetCurrentPage());
+        button = Flat(Run("click BaseUI/DailyBonus/Back", "wait 0.5", "show BaseUI/LevelList/LevelListUI/DailyBonus"));
+        Assert.Contains("Time \"23:59:5", button);
+        Assert.DoesNotContain("Badge|Dot", button);
+    }
 }
