@@ -26,6 +26,8 @@ public class LocalProfile
     public DateTime daily_raward;
     public int daily_day;
     public InventoryItemsActivator inventoryItemsActivator = new InventoryItemsActivator();
+    // Gifts sent by "item_day".
+    public InventoryContainer giftsSent = new InventoryContainer();
     // Achievement progress by "global_type_param_map".
     public InventoryContainer achievProgress = new InventoryContainer();
     public Dictionary<MapCutScene.MapTutorialType, int> mapTutorShows = new Dictionary<MapCutScene.MapTutorialType, int>();

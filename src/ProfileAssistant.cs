@@ -26,6 +26,11 @@ public class ProfileAssistant : MonoBehaviour
         }
     }
 
+    public System.Collections.Generic.IEnumerable<FriendUser> GetUserFriends()
+    {
+        return Online.main.friends;
+    }
+
     public void SaveUserInventory()
     {
         UserProfileUtils.WriteLocalProfileOnDevice();

@@ -460,6 +460,7 @@ public class SessionAssistant : MonoBehaviour
             var info = profile.levels[level.level];
             info.Stage = Mathf.Max(info.Stage, level.stageNumber + 1);
             info.Stars = Mathf.Max(info.Stars, stars);
+            info.Score = Mathf.Max(info.Score, score);
             profile.last_open_level = Mathf.Max(profile.last_open_level, level.levelNumber + 1);
             profile.current_level = Mathf.Max(profile.current_level, level.levelNumber + 1);
             var source = Level.all[level.level];

@@ -1,4 +1,3 @@
-using Lean.Localization;
 using UnityEngine;
 
 public class SignMode : MonoBehaviour {

@@ -26,7 +26,9 @@ public static partial class Scenes
         var map = BuildMap(levels);
         BuildWorlds(ui, map);
         BuildBuildings(map, ui, assistants);
-        var roots = new[] { assistants, ui, levels, map, BuildField(assistants, ui, map) };
+        var field = BuildField(assistants, ui, map);
+        BuildSocial(assistants, ui.transform);
+        var roots = new[] { assistants, ui, levels, map, field };
         foreach (var root in roots)
             root.SetActive(true);
     }

@@ -18,6 +18,7 @@ namespace UnityEngine.Events
         public Object target;
         public string methodName;
         public string argument;
+        public Object objectArgument;
     }
 
     [Serializable]
@@ -30,6 +31,11 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, string argument = null)
         {
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+        }
+
+        public void AddPersistentListener(Object target, string methodName, Object argument)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, objectArgument = argument });
         }
 
         public int GetPersistentEventCount()
@@ -48,12 +54,14 @@ namespace UnityEngine.Events
             {
                 if (!call.target)
                     continue;
-                var given = call.argument == null ? args.Length : 1;
+                var given = call.argument == null && !call.objectArgument ? args.Length : 1;
                 var method = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == given);
                 if (method == null)
                     continue;
-                if (call.argument != null)
+                if (call.objectArgument)
+                    method.Invoke(call.target, new object[] { call.objectArgument });
+                else if (call.argument != null)
                     method.Invoke(call.target, new[] { Convert.ChangeType(call.argument, method.GetParameters()[0].ParameterType) });
                 else
                     method.Invoke(call.target, args);
