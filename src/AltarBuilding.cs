@@ -9,6 +9,8 @@ public class AltarBuilding : Building
 {
     // The page the altar opens; its popup takes the altar.
     public string popupPage;
+    // The state of an altar that waits for the player: 2 for a resident, 5 for a chest.
+    public int activeState = 2;
     // The altar's own level, played from the altar.
     public int levelNumber;
     public int OpenLevelsTo;
@@ -19,7 +21,7 @@ public class AltarBuilding : Building
     {
         if (State == BuildingState.HIDDEN && LevelToVisible.Number <= lastOpenedLevel)
         {
-            State = BuildingState.SHOW;
+            State = activeState;
             ProfileAssistant.main.RealLocalProfile.buildings[name].State = State;
             SetAnimationTrigger(BuildingStateNames.Visible);
         }
@@ -27,7 +29,7 @@ public class AltarBuilding : Building
 
     public override void OnClick()
     {
-        if (State != BuildingState.SHOW || CPanel.uiAnimation > 0)
+        if (State != activeState || CPanel.uiAnimation > 0)
         {
             return;
         }
@@ -45,7 +47,7 @@ public class AltarBuilding : Building
     /// </summary>
     public override bool TryGiveReward()
     {
-        if (State != BuildingState.SHOW || !IsEnoughResources)
+        if (State != activeState || !IsEnoughResources)
         {
             return false;
         }

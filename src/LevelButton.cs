@@ -12,6 +12,12 @@ public class LevelButton : MonoBehaviour
     public int level;
     public GameObject lockObject;
 
+    // The level's number along the levels.
+    public int RealLevelNumber
+    {
+        get { return levelNumber; }
+    }
+
     public bool IsOpen
     {
         get { return levelNumber <= ProfileAssistant.main.local_profile.last_open_level; }

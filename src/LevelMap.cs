@@ -44,6 +44,10 @@ public class LevelMap : MonoBehaviour
         levelButtons = CurrentLocation.GetComponentsInChildren<LevelButton>(true).ToList();
         levelButtons.ForEach(x => x.Refresh());
         mapBuildings = CurrentLocation.GetComponentsInChildren<Building>(true).ToList();
+        if (TasksAssistant.main)
+        {
+            TasksAssistant.main.CreateTasks();
+        }
         foreach (var building in mapBuildings)
         {
             if (!building.Initialized)
@@ -70,10 +74,10 @@ public class LevelMap : MonoBehaviour
     /// <summary>
     /// Moves the map camera over the target (offset in screen parts), then calls onArrive.
     /// </summary>
-    public void GoToTarget(Transform target, float time = -1, Callback<Transform> onArrive = null, bool instantly = false, float offsetX = 0f, float offsetY = 0f)
+    public void GoToTarget(Transform target, float time = -1, Callback<Transform> onArrive = null, bool instantly = false, float screenOffsetX = 0f, float screenOffsetY = 0f)
     {
         Vector3 size = new Vector3(Screen.width, Screen.height, 0f);
-        Vector3 to = target.position - Vector3.Scale(new Vector3(offsetX, offsetY, 0f), size);
+        Vector3 to = target.position - Vector3.Scale(new Vector3(screenOffsetX, screenOffsetY, 0f), size);
         to.z = mapCamera.transform.position.z;
         StartCoroutine(Move(instantly ? 0f : time, t =>
         {
@@ -85,6 +89,12 @@ public class LevelMap : MonoBehaviour
                 onArrive(target);
             }
         }));
+    }
+
+    // Stops the camera's moves and zooms.
+    public void DisableMovingToTarget()
+    {
+        StopAllCoroutines();
     }
 
     public void ZoomToValue(float zoom, Action onDone = null, float time = -1)

@@ -26,6 +26,8 @@ public class LocalProfile
     public DateTime daily_raward;
     public int daily_day;
     public InventoryItemsActivator inventoryItemsActivator = new InventoryItemsActivator();
+    // Task states by task id.
+    public InventoryContainer taskStates = new InventoryContainer();
     // Gifts sent by "item_day".
     public InventoryContainer giftsSent = new InventoryContainer();
     // Achievement progress by "global_type_param_map".

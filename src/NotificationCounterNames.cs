@@ -5,5 +5,6 @@ public enum NotificationCounterNames
     CollectionsCharactersPanel,
     CollectionsBuildingsPanel,
     CollectionsObstaclesPanel,
-    DailyBonus
+    DailyBonus,
+    NewTasks
 }

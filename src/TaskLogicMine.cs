@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Keeps the base task behaviour. The overrides only call the base.
 /// </summary>
-public class TaskLogicMine : TaskLogicBase
+public class TaskLogicMine : TaskLogicBuilding
 {
 	public TaskLogicMine() : base()
 	{

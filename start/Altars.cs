@@ -43,6 +43,7 @@ public static partial class Scenes
         Button(questPage.transform, "Close", "Close").onClick.AddPersistentListener(questPage, "ClosePopup");
 
         var chest = Altar(world, "Chest", new Vector3(300f, 600f, 0f), "AltarChest", 2);
+        chest.activeState = 5;
         chest.PriceItems = new[] { new InventoryItemInfo { ItemID = "seed", Count = 50 } };
         chest.RewardItems = new[] { new InventoryPrefabItemInfo { ItemID = "gem", Count = 5 }, new InventoryPrefabItemInfo { ItemID = "mana", Count = 10 } };
         var chestPage = Page(baseUI, "AltarChest", true).AddComponent<AltarChestPopup>();

@@ -33,6 +33,7 @@ public static partial class Scenes
         bridge.PriceItems = new[] { new InventoryItemInfo { ItemID = "seed", Count = 100 } };
         bridge.RewardItems = new[] { new InventoryPrefabItemInfo { ItemID = "voucher", Count = 2 } };
         Clouds(bridge, "bridge");
+        bridge.PopupTitle = Fields("bridge_title")[0];
         Node<SignSprite>(bridge.transform, "Sign", false).gameObject.AddComponent<SpriteRenderer>();
         Node<SpriteRenderer>(bridge.transform.Find("Sign"), "SignImage");
         var sign = bridge.GetComponentInChildren<SignSprite>(true);
@@ -44,6 +45,7 @@ public static partial class Scenes
         mine.RewardLevels = new[] { "2" };
         mine.EvailableMines = new[] { BuildingResourceType.Wood, BuildingResourceType.Mana };
         Clouds(mine, "mine");
+        mine.PopupTitle = Fields("mine_title")[0];
         var content = assistants.GetComponent<ContentAssistant>();
         content.prefabs.Add(MinePrefab("MineDefault"));
         foreach (BuildingResourceType type in System.Enum.GetValues(typeof(BuildingResourceType)))
@@ -58,6 +60,7 @@ public static partial class Scenes
         BuildCounters(baseUI.transform, content);
         BuildAltars(world, baseUI.transform, content);
         BuildDailyBonus(baseUI.transform, assistants);
+        BuildTasks(assistants, world, baseUI.transform, content);
 
         var present = Page(baseUI.transform, "win_Getting_Bonus", true).AddComponent<BonusPresentPopup>();
         Node<TextMeshProUGUI>(present.transform, "TitleText");

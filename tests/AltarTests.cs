@@ -4,21 +4,10 @@ using Xunit;
 
 public class AltarTests : Play
 {
-    LocalProfile Profile
-    {
-        get { return ProfileAssistant.main.local_profile; }
-    }
-
-    void OpenMap(int lastOpen)
-    {
-        Profile.last_open_level = Profile.current_level = lastOpen;
-        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.5");
-    }
-
     [Fact]
     public void GiftAltarFillsItsPageAndGivesItsRewardOnce()
     {
-        OpenMap(1);
+        OpenMap(0);
         var page = Flat(Run("tap 0 400", "wait 0.5", "show BaseUI/AltarPresent"));
         Assert.Contains("TitleText \"The shrine\"", page);
         Assert.Contains("mana|Icon [mana]|Count \"20\"", page);
@@ -34,7 +23,7 @@ public class AltarTests : Play
     public void QuestTakesItsPriceAndSendsTheStoneToItsAltar()
     {
         Profile["wood"] = 40;
-        OpenMap(2);
+        OpenMap(1);
         Assert.Contains("PriceItem|Icon [wood]|Count \"30\"", Flat(Run("tap 150 400", "wait 0.5", "show BaseUI/AltarQuest")));
         Run("click BaseUI/AltarQuest/Take", "wait 0.5");
         Assert.Equal(10, Profile["wood"]);
@@ -50,7 +39,7 @@ public class AltarTests : Play
     public void ChestIsPaidOpensAndItsRewardsLandOnTheCountersOrSendsAShortPlayerToBuyCoins()
     {
         Profile["seed"] = 30;
-        OpenMap(2);
+        OpenMap(1);
         Assert.Contains("Items|gem|Icon [gem]|Count \"5\"|mana|Icon [mana]|Count \"10\"|PriceText \"50\"", Flat(Run("tap 300 600", "wait 0.5", "show BaseUI/AltarChest")));
         Run("click BaseUI/AltarChest/Open", "wait 0.5");
         Assert.Equal("win_BuyCoins", UIAssistant.main.GetCurrentPage());
@@ -68,7 +57,7 @@ public class AltarTests : Play
     public void TraderSwapsWhenAffordableElseShowsItsHint()
     {
         Profile["wood"] = 10;
-        OpenMap(2);
+        OpenMap(1);
         var page = Flat(Run("tap 0 600", "wait 0.5", "show BaseUI/AltarTrading"));
         Assert.Contains("Buy (button off)", page);
         Assert.Contains("NotEnoughResources", page);
@@ -83,7 +72,7 @@ public class AltarTests : Play
     [Fact]
     public void HermitOpensItsLevelsPageAndPlayStartsItsLevel()
     {
-        OpenMap(3);
+        OpenMap(2);
         var page = Flat(Run("tap 150 600", "wait 0.5", "show BaseUI/AltarPlayLevel"));
         Assert.Contains("TitleText \"The hermit\"", page);
         Assert.Contains("seed|Count \"40\"", page);

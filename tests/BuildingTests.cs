@@ -6,20 +6,6 @@ using Xunit;
 
 public class BuildingTests : Play
 {
-    LocalProfile Profile
-    {
-        get { return ProfileAssistant.main.local_profile; }
-    }
-
-    // Levels up to this one passed, then the map.
-    string OpenMap(int passed)
-    {
-        for (int level = 1; level <= passed; level++)
-            Profile.levels[Level.GenerateLevelID(1, 0, level)].Stage = 1;
-        Profile.last_open_level = Profile.current_level = passed + 1;
-        return Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.5");
-    }
-
     T Building<T>(string name) where T : Building
     {
         return (T)LevelMap.main.mapBuildings.Find(x => x.name == name);

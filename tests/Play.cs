@@ -76,4 +76,18 @@ public abstract class Play
     {
         return string.Join("|", shown.Replace("\r", "").Split('\n').Select(x => x.Trim()));
     }
+
+    protected LocalProfile Profile
+    {
+        get { return ProfileAssistant.main.local_profile; }
+    }
+
+    // Levels up to this one passed, then the map.
+    protected string OpenMap(int passed, float wait = 0.5f)
+    {
+        for (int level = 1; level <= passed; level++)
+            Profile.levels[Level.GenerateLevelID(1, 0, level)].Stage = 1;
+        Profile.last_open_level = Profile.current_level = passed + 1;
+        return Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
+    }
 }

@@ -167,6 +167,11 @@ namespace UnityEngine
             return position;
         }
 
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            return new Ray(ScreenToWorldPoint(position), Vector3.forward);
+        }
+
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return position;

@@ -948,3 +948,18 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Vector3 origin;
+        public Vector3 direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TaskTests : Play
+{
+    TasksAssistant.TaskStates StateOf(int id)
+    {
+        return TasksAssistant.main.TaskLogicList.First(x => x.Params.Id == id).State;
+    }
+
+    [Fact]
+    public void TasksComeAsTheMapChangesAndAreDoneAndSaved()
+    {
+        Profile["seed"] = 150;
+        OpenMap(4, 3);
+        Assert.Equal(TasksAssistant.TaskStates.New, StateOf(1));
+        Assert.Equal(TasksAssistant.TaskStates.New, StateOf(9));
+        Assert.Equal(TasksAssistant.TaskStates.New, StateOf(5));
+        Assert.Equal(TasksAssistant.TaskStates.None, StateOf(2));
+        Assert.Contains("Badge|Dot", Flat(Run("show BaseUI/LevelList/LevelListUI/Tasks")));
+        var list = Flat(Run("click BaseUI/LevelList/LevelListUI/Tasks", "wait 0.5", "show BaseUI/TaskList"));
+        Assert.Contains("Title \"Build the Bridge\"", list);
+        Assert.Contains("Title \"Earn gold on levels 1 to 4\"", list);
+        Assert.DoesNotContain("Clear the mine", list);
+        Assert.DoesNotContain("Badge|Dot", Flat(Run("show BaseUI/LevelList/LevelListUI/Tasks")));
+
+        Run("click BaseUI/TaskList/Map", "wait 0.5", "tap 450 200", "wait 1", "click BaseUI/BuyBuilding/BuyBuildings/Buy", "wait 5");
+        Assert.Equal(TasksAssistant.TaskStates.Done, StateOf(1));
+        Restart();
+        Assert.Equal((int)TasksAssistant.TaskStates.Done, Profile.taskStates["1"]);
+    }
+
+    [Fact]
+    public void TappingATaskFliesToItsTargetAndALevelRangeCyclesItsLevels()
+    {
+        OpenMap(4, 3);
+        Run("click BaseUI/LevelList/LevelListUI/Tasks", "wait 0.5");
+        var cells = UIAssistant.main.GetCPanelByName("TaskList").GetComponentsInChildren<UnityEngine.UI.Button>().Where(x => x.name == "TaskCell(Clone)").ToList();
+        var bridge = cells.First(x => x.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == "Build the Bridge");
+        bridge.onClick.Invoke();
+        Run("wait 1");
+        Assert.Contains("TaskActivate", bridge.GetComponent<Animation>().played);
+        Assert.Equal(450f - LevelMap.main.mapCamera.transform.position.x, TasksAssistant.main.GetScreenOffsetX() * Screen.width, 1);
+        Assert.Contains("EffectForMap(Clone)", Run("show"));
+
+        var coins = cells.First(x => x.GetComponentInChildren<TMPro.TextMeshProUGUI>().text.StartsWith("Earn gold"));
+        coins.onClick.Invoke();
+        Run("wait 1");
+        float first = LevelMap.main.mapCamera.transform.position.x;
+        coins.onClick.Invoke();
+        Run("wait 1");
+        Assert.NotEqual(first, LevelMap.main.mapCamera.transform.position.x);
+        Assert.Contains("TaskDeactivate", bridge.GetComponent<Animation>().played);
+
+        Run("click BaseUI/TaskList/Map", "wait 0.5");
+        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+    }
+}
