@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using I2.Loc;
 
 /// <summary>
 /// Progress toward three tiers; aimArray holds the per-tier targets and isRewardToken marks which

@@ -47,6 +47,7 @@ public class FieldAssistant : MonoBehaviour
         profile.RefreshColors();
         profile.FixChipColorError(SessionAssistant.main.chipInfos.ToDictionary(x => x.name));
         ClearField();
+        PoolManager.main.CreatePools(PoolManager.PoolType.Game);
         FieldCreation = true;
         FieldAppeared = false;
         field = new Field { width = profile.width, height = profile.height, colorItems = profile.colorItems, wall_horizontal = profile.wall_horizontal, wall_vertical = profile.wall_vertical };
@@ -72,9 +73,17 @@ public class FieldAssistant : MonoBehaviour
         {
             Wall(wall, new Vector3(0.5f, 0f, 0f));
         }
+        foreach (var setting in settings.Where(x => !string.IsNullOrEmpty(x.block_type)))
+        {
+            GetNewBlock(Slot.GetSlot(setting.position), setting.block_type, setting.block_level);
+        }
         foreach (var setting in settings.OrderBy(x => x.position.y).ThenBy(x => x.position.x))
         {
             var slot = Slot.GetSlot(setting.position);
+            if (slot.block && !slot.block.CanItContainChip)
+            {
+                continue;
+            }
             if (string.IsNullOrEmpty(setting.chip))
             {
                 GetNewChip(slot, "SimpleChip", FreeColor(slot), false);
@@ -163,6 +172,20 @@ public class FieldAssistant : MonoBehaviour
         return chip;
     }
 
+    /// <summary>
+    /// A block of the type, with that many layers, over the slot.
+    /// </summary>
+    public IBlock GetNewBlock(Slot slot, string type, int level)
+    {
+        var block = Instantiate(ContentAssistant.main.GetPrefab(type), slot.transform).GetComponent<IBlock>();
+        block.name = type;
+        block.Level = Mathf.Max(1, level);
+        slot.block = block;
+        block.slot = slot;
+        block.Initialize();
+        return block;
+    }
+
     public Chip AddPowerup(int2 coord, string type)
     {
         var slot = Slot.GetSlot(coord);
@@ -181,6 +204,7 @@ public class FieldAssistant : MonoBehaviour
             Destroy(Slot.folder.gameObject);
         }
         Slot.all.Clear();
+        PoolManager.main.ClearPools();
         FieldAppeared = false;
     }
 }

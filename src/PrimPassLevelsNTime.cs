@@ -1,8 +1,3 @@
-using Game;
-using Game.Map;
-using Main.UI;
-using Sellelor.Actions;
-using ProfileDatas;
 using System;
 using System.Collections.Generic;
 using System.Linq;

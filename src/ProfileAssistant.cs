@@ -8,6 +8,8 @@ public class ProfileAssistant : MonoBehaviour
     public static ProfileAssistant main;
 
     public LocalProfile local_profile;
+    // Shows the field objects' debug marks.
+    public bool DebugMode;
 
     public LocalProfile RealLocalProfile
     {

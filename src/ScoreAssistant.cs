@@ -39,6 +39,10 @@ public class ScoreAssistant : MonoBehaviour
         var chip = obj as AChipBase;
         int score = objectScore * (chip ? chip.GetPotencial() : 1) * Mathf.Max(1, SessionAssistant.main.combo);
         SessionAssistant.main.score += score;
+        if (obj.destroyed)
+        {
+            SessionAssistant.main.OnObjectDestroyed(obj);
+        }
 
         var popup = new GameObject("Score", typeof(RectTransform));
         popup.transform.SetParent(Slot.folder, false);

@@ -359,6 +359,7 @@ public class SessionAssistant : MonoBehaviour
                 EventCounter();
                 foreach (var chip in matched)
                 {
+                    HitNearBlocks(chip.slot);
                     chip.logic.SetScoreForShow(DestroyByWho.Match, combo);
                     chip.DestroyChip();
                 }
@@ -415,6 +416,42 @@ public class SessionAssistant : MonoBehaviour
     public void AddExtraTime()
     {
         timeLeft += extraTime;
+    }
+
+    // A match next to a block that breaks so hits it, once a block an event.
+    void HitNearBlocks(Slot slot)
+    {
+        foreach (var side in Berry.Utils.Utils.allSides)
+        {
+            var near = slot[side];
+            if (near && near.block && near.block.CanBeCrushedByNearSlot)
+            {
+                near.block.SetScoreForShow(DestroyByWho.Match, combo);
+                near.block.Hit(false);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A destroyed field object of a goal's kind counts it down.
+    /// </summary>
+    public void OnObjectDestroyed(FieldObject obj)
+    {
+        FieldTarget target;
+        if (Enum.TryParse(obj.ObjectName, out target))
+        {
+            Timing.RunCoroutine(CountDownRoutine((int)target));
+        }
+    }
+
+    // A frame later, so that the last one of a goal still flies to it.
+    IEnumerator<float> CountDownRoutine(int target)
+    {
+        yield return Timing.WaitForOneFrame;
+        if (FieldTargetCounts[target] > 0)
+        {
+            FieldTargetCounts[target]--;
+        }
     }
 
     bool IsTargetReached()

@@ -8,7 +8,7 @@ using FieldTarget = GameCoreLogic.Model.Levels.FieldTarget;
 
 public static partial class Scenes
 {
-    static readonly FieldTarget[] FieldGoals = { FieldTarget.Block, FieldTarget.Jelly };
+    static readonly FieldTarget[] FieldGoals = { FieldTarget.Block, FieldTarget.Jelly, FieldTarget.Mole };
     static readonly string[] ResourceNames = { "Wood", "Mana", "Gem" };
 
     /// <summary>The HUD's goals: a colour bar whose items count down, and one goal a target.</summary>
@@ -34,8 +34,9 @@ public static partial class Scenes
         foreach (var target in FieldGoals)
         {
             var goal = Goal(target.ToString(), target);
-            var indicator = Node<TargetIndicator>(goal.transform, "Goal");
+            var indicator = Node<TargetIndicator>(goal.transform, "Target" + target);
             indicator.ImageCompleted = Node(indicator.transform, "Tick", false);
+            Node(indicator.transform, "Icon");
             Word(indicator.transform, "Left", "left_" + target).update = true;
             prefabs.Add(goal);
         }

@@ -60,7 +60,7 @@ public abstract class Play
     // Colours every chip so that no line stands: (x + 2y) mod 4.
     protected static void Paint()
     {
-        foreach (var slot in Slot.all.Values)
+        foreach (var slot in Slot.all.Values.Where(x => x.chip))
             slot.chip.id = (slot.coord.x + 2 * slot.coord.y) % 4;
     }
 
