@@ -156,15 +156,16 @@ public class FieldAssistant : MonoBehaviour
     }
 
     /// <summary>
-    /// A new chip of the type in the slot (a random colour for -1), coming from above the slot
+    /// A new chip of the type in the slot (a random colour for -1, none for a type without colour), coming from above the slot
     /// when falling in.
     /// </summary>
     public Chip GetNewChip(Slot slot, string type, int color, bool fromAbove)
     {
         var chip = Instantiate(ContentAssistant.main.GetPrefab(type), slot.transform).GetComponent<Chip>();
         chip.name = chip.chipType = type;
-        chip.id = color < 0 ? Random.Range(0, field.colorItems.Count) : color;
-        chip.GetComponentInChildren<SpriteRenderer>().sprite = Sprite.Blank((type == "SimpleChip" ? "" : type + " ") + field.colorItems[chip.id].colorName);
+        bool colored = SessionAssistant.main.chipInfos.Exists(x => x.name == type && x.color);
+        chip.id = color < 0 && colored ? Random.Range(0, field.colorItems.Count) : colored ? color : -1;
+        chip.GetComponentInChildren<SpriteRenderer>().sprite = Sprite.Blank(!colored ? type : (type == "SimpleChip" ? "" : type + " ") + field.colorItems[chip.id].colorName);
         chip.slot = slot;
         var up = Utils.SideOffset(Utils.MirrorSide(slot.slotGravity.gravityDirection));
         chip.transform.localPosition = fromAbove ? new Vector3(up.x, up.y, 0f) * ProjectParameters.main.slot_offset : Vector3.zero;
@@ -194,6 +195,36 @@ public class FieldAssistant : MonoBehaviour
             slot.chip.HideChip(true);
         }
         return GetNewChip(slot, type, -1, false);
+    }
+
+    /// <summary>
+    /// A new chip of the type and colour in the slot at coord, coming from pos.
+    /// </summary>
+    public void GetNewBomb(int2 coord, string type, Vector3 pos, int color)
+    {
+        GetNewChip(Slot.GetSlot(coord), type, color, false).transform.position = pos;
+    }
+
+    /// <summary>
+    /// Hits the block at coord, and its jelly with jelly set.
+    /// </summary>
+    public void CrushBlockAndJelly(int2 coord, bool force, DestroyByWho who, bool jelly = true)
+    {
+        var slot = Slot.GetSlot(coord);
+        if (slot && slot.block)
+        {
+            slot.block.SetScoreForShow(who, 1);
+            slot.block.Hit(force);
+        }
+        if (jelly)
+        {
+            JellyCrush(coord);
+        }
+    }
+
+    // No level of the game lays jelly on its slots, so there is none to crush.
+    public void JellyCrush(int2 coord)
+    {
     }
 
     public void ClearField()

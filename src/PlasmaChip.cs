@@ -37,7 +37,12 @@ public class PlasmaChip : AChipBase, IAnimateChip
         }
         ShowScore();
         chip.DestroyChip();
-        yield return Timing.WaitUntilDone(PlasmaMixRoutine(chip, string.Empty).CancelWith(gameObject));
+        // A hit plasma travels away from a neighbouring chip.
+        Slot near = Utils.allSides.Select(x => chip.slot[x]).FirstOrDefault(x => x && x.chip);
+        if (!near) {
+            yield break;
+        }
+        yield return Timing.WaitUntilDone(PlasmaMixRoutine(near.chip, string.Empty).CancelWith(gameObject));
     }
 
     public override List<Chip> GetDangeredChips(List<Chip> stack)

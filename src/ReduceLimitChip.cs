@@ -145,7 +145,7 @@ public class ReduceLimitChip : AChipBase, IAnimateChip
         }
 
         uiPart.transform.position = myPosition;
-        yield return Timing.WaitUntilDone(ObjectMoverArc.MoveToGORoutine(uiPart, delegate { return target; })
+        yield return Timing.WaitUntilDone(ObjectMoverArc.MoveToGORoutine(uiPart, delegate { return target; }, null)
             .CancelWith(uiPart));
 
         uiPart.transform.position = targetPos;

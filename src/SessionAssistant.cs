@@ -197,7 +197,13 @@ public class SessionAssistant : MonoBehaviour
             yield return null;
         }
         var matched = FindMatches();
-        if (!matched.Contains(first) && !matched.Contains(second))
+        var plasma = first.logic is PlasmaChip ? first : second.logic is PlasmaChip ? second : null;
+        if (plasma)
+        {
+            // A plasma mixes with the chip it is swapped with.
+            plasma.SendMessage("PlasmaMix", new MixMessage { Secondary = plasma == first ? second : first, ChipFrom = first, ChipTo = second });
+        }
+        if (!plasma && !matched.Contains(first) && !matched.Contains(second))
         {
             Swap(a, b);
             while (!first.IsResting || !second.IsResting)
@@ -298,6 +304,8 @@ public class SessionAssistant : MonoBehaviour
 
     public void TimeBombFinishGame()
     {
+        MapEventAssistant.main.RemoveEvent(MapEventNames.TimeBombPopup);
+        UIAssistant.main.ShowPage("LevelLose");
         EndLevel(false);
     }
 

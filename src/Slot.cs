@@ -18,6 +18,7 @@ public class Slot : MonoBehaviour
     public SlotTeleport slotTeleport;
     public bool teleportTarget;
     public IBlock block;
+    public Jam jam;
 
     Chip mChip;
 

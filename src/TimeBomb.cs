@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using MEC;
 using Berry.Utils;
-using UnityEngine.Assertions;
 
 [RequireComponent(typeof(Chip))]
 public class TimeBomb : IRealBomb, IAnimateChip

@@ -23,18 +23,21 @@ public static partial class Scenes
         content.prefabs.Add(ChipPrefab<SimpleChip>("SimpleChip"));
         content.prefabs.Add(ChipPrefab<HLineBomb>("HLineBomb"));
         content.prefabs.Add(ChipPrefab<VLineBomb>("VLineBomb"));
-        foreach (var type in new[] { "SimpleChip", "HLineBomb", "VLineBomb", "FadingChip" })
+        foreach (var type in new[] { "SimpleChip", "HLineBomb", "VLineBomb", "FadingChip", "TimeBomb", "ReduceLimitChip" })
             session.chipInfos.Add(new SessionAssistant.ChipInfo { name = type, color = true });
         BuildBlocks(content, assistants.GetComponent<PoolManager>(), assistants.GetComponent<AudioAssistant>());
+        BuildChips(content, session, assistants.GetComponent<AudioAssistant>());
 
         var page = Page(baseUI.transform, "Field", false);
         page.AddComponent<FieldUISingleton>();
         var moves = Limit(page.transform, "Moves", LevelData.UsefulStat.Moves, "moves", "Moves: {0}");
         moves.gameObject.AddComponent<FlyerTarget>().flyerType = IconFlyer.FlyerType.Moves;
         moves.tag = "FlyerTarget";
+        FlyerIcon(moves.transform);
         var time = Limit(page.transform, "Time", LevelData.UsefulStat.Time, "time", "Time: {0}");
         time.gameObject.AddComponent<FlyerTarget>().flyerType = IconFlyer.FlyerType.Time;
         time.tag = "FlyerTarget";
+        FlyerIcon(time.transform);
         var area = Node<Animation>(time.transform, "TimerArea");
         area.clip = new AnimationClip("TimerArea", 0.3f);
         area.AddClip(area.clip, "TimerArea");
@@ -81,6 +84,14 @@ public static partial class Scenes
         label.update = true;
         mask.gameObject.SetActive(true);
         return label;
+    }
+
+    // The icon that a bonus flies to, nodding when it lands.
+    static void FlyerIcon(Transform limit)
+    {
+        var icon = Node<Animation>(limit, "Icon");
+        icon.clip = new AnimationClip("Bonus", 0.3f);
+        icon.AddClip(icon.clip, "Bonus");
     }
 
     static GameObject TimerIcon()

@@ -8,9 +8,7 @@ public class BlockTests : Play
     // a shell at 1,5, a bubble at 7,5, a ghost at 4,6 and a fading chip at 0,7.
     public BlockTests()
     {
-        Profile.CurrentMap = 2;
-        Profile.worlds[2].State = MapCardState.Unlocked;
-        StartLevel(6, 150);
+        StartSecondWorldLevel(6, 150);
     }
 
     // A line of three at row 2 (x 3 to 5), over the mole.

@@ -52,6 +52,14 @@ public abstract class Play
         Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap " + x + " 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
     }
 
+    // Opens a level of the second world, unlocked.
+    protected void StartSecondWorldLevel(int number, float x)
+    {
+        Profile.CurrentMap = 2;
+        Profile.worlds[2].State = MapCardState.Unlocked;
+        StartLevel(number, x);
+    }
+
     protected static Chip At(int x, int y)
     {
         return Slot.GetSlot(new int2(x, y)).chip;
@@ -60,7 +68,7 @@ public abstract class Play
     // Colours every chip so that no line stands: (x + 2y) mod 4.
     protected static void Paint()
     {
-        foreach (var slot in Slot.all.Values.Where(x => x.chip))
+        foreach (var slot in Slot.all.Values.Where(x => x.chip && x.chip.IsColored()))
             slot.chip.id = (slot.coord.x + 2 * slot.coord.y) % 4;
     }
 

@@ -35,6 +35,12 @@ public class int2
         return new int2(a.x * b, a.y * b);
     }
 
+    /// <summary>Whether the point lies in the rectangle, bounds included.</summary>
+    public bool IsItHit(int minX, int minY, int maxX, int maxY)
+    {
+        return x >= minX && x <= maxX && y >= minY && y <= maxY;
+    }
+
     public override string ToString()
     {
         return "(" + x + ", " + y + ")";
