@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Berry.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -145,6 +147,16 @@ public class Chip : MonoBehaviour
         logic.ShowScore();
         SessionAssistant.main.OnChipDestroyed(this);
         logic.SendStartDestructionEvent();
+        if (logic.TrailerAnchor && logic.TrailerAnchor.childCount > 0)
+        {
+            // The trailer fires and rides on to another object of the field.
+            logic.LaunchTrailer();
+            var next = Slot.all.Values.Select(x => x.GetTopFieldObject()).Where(x => x && !x.destroying && x.TrailerAnchor && x.TrailerAnchor.childCount == 0).ToList().GetRandom();
+            if (next)
+            {
+                TrailerAssistant.TryReplaceTrailers(logic, next);
+            }
+        }
         logic.Hit();
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -13,6 +14,11 @@ public class ContentAssistant : MonoBehaviour
     void Awake()
     {
         main = this;
+    }
+
+    public IEnumerable<string> GetPrefabsNamesByPrefix(string prefix)
+    {
+        return prefabs.Where(x => x.name.StartsWith(prefix)).Select(x => x.name);
     }
 
     public GameObject GetPrefab(string name)

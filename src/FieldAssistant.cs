@@ -93,6 +93,20 @@ public class FieldAssistant : MonoBehaviour
                 GetNewChip(slot, setting.chip, setting.color_id, false);
             }
         }
+        foreach (var setting in settings.Where(x => x.teleports.Count > 0))
+        {
+            var slot = Slot.GetSlot(setting.position);
+            var portal = slot.gameObject.AddComponent<SlotTeleport>();
+            portal.slot = slot;
+            slot.slotTeleport = portal;
+            portal.targets_postions = setting.teleports;
+            portal.Initialize();
+        }
+        TrailerAssistant.CreateNewTrailers();
+        foreach (var setting in settings.Where(x => !string.IsNullOrEmpty(x.TrailerItemId)))
+        {
+            TrailerAssistant.TryCreateNewTrailer(Slot.GetSlot(setting.position).GetTopFieldObject(), setting.TrailerItemId, false);
+        }
         FieldCreation = false;
         GamePauseController.main.AddSlots();
         while (CPanel.uiAnimation > 0)
@@ -195,6 +209,36 @@ public class FieldAssistant : MonoBehaviour
             slot.chip.HideChip(true);
         }
         return GetNewChip(slot, type, -1, false);
+    }
+
+    /// <summary>
+    /// A power-up of the type and colour (a random one for -1), coming from pos, in the place of
+    /// the chip of slot, or of a random simple chip's when slot is null; null if there is none.
+    /// </summary>
+    public Chip AddPowerupFromPosition(string type, Vector3 pos, Slot slot, int color)
+    {
+        slot = slot ?? Slot.all.Values.Where(x => x.chip && x.chip.chipType == "SimpleChip" && !x.chip.busy && !x.chip.destroying).ToList().GetRandom();
+        if (!slot)
+        {
+            return null;
+        }
+        slot.chip.HideChip(true);
+        var chip = GetNewChip(slot, type, color, false);
+        chip.transform.position = pos;
+        return chip;
+    }
+
+    /// <summary>
+    /// A free bird at pos, in no slot, of the colour (none for -1).
+    /// </summary>
+    public Chip AddFreeBirdFromPosition(Vector3 pos, int color)
+    {
+        var bird = Instantiate(ContentAssistant.main.GetPrefab("Ladybird"), Slot.folder).GetComponent<Chip>();
+        bird.name = bird.chipType = "Ladybird";
+        bird.id = color;
+        bird.transform.position = pos;
+        bird.logic.Initialize();
+        return bird;
     }
 
     /// <summary>

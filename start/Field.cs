@@ -26,7 +26,7 @@ public static partial class Scenes
         foreach (var type in new[] { "SimpleChip", "HLineBomb", "VLineBomb", "FadingChip", "TimeBomb", "ReduceLimitChip" })
             session.chipInfos.Add(new SessionAssistant.ChipInfo { name = type, color = true });
         BuildBlocks(content, assistants.GetComponent<PoolManager>(), assistants.GetComponent<AudioAssistant>());
-        BuildChips(content, session, assistants.GetComponent<AudioAssistant>());
+        BuildChips(assistants);
 
         var page = Page(baseUI.transform, "Field", false);
         page.AddComponent<FieldUISingleton>();
@@ -110,6 +110,7 @@ public static partial class Scenes
         prefab.AddComponent<Animation>().AddClip(new AnimationClip("Destroying", 0.2f), "Destroying");
         var sprite = Node<ChipPhysics>(prefab.transform, "Sprite");
         sprite.gameObject.AddComponent<SpriteRenderer>();
+        Node(prefab.transform, "TrailerAnchor");
         return prefab;
     }
 }

@@ -43,9 +43,10 @@ public static partial class Scenes
         foreach (var resource in ResourceNames)
         {
             var goal = Goal(resource, (FieldTarget)System.Enum.Parse(typeof(FieldTarget), "Resource" + resource));
-            var mask = Node<ResourceTargetMask>(goal.transform, "Goal");
+            var mask = Node<ResourceTargetMask>(goal.transform, "Target" + resource.ToLower());
             mask.ItemID = resource.ToLower();
             mask.Counter = Node<TextMeshProUGUI>(mask.transform, "Count");
+            mask.Counter.gameObject.AddComponent<CounterIncrementer>();
             prefabs.Add(goal);
         }
         layout.targetPrefabs = prefabs.ToArray();

@@ -74,7 +74,9 @@ public class ChipTests : Play
     [Fact]
     public void SwappedPlasmaLaysBombsAlongItsWay()
     {
-        Run(Drag(5, 5, 4, 5), "wait 3");
+        // The bombs take random colours; with this seed they make no line once laid.
+        Random.InitState(2);
+        Run(Drag(5, 5, 4, 5), "wait 1");
         Assert.Equal("VLineBomb", TypeAt(4, 5));
         Assert.Equal("VLineBomb", TypeAt(3, 5));
         Assert.Equal("VLineBomb", TypeAt(2, 5));

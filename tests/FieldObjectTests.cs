@@ -1,0 +1,58 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FieldObjectTests : Play
+{
+    // Level 8, the second world's, has a portal at 3,4 to 3,3 under a wall, a wood trailer at 5,1
+    // and trailers on 10% of its cells.
+    public FieldObjectTests()
+    {
+        StartSecondWorldLevel(8, 450);
+        Paint();
+    }
+
+    static int Trailers()
+    {
+        return ObjectBuffer.main.GetObjectsOfType<Trailer>().Count;
+    }
+
+    [Fact]
+    public void PortalSendsItsChipToTheEmptiedTarget()
+    {
+        var portal = At(3, 4);
+        At(4, 3).id = At(3, 3).id;
+        Run(Drag(5, 4, 5, 3), "wait 2");
+        Assert.Same(portal, At(3, 3));
+        Assert.NotNull(At(3, 4));
+    }
+
+    [Fact]
+    public void HitTrailerFlysItsResourceToTheGoalAndRidesOn()
+    {
+        Assert.Equal(5, Trailers());
+        var carrier = At(5, 1);
+        At(5, 1).id = At(4, 1).id;
+        Run(Drag(6, 2, 6, 1), "wait 3");
+        Assert.Equal(1, SessionAssistant.main.buildingInventory["wood"]);
+        Assert.Contains("Targetwood|Count \"1\"", Flat(Run("show BaseUI/Field/Targets")));
+        Assert.Equal(5, Trailers());
+    }
+
+    [Fact]
+    public void HousesLaunchABirdAndABombFromTheirCellsAndSetThemOff()
+    {
+        // Level 9 has a bird house at 0,5 and a bomb house at 5,5; each swap sets them going.
+        Restart();
+        StartSecondWorldLevel(9, 600);
+        Paint();
+        At(1, 0).id = At(0, 0).id;
+        Run(Drag(2, 1, 2, 0), "wait 0.5");
+        Assert.Single(Ladybird.BirdsInAir);
+        Assert.Single(Object.FindObjectsOfType<VLineBomb>());
+        Run("wait 1.5");
+        Assert.Empty(Ladybird.BirdsInAir);
+        Assert.Empty(Object.FindObjectsOfType<VLineBomb>());
+        Assert.Equal(2, Slot.all.Values.Count(x => x.chip && x.chip.chipType.EndsWith("House")));
+    }
+}
