@@ -7,6 +7,19 @@ public class AnalyticsAssistant : MonoBehaviour
 {
     public static AnalyticsAssistant main;
 
+    /// <summary>
+    /// What the player did in the level played.
+    /// </summary>
+    public class LevelInfo
+    {
+        public void SetBonusesUsed(string id)
+        {
+            Debug.LogFormat("Analytics: level {0} bonus used {1}", LevelProfile.main.level, id);
+        }
+    }
+
+    public LevelInfo CurrentLevelInfo = new LevelInfo();
+
     void Awake()
     {
         main = this;

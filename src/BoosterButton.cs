@@ -1,4 +1,3 @@
-using Berry.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -28,6 +28,16 @@ public class CallMapTutorial : MonoBehaviour
         return MapCutScene.main && !MapCutScene.isPlaying && NotShown(index).Count > 0;
     }
 
+    /// <summary>
+    /// The tutorials at the indexes, one after the other.
+    /// </summary>
+    public void OpenMapObjTutorCustomSequence(List<int> indexes)
+    {
+        var types = indexes.SelectMany(NotShown).ToList();
+        types.ForEach(MapCutScene.main.DeactivateTutorial);
+        MapCutScene.main.PlayScenario(types);
+    }
+
     public void OpenMapObjTutorial(int index)
     {
         var types = NotShown(index);

@@ -14,6 +14,9 @@ public class Chip : MonoBehaviour
         get { return ObjectBuffer.main.GetObjectsOfType<Chip>().FindAll(x => x.busy); }
     }
 
+    // The colours' names, by colour index: the suffix of a coloured power-up's content name.
+    public static string[] chipTypes = { "Red", "Green", "Blue", "Yellow", "Purple", "Orange" };
+
     // Colour index into the level's colours; -1 for an uncoloured chip.
     public int id = -1;
     public string chipType = "SimpleChip";

@@ -29,6 +29,22 @@ public class ContentAssistant : MonoBehaviour
         return prefab ? Instantiate(prefab) : null;
     }
 
+    public GameObject GetItem(string name, Vector3 position)
+    {
+        var item = GetItem(name);
+        if (item)
+        {
+            item.transform.position = position;
+        }
+        return item;
+    }
+
+    public T GetItem<T>(string name, Vector3 position) where T : Component
+    {
+        var item = GetItem(name, position);
+        return item ? item.GetComponent<T>() : null;
+    }
+
     public T GetItem<T>(string name) where T : Component
     {
         var item = GetItem(name);

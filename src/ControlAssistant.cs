@@ -45,6 +45,22 @@ public class ControlAssistant : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The slot under the touch, or null.
+    /// </summary>
+    public Slot GetSlotFromTouch()
+    {
+        return SlotAt(GetVectorFromTouch());
+    }
+
+    /// <summary>
+    /// Where the touch is on the field.
+    /// </summary>
+    public Vector2 GetVectorFromTouch()
+    {
+        return SessionAssistant.main.FieldCamera.ScreenToWorldPoint(Input.mousePosition);
+    }
+
     static Slot SlotAt(Vector2 point)
     {
         float half = ProjectParameters.main.slot_offset * 0.5f;

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Berry.Utils;
+using MEC;
 using UnityEngine;
 
 /// <summary>
@@ -39,6 +40,7 @@ public class FieldAssistant : MonoBehaviour
         SessionAssistant.main.StartSession();
         UIAssistant.main.ShowPage("Field");
         StartCoroutine(CreateField());
+        SUBoosterList.Show();
     }
 
     IEnumerator CreateField()
@@ -194,6 +196,94 @@ public class FieldAssistant : MonoBehaviour
             slot.chip.HideChip(true);
         }
         return GetNewChip(slot, type, -1, false);
+    }
+
+    /// <summary>
+    /// Turns a plain chip into the power-up, keeping its colour.
+    /// </summary>
+    public void AddPowerupToUncoloredChip(string powerup, bool random)
+    {
+        var chip = GetFreeUncoloredChip(random);
+        if (chip)
+        {
+            GetNewBomb(chip.GetSlot().coord, powerup, chip.transform.position, chip.chip.id);
+        }
+    }
+
+    /// <summary>
+    /// A plain chip that rests free in a slot with no block, or null.
+    /// </summary>
+    public SimpleChip GetFreeUncoloredChip(bool random)
+    {
+        var chips = Slot.all.Values.Where(x => x.chip && !x.block && x.chip.chipType == "SimpleChip" && x.chip.FreeForCatch)
+            .Select(x => x.chip.logic as SimpleChip).Where(x => x).ToList();
+        return chips.Count == 0 ? null : random ? chips.GetRandom() : chips[0];
+    }
+
+    /// <summary>
+    /// A power-up of the colour in place of the slot's chip, coming from the position.
+    /// </summary>
+    public Chip GetNewBomb(int2 coord, string type, Vector3 position, int color)
+    {
+        var slot = Slot.GetSlot(coord);
+        if (slot.chip)
+        {
+            slot.chip.HideChip(true);
+        }
+        var bomb = GetNewChip(slot, type, color, false);
+        bomb.transform.position = position;
+        return bomb;
+    }
+
+    /// <summary>
+    /// Hits what covers the slot: its block, else its chip when crushChip.
+    /// </summary>
+    public void BlockCrush(int2 coord, bool force, DestroyByWho byWho, bool crushChip = false)
+    {
+        var slot = Slot.GetSlot(coord);
+        FieldObject target = !slot ? null : slot.block != null ? slot.block : crushChip && slot.chip ? slot.chip.logic : null;
+        if (target && !target.destroying)
+        {
+            target.SetScoreForShow(byWho);
+            target.Hit(force);
+        }
+    }
+
+    /// <summary>
+    /// Hits the slot's cover as BlockCrush does, and its jelly.
+    /// </summary>
+    public void CrushBlockAndJelly(int2 coord, bool force, DestroyByWho byWho, bool crushChip = false)
+    {
+        BlockCrush(coord, force, byWho, crushChip);
+        JellyCrush(coord);
+    }
+
+    public void JellyCrush(int2 coord)
+    {
+        var slot = Slot.GetSlot(coord);
+        if (slot && slot.jelly && !slot.jelly.destroying)
+        {
+            slot.jelly.Hit(false);
+        }
+    }
+
+    /// <summary>
+    /// The field shakes a moment.
+    /// </summary>
+    public void ShakeField()
+    {
+        Timing.RunCoroutine(ShakeRoutine());
+    }
+
+    IEnumerator<float> ShakeRoutine()
+    {
+        var home = fieldRoot.localPosition;
+        for (int i = 0; i < 6; i++)
+        {
+            fieldRoot.localPosition = home + Random.insideUnitSphere * 5f;
+            yield return Timing.WaitForOneFrame;
+        }
+        fieldRoot.localPosition = home;
     }
 
     public void ClearField()

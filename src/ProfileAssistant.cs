@@ -10,6 +10,8 @@ public class ProfileAssistant : MonoBehaviour
     public LocalProfile local_profile;
     // Shows the field objects' debug marks.
     public bool DebugMode;
+    // Every booster is open, whatever the player has had.
+    public bool UnlockAllBoosters;
 
     public LocalProfile RealLocalProfile
     {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameCore;
 using Berry.Utils;
 
 public class SUBoosterLauncher : MonoBehaviour

@@ -182,7 +182,7 @@ public class SUBoosterList : MonoBehaviour
             yield return 0f;
 
         string pageName = "SUBoostersOnStartLevel";
-        UIAssistant.main.ShowPage(pageName, false, false);
+        UIAssistant.main.ShowPage(pageName, false, true);
         GameObject page = GameObject.Find(pageName);
         if (!page)
             yield break;

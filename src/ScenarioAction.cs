@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CutScene;
+using static CutScene;
 
 
 

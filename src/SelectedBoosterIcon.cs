@@ -1,5 +1,3 @@
-using JalvitoAudio;
-using Lean.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -29,6 +29,8 @@ public class SessionAssistant : MonoBehaviour
     public class ChipInfo
     {
         public string name;
+        // The chip's content item; a coloured one's name goes on with its colour's name.
+        public string contentName;
         public bool color;
     }
 
@@ -62,6 +64,12 @@ public class SessionAssistant : MonoBehaviour
     // Moves or seconds a continue adds.
     public int extraMoves = 5;
     public int extraTime = 15;
+    // A booster or the level's start boosters are at work: no swap and no other booster meanwhile.
+    public bool CriticalOperation;
+    // Holds the level's tutorial while the start boosters fly in.
+    public bool NeedDelayCutScene;
+    // The time limit stands still.
+    public bool timeIsFreeze;
 
     int mMovementId;
     bool mSwapping;
@@ -151,6 +159,21 @@ public class SessionAssistant : MonoBehaviour
         eventCount++;
     }
 
+    public List<SugarChip> FindSugar()
+    {
+        return ObjectBuffer.main.GetObjectsOfType<Chip>().Select(x => x.logic as SugarChip).Where(x => x).ToList();
+    }
+
+    public List<Chip> FindTimeBombs()
+    {
+        return ObjectBuffer.main.GetObjectsOfType<Chip>().FindAll(x => x.chipType == "TimeBomb" && !x.destroying);
+    }
+
+    public List<Chip> FindPowerups()
+    {
+        return ObjectBuffer.main.GetObjectsOfType<Chip>().FindAll(x => x.logic is IBomb);
+    }
+
     public void OnChipDestroyed(Chip chip)
     {
         if (chip.IsColored() && chip.id < countOfEachTargetCount.Length && countOfEachTargetCount[chip.id] > 0)
@@ -176,7 +199,7 @@ public class SessionAssistant : MonoBehaviour
     /// </summary>
     public bool SwapByPlayer(Slot a, Slot b)
     {
-        if (!isPlaying || !interaction || !a.chip || !b.chip || a.block || b.block || FieldAssistant.main.IsWall(a, b)
+        if (!isPlaying || !interaction || CriticalOperation || !a.chip || !b.chip || a.block || b.block || FieldAssistant.main.IsWall(a, b)
             || !a.chip.logic.Swapable || !b.chip.logic.Swapable || !CanIWait())
         {
             return false;
@@ -474,7 +497,7 @@ public class SessionAssistant : MonoBehaviour
         while (!limitationRoutineIsOver && !targetRoutineIsOver)
         {
             yield return Timing.WaitForOneFrame;
-            if (isPlaying && !reachedTheTarget && timeLeft > 0f)
+            if (isPlaying && !reachedTheTarget && !timeIsFreeze && timeLeft > 0f)
             {
                 timeLeft -= Time.deltaTime;
             }

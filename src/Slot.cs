@@ -18,6 +18,7 @@ public class Slot : MonoBehaviour
     public SlotTeleport slotTeleport;
     public bool teleportTarget;
     public IBlock block;
+    public FieldObject jelly;
 
     Chip mChip;
 
@@ -44,6 +45,21 @@ public class Slot : MonoBehaviour
             if (value)
             {
                 value.slot = this;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Held for a booster that aims at it: what lies on top stays put.
+    /// </summary>
+    public bool Freezed
+    {
+        set
+        {
+            var obj = GetTopFieldObject();
+            if (obj)
+            {
+                obj.Freezed = value;
             }
         }
     }

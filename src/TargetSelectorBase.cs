@@ -13,12 +13,15 @@ public class TargetSelectorBase : MonoBehaviour
     {
         // Object names never picked.
         public List<string> IgnoreList = new List<string>();
+        // At most this many slots are picked; 0 for no limit.
+        public int MaxCount;
     }
 
     public Settings SearchSettings = new Settings();
 
     /// <summary>
-    /// The slots, other than from and the excluded, whose top object may be picked, in random order.
+    /// The slots, other than from and the excluded, whose top object may be picked, in random order,
+    /// at most MaxCount of them.
     /// </summary>
     public virtual List<Slot> FindSlots(Slot from = null, List<Slot> exclude = null)
     {
@@ -26,6 +29,7 @@ public class TargetSelectorBase : MonoBehaviour
             .Where(x => x != from && (exclude == null || !exclude.Contains(x)))
             .Where(x => x.GetTopFieldObject() && !SearchSettings.IgnoreList.Contains(x.GetTopFieldObject().ObjectName) && CanSelectObject(null, x.GetTopFieldObject(), true))
             .OrderBy(x => UnityEngine.Random.value)
+            .Take(SearchSettings.MaxCount > 0 ? SearchSettings.MaxCount : int.MaxValue)
             .ToList();
     }
 

@@ -1,5 +1,4 @@
 using Berry.Utils;
-using ModestTree;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -24,7 +24,7 @@ public static partial class Scenes
         content.prefabs.Add(ChipPrefab<HLineBomb>("HLineBomb"));
         content.prefabs.Add(ChipPrefab<VLineBomb>("VLineBomb"));
         foreach (var type in new[] { "SimpleChip", "HLineBomb", "VLineBomb", "FadingChip" })
-            session.chipInfos.Add(new SessionAssistant.ChipInfo { name = type, color = true });
+            session.chipInfos.Add(new SessionAssistant.ChipInfo { name = type, contentName = type, color = true });
         BuildBlocks(content, assistants.GetComponent<PoolManager>(), assistants.GetComponent<AudioAssistant>());
 
         var page = Page(baseUI.transform, "Field", false);
@@ -47,6 +47,7 @@ public static partial class Scenes
         foreach (var star in new[] { StarType.First, StarType.Second, StarType.Third })
             Node<ScoreBarNotch>(bar.transform, star + "Star").star = star;
         HudGoals(page.transform);
+        BuildBoosterBar(page.transform, content, assistants.GetComponent<AudioAssistant>());
         var combo = Node<ComboFeedback>(page.transform, "Combo", false);
         var cheer = combo.gameObject.AddComponent<Animation>();
         cheer.clip = new AnimationClip("Combo", 1f);

@@ -18,8 +18,8 @@ namespace Berry.Utils
             return collection.ElementAt(UnityEngine.Random.Range(0, collection.Count));
         }
 
-        /// <summary>Waits until the condition holds, checking it every delay seconds.</summary>
-        public static IEnumerator WaitFor(Func<bool> condition, float delay)
+        /// <summary>Waits until the condition holds, checking it every delay seconds (else every frame).</summary>
+        public static IEnumerator WaitFor(Func<bool> condition, float delay = 0f)
         {
             while (!condition())
                 yield return new WaitForSeconds(delay);

@@ -35,6 +35,12 @@ public class int2
         return new int2(a.x * b, a.y * b);
     }
 
+    /// <summary>Whether the coordinate lies in the rectangle from (x0, y0) to (x1, y1), edges included.</summary>
+    public bool IsItHit(int x0, int y0, int x1, int y1)
+    {
+        return x >= x0 && x <= x1 && y >= y0 && y <= y1;
+    }
+
     public override string ToString()
     {
         return "(" + x + ", " + y + ")";

@@ -85,6 +85,11 @@ namespace UnityEngine
                 Engine.ScheduleDestroy(obj, t);
         }
 
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            DestroyImmediate(obj);
+        }
+
         public static void DestroyImmediate(Object obj)
         {
             if (!IsNull(obj))
