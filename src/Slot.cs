@@ -19,6 +19,7 @@ public class Slot : MonoBehaviour
     public bool teleportTarget;
     public IBlock block;
     public Jam jam;
+    public FieldObject jelly;
 
     Chip mChip;
 
@@ -45,6 +46,21 @@ public class Slot : MonoBehaviour
             if (value)
             {
                 value.slot = this;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Held for a booster that aims at it: what lies on top stays put.
+    /// </summary>
+    public bool Freezed
+    {
+        set
+        {
+            var obj = GetTopFieldObject();
+            if (obj)
+            {
+                obj.Freezed = value;
             }
         }
     }
