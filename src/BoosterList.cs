@@ -12,6 +12,11 @@ public class BoosterList : MonoBehaviour
     BoosterBacklight mBacklight;
     BoosterButton mActive;
 
+    void Awake()
+    {
+        JalvitoLabel.words["BoosterSelectedName"] = () => BoosterButton.boosterSelectedId;
+    }
+
     /// <summary>
     /// A booster costs nothing while a tutorial teaches it.
     /// </summary>

@@ -58,7 +58,12 @@ public class DialogCloud : MonoBehaviour
             return;
         hidden = true;
         Destroy(gameObject);
-        if (OnFinishEvent != null)
+    }
+
+    // The cloud reports finished once it is gone, at the end of the frame.
+    void OnDestroy()
+    {
+        if (hidden && OnFinishEvent != null)
             OnFinishEvent(this);
     }
 }

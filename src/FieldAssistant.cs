@@ -188,14 +188,13 @@ public class FieldAssistant : MonoBehaviour
         return block;
     }
 
+    /// <summary>
+    /// Turns the slot's chip into the power-up, of the chip's colour.
+    /// </summary>
     public Chip AddPowerup(int2 coord, string type)
     {
         var slot = Slot.GetSlot(coord);
-        if (slot.chip)
-        {
-            slot.chip.HideChip(true);
-        }
-        return GetNewChip(slot, type, -1, false);
+        return GetNewBomb(coord, type, slot.transform.position, slot.chip ? slot.chip.id : -1);
     }
 
     /// <summary>

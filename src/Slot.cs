@@ -100,7 +100,15 @@ public class Slot : MonoBehaviour
         {
             if (destroyOld && mChip && mChip != chipLogic.chip)
             {
-                mChip.DestroyChip();
+                // A chip held for the arrival (already destroying) just goes.
+                if (mChip.destroying)
+                {
+                    mChip.HideChip(true);
+                }
+                else
+                {
+                    mChip.DestroyChip();
+                }
             }
             chip = chipLogic.chip;
         }

@@ -41,6 +41,7 @@ public static partial class Scenes
         var cut = BoosterLogic<BoosterCut>(content, "spoon");
         cut.spoon = Effect(cut.transform, "Spoon");
         cut.GetComponent<BoosterButton>().visualPart = visual;
+        cut.GetComponent<BoosterButton>().boosterItemId = "spoon";
         cut.gameObject.AddComponent<LongPressHandler>();
         cut.GetComponent<TargetSelectorBase>().SearchSettings.IgnoreList.Add("Stone");
         var addLine = BoosterLogic<ZXBoosterAddLine>(content, "addLine");
@@ -142,7 +143,10 @@ public static partial class Scenes
         frame.gameObject.SetActive(true);
 
         var page = Page(baseUI, "SUBoostersOnStartLevel", true);
-        Node<SUBoosterLauncher>(page.transform, "lineBombs").BoosterId = "lineBombs";
+        var lines = Node<SUBoosterLauncher>(page.transform, "lineBombs");
+        lines.BoosterId = "lineBombs";
+        // Its flights to the slots take 0.3 s a field unit times this, and a slot is 100 units.
+        lines.LaunchTime = 0.01f;
         Node<SUBoosterFreezeTimeLauncher>(page.transform, "freezeTime").BoosterId = "freezeTime";
         foreach (var launcher in page.GetComponentsInChildren<SUBoosterLauncher>(true))
         {
@@ -150,10 +154,10 @@ public static partial class Scenes
             launcher.gameObject.AddComponent<Image>().sprite = Sprite.Blank("booster_" + launcher.BoosterId);
         }
 
-        var lines = GameObject.CreatePrefab("SU_lineBombs").AddComponent<SUBoosterBase>();
-        lines.id = "lineBombs";
-        lines.powerups = new[] { "HLineBomb", "VLineBomb" };
-        content.prefabs.Add(lines.gameObject);
+        var effect = GameObject.CreatePrefab("SU_lineBombs").AddComponent<SUBoosterBase>();
+        effect.id = "lineBombs";
+        effect.powerups = new[] { "HLineBomb", "VLineBomb" };
+        content.prefabs.Add(effect.gameObject);
         var freeze = GameObject.CreatePrefab("SU_freezeTime").AddComponent<ZXSUBoosterFreezeTime>();
         freeze.id = "freezeTime";
         freeze.flyerUIPrefab = GameObject.CreatePrefab("FreezeTimeUI", true);
