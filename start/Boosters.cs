@@ -14,6 +14,9 @@ public static partial class Scenes
 
     static void BuildBoosterBar(Transform page, ContentAssistant content, AudioAssistant audio)
     {
+        var session = content.GetComponent<SessionAssistant>();
+        foreach (var info in session.chipInfos)
+            info.contentName = info.name;
         // The power-ups fly in as content items named with their colour.
         for (int color = 0; color < Chip.chipTypes.Length; color++)
         {
@@ -29,7 +32,7 @@ public static partial class Scenes
         var sugar = ChipPrefab<SugarChip>("Sugar");
         sugar.GetComponent<SugarChip>().Matchable = false;
         content.prefabs.Add(sugar);
-        content.GetComponent<SessionAssistant>().chipInfos.Add(new SessionAssistant.ChipInfo { name = "Sugar", contentName = "Sugar" });
+        session.chipInfos.Add(new SessionAssistant.ChipInfo { name = "Sugar", contentName = "Sugar" });
         foreach (var sound in new[] { "AddLineHit", "BDownHit", "FireHit" })
             audio.sounds.Add(AudioClip.Create(sound, 0.2f));
 

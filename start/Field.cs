@@ -24,7 +24,7 @@ public static partial class Scenes
         content.prefabs.Add(ChipPrefab<HLineBomb>("HLineBomb"));
         content.prefabs.Add(ChipPrefab<VLineBomb>("VLineBomb"));
         foreach (var type in new[] { "SimpleChip", "HLineBomb", "VLineBomb", "FadingChip" })
-            session.chipInfos.Add(new SessionAssistant.ChipInfo { name = type, contentName = type, color = true });
+            session.chipInfos.Add(new SessionAssistant.ChipInfo { name = type, color = true });
         BuildBlocks(content, assistants.GetComponent<PoolManager>(), assistants.GetComponent<AudioAssistant>());
 
         var page = Page(baseUI.transform, "Field", false);
