@@ -14,6 +14,9 @@ public static partial class Scenes
 
     static void BuildBoosterBar(Transform page, ContentAssistant content, AudioAssistant audio)
     {
+        var session = content.GetComponent<SessionAssistant>();
+        foreach (var info in session.chipInfos)
+            info.contentName = info.name;
         // The power-ups fly in as content items named with their colour.
         for (int color = 0; color < Chip.chipTypes.Length; color++)
         {
@@ -29,7 +32,7 @@ public static partial class Scenes
         var sugar = ChipPrefab<SugarChip>("Sugar");
         sugar.GetComponent<SugarChip>().Matchable = false;
         content.prefabs.Add(sugar);
-        content.GetComponent<SessionAssistant>().chipInfos.Add(new SessionAssistant.ChipInfo { name = "Sugar", contentName = "Sugar" });
+        session.chipInfos.Add(new SessionAssistant.ChipInfo { name = "Sugar", contentName = "Sugar" });
         foreach (var sound in new[] { "AddLineHit", "BDownHit", "FireHit" })
             audio.sounds.Add(AudioClip.Create(sound, 0.2f));
 
@@ -41,6 +44,7 @@ public static partial class Scenes
         var cut = BoosterLogic<BoosterCut>(content, "spoon");
         cut.spoon = Effect(cut.transform, "Spoon");
         cut.GetComponent<BoosterButton>().visualPart = visual;
+        cut.GetComponent<BoosterButton>().boosterItemId = "spoon";
         cut.gameObject.AddComponent<LongPressHandler>();
         cut.GetComponent<TargetSelectorBase>().SearchSettings.IgnoreList.Add("Stone");
         var addLine = BoosterLogic<ZXBoosterAddLine>(content, "addLine");
@@ -142,7 +146,10 @@ public static partial class Scenes
         frame.gameObject.SetActive(true);
 
         var page = Page(baseUI, "SUBoostersOnStartLevel", true);
-        Node<SUBoosterLauncher>(page.transform, "lineBombs").BoosterId = "lineBombs";
+        var lines = Node<SUBoosterLauncher>(page.transform, "lineBombs");
+        lines.BoosterId = "lineBombs";
+        // Its flights to the slots take 0.3 s a field unit times this, and a slot is 100 units.
+        lines.LaunchTime = 0.01f;
         Node<SUBoosterFreezeTimeLauncher>(page.transform, "freezeTime").BoosterId = "freezeTime";
         foreach (var launcher in page.GetComponentsInChildren<SUBoosterLauncher>(true))
         {
@@ -150,10 +157,10 @@ public static partial class Scenes
             launcher.gameObject.AddComponent<Image>().sprite = Sprite.Blank("booster_" + launcher.BoosterId);
         }
 
-        var lines = GameObject.CreatePrefab("SU_lineBombs").AddComponent<SUBoosterBase>();
-        lines.id = "lineBombs";
-        lines.powerups = new[] { "HLineBomb", "VLineBomb" };
-        content.prefabs.Add(lines.gameObject);
+        var effect = GameObject.CreatePrefab("SU_lineBombs").AddComponent<SUBoosterBase>();
+        effect.id = "lineBombs";
+        effect.powerups = new[] { "HLineBomb", "VLineBomb" };
+        content.prefabs.Add(effect.gameObject);
         var freeze = GameObject.CreatePrefab("SU_freezeTime").AddComponent<ZXSUBoosterFreezeTime>();
         freeze.id = "freezeTime";
         freeze.flyerUIPrefab = GameObject.CreatePrefab("FreezeTimeUI", true);
