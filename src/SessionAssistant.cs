@@ -129,6 +129,8 @@ public class SessionAssistant : MonoBehaviour
     {
         var profile = LevelProfile.main;
         isPlaying = true;
+        // The field's making was an event of its own: what it made can be hit from now on.
+        EventCounter();
         StartCoroutine(SessionRoutine());
         if (profile.limitation == Limitation.Time)
         {

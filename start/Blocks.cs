@@ -35,6 +35,8 @@ public static partial class Scenes
         var open = Node<BlockStatePause>(shell.transform, "Open");
         open.StepsForPause = 2;
         open.InitAnimation = "Open";
+        open.StateAnimation = "Hit";
+        open.StateSound = "BlockCrush";
         closed.StateChanged.AddPersistentListener(closed, "HitAndNextState", open);
         open.StateChanged.AddPersistentListener(open, "DestroyBlock");
         open.ReturnEvent.AddPersistentListener(open, "ReturnToState", closed);

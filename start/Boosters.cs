@@ -10,7 +10,10 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     static readonly string[] FieldBoosters = { "spoon", "addLine", "broom", "down", "fire", "volcano", "nuclearBomb", "freezeTime" };
-    static readonly string[] StartBoosters = { "lineBombs", "freezeTime" };
+    static readonly string[] StartBoosters = { "lineBombs", "freezeTime", "nuclearBomb" };
+    // Every field object but the time bomb, for the start nuclear bomb's selector.
+    static readonly string[] NotTimeBombs = { "SimpleChip", "HLineBomb", "VLineBomb", "FadingChip", "ReduceLimitChip", "SnailChild", "SpecialChip",
+        "Plasma", "Ladybird", "BirdHouse", "BombHouse", "Sugar", "Mole", "Stone", "Shell", "Bubble", "Ghost" };
 
     static void BuildBoosterBar(Transform page, ContentAssistant content, AudioAssistant audio)
     {
@@ -134,7 +137,7 @@ public static partial class Scenes
         return effect;
     }
 
-    static void BuildStartBoosters(Transform popup, Transform baseUI, ContentAssistant content)
+    static void BuildStartBoosters(Transform popup, Transform baseUI, ContentAssistant content, PoolManager pools)
     {
         var list = Node<SUBoosterList>(popup, "Boosters", false);
         list.gameObject.AddComponent<CallMapTutorial>();
@@ -151,6 +154,9 @@ public static partial class Scenes
         // Its flights to the slots take 0.3 s a field unit times this, and a slot is 100 units.
         lines.LaunchTime = 0.01f;
         Node<SUBoosterFreezeTimeLauncher>(page.transform, "freezeTime").BoosterId = "freezeTime";
+        var nuclear = Node<SUBoosterLauncher>(page.transform, "nuclearBomb");
+        nuclear.BoosterId = "nuclearBomb";
+        nuclear.LaunchTime = 0.01f;
         foreach (var launcher in page.GetComponentsInChildren<SUBoosterLauncher>(true))
         {
             launcher.SUBoosterPrefabName = "SU_" + launcher.BoosterId;
@@ -167,6 +173,13 @@ public static partial class Scenes
         freeze.flyerUIPrefab.AddComponent<Image>().sprite = Sprite.Blank("freeze");
         freeze.flyerUIPrefab.AddComponent<PoolObject>();
         content.prefabs.Add(freeze.gameObject);
+        var defuse = GameObject.CreatePrefab("SU_nuclearBomb").AddComponent<ZXSUBoosterNuclearBomb>();
+        defuse.id = "nuclearBomb";
+        defuse.gameObject.AddComponent<TargetSelectorBase>().SearchSettings.IgnoreList.AddRange(NotTimeBombs);
+        content.prefabs.Add(defuse.gameObject);
+        var flyer = GameObject.CreatePrefab("NuclearBombUI", true);
+        flyer.AddComponent<Image>().sprite = Sprite.Blank("nuclearBomb");
+        pools.Pools.Add(new PoolManager.PoolPart { Prefab = flyer.AddComponent<PoolObject>(), ObjectCount = 1, AutoCreateTag = PoolManager.PoolType.Game });
     }
 
     static GameObject StartBoosterButton(string id)

@@ -184,7 +184,7 @@ public static partial class Scenes
         }
         stages.gameObject.SetActive(true);
         PreviewGoals(popup.transform);
-        BuildStartBoosters(popup.transform, parent, assistants.GetComponent<ContentAssistant>());
+        BuildStartBoosters(popup.transform, parent, assistants.GetComponent<ContentAssistant>(), assistants.GetComponent<PoolManager>());
         Button(popup.transform, "Play", "Play").onClick.AddPersistentListener(selected, "PlayGame");
         Button(popup.transform, "Close", "Close").onClick.AddPersistentListener(selected, "ClosePage");
 

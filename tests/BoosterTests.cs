@@ -34,9 +34,7 @@ public class BoosterTests : Play
     // Level 6, with its blocks.
     void StartBlockLevel()
     {
-        Profile.CurrentMap = 2;
-        Profile.worlds[2].State = MapCardState.Unlocked;
-        StartLevel(6, 150);
+        StartSecondWorldLevel(6, 150);
     }
 
     [Fact]
@@ -126,10 +124,24 @@ public class BoosterTests : Play
     public void NuclearBombDestroysTheTimeBombs()
     {
         Give("nuclearBomb");
-        StartLevel(3, 300);
-        var bomb = At(2, 2);
-        bomb.chipType = "TimeBomb";
+        StartSecondWorldLevel(7, 300);
+        var bomb = At(3, 4);
         Run(Use("nuclearBomb"), "wait 0.5");
+        Assert.True(Gone(bomb));
+        Assert.Equal(1, Profile["nuclearBomb"]);
+    }
+
+    [Fact]
+    public void StartNuclearBombDefusesTheTimeBombsOnTheirWay()
+    {
+        Give("nuclearBomb");
+        Profile.last_open_level = 7;
+        Profile.CurrentMap = 2;
+        Profile.worlds[2].State = MapCardState.Unlocked;
+        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap 300 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Boosters/nuclearBomb", "click BaseUI/LevelSelectedPopup/Play", "wait 1.2");
+        var bomb = At(3, 4);
+        Assert.Equal("TimeBomb", bomb.chipType);
+        Run("wait 2");
         Assert.True(Gone(bomb));
         Assert.Equal(1, Profile["nuclearBomb"]);
     }
