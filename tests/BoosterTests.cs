@@ -72,6 +72,17 @@ public class BoosterTests : Play
     }
 
     [Fact]
+    public void HitPlasmaLaysBombsAwayFromItsNeighbour()
+    {
+        Give("spoon");
+        StartSecondWorldLevel(7, 300);
+        Random.InitState(2);
+        Run(Use("spoon"), "wait 0.5", Tap(5, 5), "wait 1.5");
+        Assert.DoesNotContain(Slot.all.Values, x => x.chip && x.chip.chipType == "Plasma");
+        Assert.Equal(3, Slot.all.Values.Count(x => x.coord.x == 5 && x.chip && x.chip.chipType == "HLineBomb"));
+    }
+
+    [Fact]
     public void AddLineMakesALineBombAlongTheDrag()
     {
         Give("addLine");
