@@ -61,6 +61,7 @@ public class AchievMapTypeCell : MonoBehaviour
 
             // Each pass through this branch adds another listener, and only the -1 branch removes
             // them.
+            mButton.onClick.RemoveAllListeners();
             mButton.onClick.AddListener(() => {
                 AchievAssistant.main.TakeReward(achivItem.requirement.globalType, achivItem.requirement.type, achivItem.requirement.typeParam, achivItem.requirement.map, RewardIcon.gameObject, RewardValue);
 

@@ -237,4 +237,33 @@ public class Building : MonoBehaviour
     {
         return false;
     }
+
+    /// <summary>
+    /// The building's entry in the collection of that key, or null.
+    /// </summary>
+    public BuildingAttributes GetBuildingAttributes(string collectionKey)
+    {
+        return GetComponents<BuildingAttributes>().FirstOrDefault(x => x.collectionKey == collectionKey);
+    }
+
+    /// <summary>
+    /// The item of the collection of that key the building belongs to (its own name if none).
+    /// </summary>
+    public string GetAttributeName(string collectionKey)
+    {
+        var attributes = GetBuildingAttributes(collectionKey);
+        return attributes != null && !string.IsNullOrEmpty(attributes.buildKey) ? attributes.buildKey : name;
+    }
+
+    /// <summary>
+    /// Every building of the map's worlds (shown or not) in the collection of that key, of that kind.
+    /// </summary>
+    public static List<Building> GetBuildingListByAttributeType(string collectionKey, BuildingType type)
+    {
+        return FindObjectsOfType<Building>(true).Where(x =>
+        {
+            var attributes = x.GetBuildingAttributes(collectionKey);
+            return attributes != null && attributes.buildType == type;
+        }).ToList();
+    }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameCore.Helpers;
 using Stores;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,7 +37,7 @@ public class CollectionsPageController : MonoBehaviour
     /// </summary>
     private void OnDisable()
     {
-        var grids = GetComponentsInChildren<GridLayoutGroup>();
+        var grids = GetComponentsInChildren<GridLayoutGroup>(true);
         foreach (var grid in grids)
         {
             foreach (Transform item in grid.transform)

@@ -30,8 +30,13 @@ public class LocalProfile
     public InventoryContainer taskStates = new InventoryContainer();
     // Gifts sent by "item_day".
     public InventoryContainer giftsSent = new InventoryContainer();
-    // Achievement progress by "global_type_param_map".
-    public InventoryContainer achievProgress = new InventoryContainer();
+    // Achievements' progress and claimed tiers, and whether the cup of a claimable tier waits to be seen.
+    public List<AchievSaveData> achievements = new List<AchievSaveData>();
+    public bool jumpingCupShowed;
+    public bool jumpingCupNeedToShow;
+    // Collection cards' seen states by collection item, and by chest building.
+    public GlobalItemContainer<string, CollectionItemData> collections = new GlobalItemContainer<string, CollectionItemData>();
+    public GlobalItemContainer<string, CollectionItemData> collectionsChest = new GlobalItemContainer<string, CollectionItemData>();
     public Dictionary<MapCutScene.MapTutorialType, int> mapTutorShows = new Dictionary<MapCutScene.MapTutorialType, int>();
 
     public int this[string item]

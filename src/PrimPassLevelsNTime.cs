@@ -23,8 +23,8 @@ public class PrimPassLevelsNTime : AchievBase
     public virtual void UpdateStatus()
     {
         int worldId = Convert.ToInt32(requirement.map);
-        List<LevelButton> worldLevels = (from x in LevelMap.main.levelButtons
-                              where x.path == 0
+        List<LevelButton> worldLevels = (from x in LevelMap.main.GetComponentsInChildren<LevelButton>(true)
+                              where x.path == 0 && x.GetComponentInParent<MapLocation>(true).world == worldId
                               select x).ToList();
         // A profile entry counts only if its Stage reaches QToPass and its key matches a path-0
         // level button, so progress on other paths is ignored.
@@ -55,7 +55,7 @@ public class PrimPassLevelsNTime : AchievBase
             // NeedTakeCup keeps its previous value.
             NeedTakeCup = -1;
         }
-        else if (passLevelsQ >= totalLevQ)
+        else if (totalLevQ > 0 && passLevelsQ >= totalLevQ)
         {
             NeedTakeCup = 3;
         }

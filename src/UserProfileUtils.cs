@@ -27,7 +27,15 @@ public static class UserProfileUtils
     /// <summary>
     /// Saves the profile with its element states (notification counters); the flag is kept for callers that save at once.
     /// </summary>
-    public static void WriteElementStates(bool immediately)
+    public static void WriteElementStates(bool immediately = false)
+    {
+        WriteLocalProfileOnDevice();
+    }
+
+    /// <summary>
+    /// Saves the profile with its collection cards' states.
+    /// </summary>
+    public static void WriteProfileCollectionsOnDevice(bool immediately)
     {
         WriteLocalProfileOnDevice();
     }

@@ -1,6 +1,5 @@
 using System.Linq;
 using Berry.Utils;
-using Dradelio.Utils;
 using UnityEngine;
 
 public class WorldNotifCountChangerCollect : WorldNotificationCounterChanger
@@ -34,7 +33,7 @@ public class WorldNotifCountChangerCollect : WorldNotificationCounterChanger
                 return (attributes != null && // building has attributes
                         attributes.buildType == targetAttributes.buildType && // type is the same
                         attributes.buildKey == targetAttributes.buildKey && // and key
-                        CollectionsPageController.GetCollectionState(buildItem) >= BuildingEvent.UnlockStates.DoneToCollect);
+                        CollectionsPageController.GetCollectionState(buildItem) >= CollectionItemCardState.Unlocked);
             });
 
         // Only an exact count of 1 activates the counter, so the second and later collectables of

@@ -8,5 +8,13 @@ public enum achievTypes
     SecBuildAllBuildings,
     SecBuildAllMines,
     SecModernAllMines,
-    UseBooster
+    UseBooster,
+    // Slot machine plays.
+    UseBandit,
+    // Resources gained, wood, mana and gem alike.
+    CollectResources,
+    // Different levels passed, of every world.
+    PassDiffLevels,
+    // Every level of a world passed with at least typeParam stars.
+    PassLevelsNTime
 }
