@@ -26,6 +26,8 @@ public static partial class Scenes
         var map = BuildMap(levels);
         BuildWorlds(ui, map);
         BuildBuildings(map, ui, assistants);
+        BuildAchievements(assistants, ui.transform);
+        BuildCollections(map.transform.Find("World1"), ui.transform);
         var field = BuildField(assistants, ui, map);
         BuildSocial(assistants, ui.transform);
         var roots = new[] { assistants, ui, levels, map, field };
