@@ -59,8 +59,7 @@ public class AchievMapTypeCell : MonoBehaviour
             Opened.gameObject.SetActive(true);
             Completed.gameObject.SetActive(false);
 
-            // Each pass through this branch adds another listener, and only the -1 branch removes
-            // them.
+            // The claim listener replaces the one of an earlier pass, so a tap claims one tier.
             mButton.onClick.RemoveAllListeners();
             mButton.onClick.AddListener(() => {
                 AchievAssistant.main.TakeReward(achivItem.requirement.globalType, achivItem.requirement.type, achivItem.requirement.typeParam, achivItem.requirement.map, RewardIcon.gameObject, RewardValue);
