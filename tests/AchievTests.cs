@@ -153,6 +153,9 @@ public class AchievTests : Play
 
         Run("click BaseUI/WorldPrimaryAchievements/Tabs/Map", "wait 0.5");
         Assert.Contains("Map (on)|Label \"Map\"|Badge|CommonPage", Flat(Run("show BaseUI/WorldPrimaryAchievements")));
+        // The map tab slides in and the first slides out.
+        Assert.StartsWith("MapPage {Direction=2}", Run("show BaseUI/WorldPrimaryAchievements/MapPage"));
+        Assert.StartsWith("CommonPage {Direction=-1}", Run("show BaseUI/WorldPrimaryAchievements/CommonPage"));
         Assert.Equal(-1, (int)Profile.WorldNotificationCounters[NotificationCounterNames.AchievementsMap]);
         Run("click BaseUI/WorldPrimaryAchievements/MapPage/Grid/AchievMapCell(Clone)", "wait 4");
         Assert.Equal(60, Profile["seed"]);
