@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Opens the levels behind a bought gate: in the profile at once, on the map when its event runs.
+/// Opens the levels behind a bought gate: in the profile at once, on the map when its event runs,
+/// which then ends.
 /// </summary>
 public class OpenLevelHelper : MonoBehaviour
 {
@@ -22,5 +23,8 @@ public class OpenLevelHelper : MonoBehaviour
             animator.SetTrigger("OpenLevels");
         }
         LevelMap.main.levelButtons.ForEach(x => x.Refresh());
+        // The map is the player's again once the levels stand open.
+        ZXInteraction.SetGlobalInteraction(true);
+        MapEventAssistant.main.RemoveEvent(MapEventNames.OpenLevels, true);
     }
 }

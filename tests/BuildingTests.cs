@@ -43,6 +43,8 @@ public class BuildingTests : Play
         Assert.Equal(0, IconFlyer.FlyerCount);
         Assert.True(bridge.IsBuildingScenarioDone());
         Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+        Assert.True(ZXInteraction.GlobalInteraction);
+        Assert.Null(MapEventAssistant.main.current);
         Restart();
         Assert.Equal(BuildingState.PURCHASED, Profile.buildings.GetItemForWorld(1, "Bridge").State);
     }
