@@ -32,7 +32,6 @@ public class AchievAssistant : MonoBehaviour
     readonly HashSet<string> mAnnounced = new HashSet<string>();
     readonly Dictionary<string, int> mResources = new Dictionary<string, int>();
     readonly HashSet<int> mWorlds = new HashSet<int>();
-    Button mSpareCloseButton;
     bool mStarted;
     float mNextCheck;
 
@@ -265,16 +264,6 @@ public class AchievAssistant : MonoBehaviour
     Button CloseButton()
     {
         var page = UIAssistant.main.GetCPanelByName(UIAssistant.main.GetCurrentPage());
-        var close = page ? page.GetComponentsInChildren<Button>().FirstOrDefault(x => x.name == "Close") : null;
-        if (close)
-            return close;
-        if (!mSpareCloseButton)
-        {
-            var spare = new GameObject("Close");
-            spare.transform.SetParent(transform, false);
-            spare.SetActive(false);
-            mSpareCloseButton = spare.AddComponent<Button>();
-        }
-        return mSpareCloseButton;
+        return page ? page.GetComponentsInChildren<Button>().FirstOrDefault(x => x.name == "Close") : null;
     }
 }
