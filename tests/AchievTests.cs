@@ -50,7 +50,9 @@ public class AchievTests : Play
         Run("wait 1");
         Assert.Equal(1, levels.NeedTakeCup);
 
-        // The slot machine's plays go through all three tiers (1, 1 + 2 and 1 + 2 + 3 plays).
+        // The slot machine's plays go through all three tiers (1, 1 + 2 and 1 + 2 + 3 plays),
+        // claimed on the list page.
+        UIAssistant.main.ShowPage("Achievements");
         var bandit = Achiev("Local_UseBandit__");
         Assert.Equal(new[] { 1, 2, 3 }, bandit.requirement.aimArray);
         Feed(achievTypes.UseBandit, 1);
@@ -69,9 +71,7 @@ public class AchievTests : Play
 
         // The stone of level 6 (world 2) broken by a line beside it; the progress above was kept.
         Restart();
-        Profile.CurrentMap = 2;
-        Profile.worlds[2].State = MapCardState.Unlocked;
-        StartLevel(6, 150);
+        StartSecondWorldLevel(6, 150);
         var stone = Achiev("Local_DestroySlotContent_Stone_");
         Assert.Equal("0 / 1", stone.GetCupCompletionText());
         Paint();
