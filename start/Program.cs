@@ -1,5 +1,5 @@
 // The host: builds the scene and hands it to the text player, which reads commands from standard
-// input or from the file named as the argument.
+// input or from the file named as the argument. GAME_SEED, when set, seeds the boards.
 using System;
 using System.IO;
 using Host;
@@ -8,6 +8,9 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        var seed = Environment.GetEnvironmentVariable("GAME_SEED");
+        if (seed != null)
+            UnityEngine.Random.InitState(int.Parse(seed));
         Scenes.Start();
         var player = new TextPlayer(Console.Out);
         using (var input = args.Length > 0 ? File.OpenText(args[0]) : Console.In)

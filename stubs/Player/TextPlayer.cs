@@ -107,8 +107,14 @@ namespace Host
         {
             var names = path.Trim('/').Split('/');
             var candidates = Engine.Roots().Where(r => r.name == names[0]).Select(r => r.transform);
-            foreach (var name in names.Skip(1))
-                candidates = candidates.SelectMany(c => c.Cast<Transform>()).Where(c => c.name == name).ToArray();
+            foreach (var segment in names.Skip(1))
+            {
+                // "Name#N" picks the Nth of several children with that name.
+                var parts = segment.Split('#');
+                candidates = candidates.SelectMany(c => c.Cast<Transform>()).Where(c => c.name == parts[0]).ToArray();
+                if (parts.Length > 1)
+                    candidates = candidates.Skip(int.Parse(parts[1]) - 1).Take(1).ToArray();
+            }
             var found = candidates.OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
             return found == null ? null : found.gameObject;
         }
@@ -203,6 +209,9 @@ namespace Host
                         break;
                     case Animator animator when animator.Shown.Length > 0:
                         sb.Append(" {").Append(animator.Shown).Append('}');
+                        break;
+                    case Camera camera:
+                        sb.Append(" at ").Append(camera.transform.position.x.ToString(CultureInfo.InvariantCulture)).Append(',').Append(camera.transform.position.y.ToString(CultureInfo.InvariantCulture));
                         break;
                     case Button button:
                         sb.Append(button.interactable ? " (button)" : " (button off)");
