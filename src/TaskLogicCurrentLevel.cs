@@ -16,7 +16,7 @@ public class TaskLogicCurrentLevel : TaskLogicBase
 			yield return Timing.WaitForSeconds(1f);
 			if (mTaskCell) continue;
 			// current_level is read again each tick because it can change between checks.
-			int currentLevel = ProfileAssistant.main.local_profile.current_level;
+			int currentLevel = Level.GenerateLevelID(ProfileAssistant.main.local_profile.CurrentMap, 0, ProfileAssistant.main.local_profile.current_level);
 			// The task becomes New only while the current level's Stage is 0. Any higher Stage
 			// sends it back to None.
 			if (State == TasksAssistant.TaskStates.None && ProfileAssistant.main.local_profile.levels[currentLevel].Stage == 0) {

@@ -38,22 +38,34 @@ public class TaskTests : Play
         Run("click BaseUI/LevelList/LevelListUI/Tasks", "wait 0.5");
         var cells = UIAssistant.main.GetCPanelByName("TaskList").GetComponentsInChildren<UnityEngine.UI.Button>().Where(x => x.name == "TaskCell(Clone)").ToList();
         var bridge = cells.First(x => x.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == "Build the Bridge");
-        bridge.onClick.Invoke();
-        Run("wait 1");
+        string Cell(string title)
+        {
+            return "click BaseUI/TaskList/Tasks/Area/TaskCell(Clone)#" + (cells.FindIndex(x => x.GetComponentInChildren<TMPro.TextMeshProUGUI>().text.StartsWith(title)) + 1);
+        }
+        Run(Cell("Build the Bridge"), "wait 1");
         Assert.Contains("TaskActivate", bridge.GetComponent<Animation>().played);
         Assert.Equal(450f - LevelMap.main.mapCamera.transform.position.x, TasksAssistant.main.GetScreenOffsetX() * Screen.width, 1);
         Assert.Contains("EffectForMap(Clone)", Run("show"));
 
-        var coins = cells.First(x => x.GetComponentInChildren<TMPro.TextMeshProUGUI>().text.StartsWith("Earn gold"));
-        coins.onClick.Invoke();
-        Run("wait 1");
+        Run(Cell("Earn gold"), "wait 1");
         float first = LevelMap.main.mapCamera.transform.position.x;
-        coins.onClick.Invoke();
-        Run("wait 1");
+        Run(Cell("Earn gold"), "wait 1");
         Assert.NotEqual(first, LevelMap.main.mapCamera.transform.position.x);
         Assert.Contains("TaskDeactivate", bridge.GetComponent<Animation>().played);
 
         Run("click BaseUI/TaskList/Map", "wait 0.5");
         Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+    }
+
+    [Fact]
+    public void TheNextLevelTaskLeavesTheListOnceTheCurrentLevelIsPassed()
+    {
+        // A save whose current level is passed.
+        for (int level = 1; level <= 4; level++)
+            Profile.levels[Level.GenerateLevelID(1, 0, level)].Stage = 1;
+        Profile.last_open_level = Profile.current_level = 4;
+        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 1.5");
+        Assert.DoesNotContain("Play the next level", Run("click BaseUI/LevelList/LevelListUI/Tasks", "wait 0.5", "show BaseUI/TaskList"));
+        Assert.Equal(TasksAssistant.TaskStates.None, StateOf(8));
     }
 }
