@@ -36,20 +36,30 @@ public class SocialTests : Play
     }
 
     [Fact]
-    public void AnsweringAWishAsksFirstAndAskingForLivesGoesToAllFriends()
+    public void AWishStaysUntilItsGiftIsSentALifeWaitsAtFullLivesAndAskingForLivesGoesToAllFriends()
     {
         OpenMap();
         Run("click BaseUI/LevelList/LevelListUI/OnlineOnly/Mail", "wait 0.5", "click BaseUI/Mail/List/r3", "wait 0.3");
         Assert.Contains("Text \"Send your friend what they wish for?\"", Run("show BaseUI/Question"));
         Run("click BaseUI/Question/Answer1", "wait 0.3");
         Assert.Equal("", Sent());
-        Run("click BaseUI/Mail/List/r1", "wait 0.3");
-        Assert.Equal("Mail", UIAssistant.main.GetCurrentPage());
-        Run("click BaseUI/Mail/Close", "wait 0.3");
+        Assert.Contains("r3", Run("show BaseUI/Mail/List"));
+        Assert.Contains("r3", Network()["requests"].Select(x => (string)x["id"]));
+        Run("click BaseUI/Mail/List/r3", "wait 0.3", "click BaseUI/Question/Answer0", "wait 0.3");
+        Assert.Equal("ben:Gift:life", Sent());
+        Assert.DoesNotContain("r3", Run("show BaseUI/Mail/List"));
+        Assert.DoesNotContain("r3", Network()["requests"].Select(x => (string)x["id"]));
 
-        ProfileAssistant.main.local_profile["life"] = 2;
+        Run("click BaseUI/Mail/List/r1", "wait 0.3");
+        Assert.Contains("\"Your lives are full. Try later!\"", Run("show BaseUI/DialogClouds"));
+        Assert.Equal(5, Profile["life"]);
+        Assert.Contains("r1", Run("show BaseUI/Mail/List"));
+        Assert.Contains("r1", Network()["requests"].Select(x => (string)x["id"]));
+        Run("wait 5", "click BaseUI/Mail/Close", "wait 0.3");
+
+        Profile["life"] = 2;
         Run("click BaseUI/LevelList/LevelListUI/Lives", "wait 0.5", "click BaseUI/LifeBuy/AskFriends");
-        Assert.Equal("anna:Wish:life,ben:Wish:life,cleo:Wish:life", Sent());
+        Assert.Equal("ben:Gift:life,anna:Wish:life,ben:Wish:life,cleo:Wish:life", Sent());
     }
 
     [Fact]
@@ -112,11 +122,11 @@ public class SocialTests : Play
     [Fact]
     public void CoinsWindowOffersThePacksAroundTheNeedAndTheStoreRefusesThem()
     {
-        OpenMap();
-        GoldEnoughCounter.Price = 150;
-        UIAssistant.main.ShowPage("win_BuyCoins", false, true);
-        var coins = Flat(Run("wait 0.3", "show BaseUI/win_BuyCoins"));
-        Assert.Contains("Pack100", coins);
+        OpenMap(4, 3);
+        // The bridge's 100 seeds needed: a pack of just the need is shown as neither.
+        var coins = Flat(Run("tap 450 200", "wait 1", "click BaseUI/BuyBuilding/BuyBuildings/Buy", "wait 0.3", "show BaseUI/win_BuyCoins"));
+        Assert.Contains("YouNeed \"100\"", coins);
+        Assert.DoesNotContain("Pack100", coins);
         Assert.Contains("Pack300", coins);
         Assert.DoesNotContain("Pack1000", coins);
         Run("click BaseUI/win_BuyCoins/Pack300/Buy");
