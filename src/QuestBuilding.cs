@@ -15,7 +15,7 @@ public class QuestBuilding : Building
 
     public override DialogCloudInfo GetMessageForCloud()
     {
-        return new DialogCloudInfo { Message = State == BuildingState.PURCHASED ? PopupDescription.GetText() : PopupTitle.GetText() };
+        return new DialogCloudInfo { Message = State == BuildingState.PURCHASED ? PopupDescription.GetText() : CloudMessage_OneItem.GetText() };
     }
 
     public override void Purchase()

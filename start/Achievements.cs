@@ -64,7 +64,6 @@ public static partial class Scenes
         mapLogic.MaskHelper = Node<SpriteAlphaMaskHelper>(mapPage.transform, "Mask").gameObject;
         mapLogic.SubAchivCellPrefab = MapCell();
         Button(page.transform, "Close", "Close").onClick.AddPersistentListener(ui, "ShowPreviousPage");
-        Counter(page.transform, "Seeds", "seed", IconFlyer.FlyerType.Gold);
 
         var bar = baseUI.Find("LevelList").Find("LevelListUI");
         Button(bar, "WorldAchievements", "Achievements").onClick.AddPersistentListener(popup, "CallMapAchievsWin");

@@ -53,7 +53,8 @@ public static partial class Scenes
 
         var well = MapBuilding<QuestBuilding>(world, "Well", new Vector3(300f, 200f, 0f));
         well.LevelToVisible.Number = 4;
-        well.PopupTitle = Fields("well_wanted")[0];
+        well.PopupTitle = Fields("well_title")[0];
+        well.CloudMessage_OneItem = Fields("well_wanted")[0];
         well.PopupDescription = Fields("well_done")[0];
 
         BuildBuildingPages(baseUI.transform, ui);

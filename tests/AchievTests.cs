@@ -159,6 +159,9 @@ public class AchievTests : Play
         Assert.Equal(-1, (int)Profile.WorldNotificationCounters[NotificationCounterNames.AchievementsMap]);
         Run("click BaseUI/WorldPrimaryAchievements/MapPage/Grid/AchievMapCell(Clone)", "wait 4");
         Assert.Equal(60, Profile["seed"]);
+        // One counter, the map bar's, where the seeds flew.
+        Assert.DoesNotContain("Seeds", Run("show BaseUI/WorldPrimaryAchievements"));
+        Assert.Contains("Count \"60\"", Run("show BaseUI/LevelList/LevelListUI/Seeds"));
         Run("click BaseUI/WorldPrimaryAchievements/Close", "wait 0.5");
         Run("click BaseUI/LevelList/LevelListUI/WorldAchievements", "wait 0.5");
         page = Flat(Run("show BaseUI/WorldPrimaryAchievements"));
@@ -181,6 +184,7 @@ public class AchievTests : Play
         Run("click BaseUI/Collections/Tabs/Buildings", "wait 0.5");
         var bridge = Flat(Run("show BaseUI/Collections/BuildingsPage/Grid/CollectionCard(Clone)"));
         Assert.Contains("Title \"Bridge\"|Picture|BridgePicture(Clone)|Image [picture_bridge]|Locked (button)", bridge);
+        Assert.Contains("Title \"Well\"", Run("show BaseUI/Collections/BuildingsPage/Grid/CollectionCard(Clone)#2"));
         var card = UIAssistant.main.GetCPanelByName("Collections").GetComponentsInChildren<CollectionOnPageItem>()[0];
         // The 200 by 100 picture fits its 100 by 100 frame.
         Assert.Equal(0.5f, card.imageContainer.GetChild(0).localScale.x, 3);

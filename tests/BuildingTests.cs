@@ -123,6 +123,8 @@ public class BuildingTests : Play
     {
         OpenMap(3);
         Assert.Equal(BuildingState.SHOW, Building<QuestBuilding>("Well").State);
+        Assert.Contains("\"The well needs a bucket. Win level 4!\"", Run("tap 300 200", "wait 0.5", "show BaseUI/DialogClouds"));
+        Run("wait 5");
         Run("tap 450 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
         Paint();
         At(1, 0).id = 0;
