@@ -15,15 +15,22 @@ public class BerryStorePurchaserVoucher : MonoBehaviour
     {
         Store.Purchase(productId, paid =>
         {
-            if (!paid)
+            if (paid)
             {
-                return;
+                Travel();
             }
-            MapCardData world = ProfileAssistant.main.local_profile.worlds[MapIndex];
-            world.NewOpen = true;
-            world.OpenDate = DateTime.Now.AddHours(travelHours);
-            UserProfileUtils.WriteLocalProfileOnDevice();
-            UIAssistant.main.ShowPreviousPage();
         });
+    }
+
+    /// <summary>
+    /// Opens the world for travelHours; the free travel comes here without the store.
+    /// </summary>
+    public void Travel()
+    {
+        MapCardData world = ProfileAssistant.main.local_profile.worlds[MapIndex];
+        world.NewOpen = true;
+        world.OpenDate = DateTime.Now.AddHours(travelHours);
+        UserProfileUtils.WriteLocalProfileOnDevice();
+        UIAssistant.main.ShowPreviousPage();
     }
 }

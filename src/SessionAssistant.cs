@@ -543,7 +543,7 @@ public class SessionAssistant : MonoBehaviour
             {
                 buildingInventory["seed"] += ProjectParameters.main.levelStagesGoldRewards[Mathf.Min(level.stageNumber, 2)];
             }
-            if (source.RewardBoosterPrefab != null && !string.IsNullOrEmpty(source.RewardBoosterPrefab.BoosterID) && source.RewardBoosterPrefab.Stage == level.stageNumber + 1)
+            if (source.RewardBoosterPrefab != null && !string.IsNullOrEmpty(source.RewardBoosterPrefab.BoosterID) && source.RewardBoosterPrefab.Stage == level.stageNumber)
             {
                 collectedBoosterReward = source.RewardBoosterPrefab;
             }

@@ -140,8 +140,9 @@ public static partial class Scenes
     static void BuildStartBoosters(Transform popup, Transform baseUI, ContentAssistant content, PoolManager pools)
     {
         var list = Node<SUBoosterList>(popup, "Boosters", false);
-        list.gameObject.AddComponent<CallMapTutorial>();
-        list.tutorials = new List<SUTutorData>();
+        MapTutorials(list, MapCutScene.MapTutorialType.Tut_LevSelPopUp_FreezeTime, MapCutScene.MapTutorialType.Tut_LevSelPopUp_Play);
+        // Level 3, played against the clock, gives its first Freeze Time.
+        list.tutorials = new List<SUTutorData> { new SUTutorData { boosterID = "freezeTime", tutorLevel = 3, tutorType = MapCutScene.MapTutorialType.Tut_LevSelPopUp_FreezeTime } };
         list.boosterPrefabsList = System.Array.ConvertAll(StartBoosters, StartBoosterButton);
         list.gameObject.SetActive(true);
         var frame = Node<TestPrepareMask>(popup, "BoostersFrame", false);

@@ -56,6 +56,18 @@ public static partial class Scenes
         well.PopupTitle = Fields("well_wanted")[0];
         well.PopupDescription = Fields("well_done")[0];
 
+        var tower = MapBuilding<TravelBuilding>(world, "Traveling", new Vector3(600f, 200f, 0f));
+        tower.LevelToVisible.Number = 1;
+        tower.LevelToActivate.Number = 1;
+        tower.PriceItems = new[] { new InventoryItemInfo { ItemID = "seed", Count = 50 } };
+        tower.PopupTitle = Fields("tower_title")[0];
+        tower.PopupDescription = Fields("tower_built")[0];
+        tower.CloudMessage_OneLevel = Fields("tower_one_level")[0];
+
+        MapTutorials(gift, MapCutScene.MapTutorialType.Tut_BonusClick2Get);
+        MapTutorials(mine, MapCutScene.MapTutorialType.Tut_MineCollectWorkers, MapCutScene.MapTutorialType.Tut_MineClick2Build);
+        MapTutorials(bridge, MapCutScene.MapTutorialType.Tut_BuildingClick2Buy);
+
         BuildBuildingPages(baseUI.transform, ui);
         BuildCounters(baseUI.transform, content);
         BuildAltars(world, baseUI.transform, content);
@@ -69,6 +81,11 @@ public static partial class Scenes
         Node<Image>(award, "Icon");
         Node<TextMeshProUGUI>(award, "Count");
         Button(present.transform, "Take", "Take").onClick.AddPersistentListener(present, "Purchase");
+    }
+
+    static void MapTutorials(Component owner, params MapCutScene.MapTutorialType[] types)
+    {
+        owner.gameObject.AddComponent<CallMapTutorial>().tutorialArray = System.Array.ConvertAll(types, type => new CallMapTutorial.TutorialItem { tutorialType = type });
     }
 
     // The building's cloud texts, by keys named after it.

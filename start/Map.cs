@@ -193,7 +193,13 @@ public static partial class Scenes
         Button(noLives.transform, "Close", "Close").onClick.AddPersistentListener(ui, "ShowPreviousPage");
 
         var buy = Page(parent, "LifeBuy", true);
-        buy.AddComponent<LifeBuyWin>().loadLifeToCurrMaxBtn = Button(buy.transform, "Refill", "Refill");
+        var refill = Button(buy.transform, "Refill", "Refill");
+        buy.AddComponent<LifeBuyWin>().loadLifeToCurrMaxBtn = refill;
+        var refillPurchaser = refill.gameObject.AddComponent<BerryStorePurchaser>();
+        refillPurchaser.productId = "life_refill";
+        refillPurchaser.itemId = "life";
+        refillPurchaser.count = 5;
+        refill.onClick.AddPersistentListener(refillPurchaser, "Purchase");
         Button(buy.transform, "Close", "Close").onClick.AddPersistentListener(ui, "ShowPreviousPage");
     }
 }

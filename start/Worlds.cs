@@ -17,21 +17,21 @@ public static partial class Scenes
         timer.gameObject.AddComponent<Animation>().AddClip(new AnimationClip("Show", 0.2f), "Show");
         Node<TextMeshProUGUI>(timer.transform, "Time");
         var dropdown = Node<TMP_Dropdown>(list, "WorldsList");
-        for (int world = 1; world <= 2; world++)
-        {
-            var item = Node<WorldsDropDownItem>(dropdown.transform, "Item" + world);
-            item.dropdown = dropdown;
-            item.gameObject.AddComponent<Toggle>();
-            Node<TextMeshProUGUI>(item.transform, "ItemLabel").text = world.ToString();
-        }
+        dropdown.template = Node<RectTransform>(dropdown.transform, "Template", false);
+        var item = Node<WorldsDropDownItem>(dropdown.template, "Item");
+        item.dropdown = dropdown;
+        item.gameObject.AddComponent<Toggle>();
+        dropdown.itemText = Node<TextMeshProUGUI>(item.transform, "ItemLabel");
+        dropdown.AddOptions(new List<string> { "1", "2" });
 
         var select = Page(baseUI.transform, "SelectMap", false);
         select.AddComponent<SelectMap>();
         var cards = Node(select.transform, "Cards").transform;
+        var look = CardLook();
         for (int world = 1; world <= 3; world++)
         {
             var card = Node<SelectMapCard>(cards, world < 3 ? "World" + world : "ComingSoon", false);
-            card.gameObject.AddComponent<Animator>();
+            card.gameObject.AddComponent<Animator>().runtimeAnimatorController = look;
             card.ComingSoonCard = world == 3;
             var name = Node<TextMeshProUGUI>(card.transform, "MapName").gameObject.AddComponent<DinaLabel>();
             name.key = "Map" + world + "_MapName";
@@ -53,6 +53,7 @@ public static partial class Scenes
         var free = Button(vouchers.transform, "FreeTravel", "Travel free");
         free.gameObject.AddComponent<ObjectActiveValue>().ActiveValue = true;
         free.onClick.AddPersistentListener(vouchers.GetComponent<UseVouchersPopup>(), "FreeTraveling");
+        free.onClick.AddPersistentListener(purchaser, "Travel");
         var buy = Button(vouchers.transform, "Buy", "Buy travel");
         buy.gameObject.AddComponent<ObjectActiveValue>().ActiveValue = false;
         buy.onClick.AddPersistentListener(purchaser, "Purchase");
@@ -71,6 +72,19 @@ public static partial class Scenes
         Button(finished.transform, "Close", "Close").onClick.AddPersistentListener(ui, "ShowPreviousPage");
 
         BuildMapTutorial(baseUI, map);
+    }
+
+    // A card's states: Locked while locked, Play while open, the timer while open for a time.
+    static RuntimeAnimatorController CardLook()
+    {
+        var look = new RuntimeAnimatorController();
+        look.states.Add(new RuntimeAnimatorController.State { enteredBy = "State=" + (int)MapCardState.Locked, shown = new[] { "Locked" }, hidden = new[] { "Play", "LockedTimer" } });
+        look.states.Add(new RuntimeAnimatorController.State { enteredBy = "State=" + (int)MapCardState.Unlocked, shown = new[] { "Play" }, hidden = new[] { "Locked", "LockedTimer" } });
+        look.states.Add(new RuntimeAnimatorController.State { enteredBy = "State=" + (int)MapCardState.UnlockedTemporally, shown = new[] { "Play" }, hidden = new[] { "Locked" } });
+        look.states.Add(new RuntimeAnimatorController.State { enteredBy = "Unlocking", shown = new[] { "Play" }, hidden = new[] { "Locked" } });
+        look.states.Add(new RuntimeAnimatorController.State { enteredBy = "TimerShow", shown = new[] { "LockedTimer" } });
+        look.states.Add(new RuntimeAnimatorController.State { enteredBy = "TimerHide", hidden = new[] { "LockedTimer" } });
+        return look;
     }
 
     static void BuildMapTutorial(GameObject baseUI, GameObject map)
@@ -100,7 +114,19 @@ public static partial class Scenes
             TutorialStep(cut, MapCutScene.MapTutorialType.Tut_FreeTraveling, MapCutScene.MapTutCameraType.UI, "FreeTravel", "tut_free_travel"),
             TutorialStep(cut, MapCutScene.MapTutorialType.Tut_SelectSecondMap, MapCutScene.MapTutCameraType.UI, "", "tut_second_map"),
             TutorialStep(cut, MapCutScene.MapTutorialType.Tut_FirstLevel, MapCutScene.MapTutCameraType.Map, "Level1", "tut_first_level"),
+            TutorialStep(cut, MapCutScene.MapTutorialType.Tut_BonusClick2Get, MapCutScene.MapTutCameraType.Map, "Gift", "tut_bonus"),
+            TutorialStep(cut, MapCutScene.MapTutorialType.Tut_MineCollectWorkers, MapCutScene.MapTutCameraType.Map, "Mine", "tut_mine_workers"),
+            TutorialStep(cut, MapCutScene.MapTutorialType.Tut_MineClick2Build, MapCutScene.MapTutCameraType.Map, "Mine", "tut_mine_build"),
+            TutorialStep(cut, MapCutScene.MapTutorialType.Tut_BuildingClick2Buy, MapCutScene.MapTutCameraType.Map, "Bridge", "tut_building_buy"),
+            TutorialStep(cut, MapCutScene.MapTutorialType.Tut_LevSelPopUp_FreezeTime, MapCutScene.MapTutCameraType.UI, "freezeTime", "tut_freeze_time"),
+            TutorialStep(cut, MapCutScene.MapTutorialType.Tut_LevSelPopUp_Play, MapCutScene.MapTutCameraType.UI, "", "tut_play"),
         };
+        // The level popup's Play and start boosters end their steps when clicked.
+        var popup = baseUI.transform.Find("LevelSelectedPopup");
+        cut.mapTutorDataList[cut.mapTutorDataList.Count - 1].tutorTargetObjTransform = popup.Find("Play");
+        popup.Find("Play").GetComponent<Button>().onClick.AddPersistentListener(cut, "ElementClicked");
+        foreach (var booster in popup.Find("Boosters").GetComponent<SUBoosterList>().boosterPrefabsList)
+            booster.GetComponent<Button>().onClick.AddPersistentListener(cut, "ElementClicked");
         baseUI.transform.Find("win_UseVouchers").Find("FreeTravel").GetComponent<Button>().onClick.AddPersistentListener(cut, "ElementClicked");
         cut.gameObject.SetActive(true);
     }

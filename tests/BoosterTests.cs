@@ -187,4 +187,23 @@ public class BoosterTests : Play
         Run("wait 2");
         Assert.Equal(time, SessionAssistant.main.timeLeft);
     }
+
+    [Fact]
+    public void Level3sBoosterTutorialGivesAFreezeTimeAndItsWinAwardsAnother()
+    {
+        Profile.SetMapTutShows(MapCutScene.MapTutorialType.Tut_LevSelPopUp_FreezeTime, 0);
+        Profile.SetMapTutShows(MapCutScene.MapTutorialType.Tut_LevSelPopUp_Play, 0);
+        OpenMap(2);
+        Run("tap 300 0", "wait 1");
+        Assert.True(MapCutScene.isPlaying);
+        Assert.Equal(1, Profile["freezeTime"]);
+        Run("click BaseUI/LevelSelectedPopup/Boosters/freezeTime", "wait 0.5", "click BaseUI/LevelSelectedPopup/Play", "wait 3");
+        Assert.False(MapCutScene.isPlaying);
+        Paint();
+        At(0, 0).id = 2; At(1, 0).id = 2; At(2, 0).id = 3; At(2, 1).id = 2;
+        SessionAssistant.main.countOfEachTargetCount[2] = 3;
+        Run(Drag(2, 0, 2, 1), "wait 2.5", "click BaseUI/WinAward/OK", "wait 0.5");
+        Assert.Equal("WinAwardBooster", UIAssistant.main.GetCurrentPage());
+        Assert.Contains("Icon [booster_freezeTime]|Text \"3\"", Flat(Run("show BaseUI/WinAwardBooster")));
+    }
 }

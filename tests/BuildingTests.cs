@@ -138,6 +138,18 @@ public class BuildingTests : Play
     }
 
     [Fact]
+    public void TheGiftsTutorialFogsTheMapUntilTheGiftIsTapped()
+    {
+        Profile.SetMapTutShows(MapCutScene.MapTutorialType.Tut_BonusClick2Get, 0);
+        OpenMap(1, 2f);
+        Assert.True(MapCutScene.isPlaying);
+        Assert.Contains("FogQuad(Clone)", Run("wait 1", "show Map/FogMask"));
+        Run("tap 0 200", "wait 3");
+        Assert.False(MapCutScene.isPlaying);
+        Assert.Equal("win_Getting_Bonus", UIAssistant.main.GetCurrentPage());
+    }
+
+    [Fact]
     public void DailyPresentIsTakenOnceAfterTheCountdownWhichLightsTheBadge()
     {
         var button = Flat(OpenMap(0) + Run("show BaseUI/LevelList/LevelListUI/DailyBonus"));

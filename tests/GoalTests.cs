@@ -99,7 +99,7 @@ public class GoalTests : Play
     [Fact]
     public void AQuestRewardFliesToItsBuildingAndABoosterAwardIsCredited()
     {
-        Level.all[Level.GenerateLevelID(1, 0, 3)].SetRewardBoosterPrefab("spoon", Sprite.Blank("spoon"), 2, 3);
+        Level.all[Level.GenerateLevelID(1, 0, 3)].SetRewardBoosterPrefab("spoon", Sprite.Blank("spoon"), 1, 3);
         WinSecondStageOfLevel3();
         var award = Flat(Run("show BaseUI/WinAward"));
         Assert.Contains("QuestObject|QuestContainer|UI(Clone)|Icon [Bridge]", award);

@@ -70,6 +70,19 @@ public class MapTests : Play
         Run("wait 3.5");
         ProfileAssistant.main.local_profile["life"] = 3;
         Assert.Contains("Refill (button)", Run("click BaseUI/LevelList/LevelListUI/Lives", "wait 0.3", "show BaseUI/LifeBuy"));
+        Run("click BaseUI/LifeBuy/Refill");
+        Assert.Equal(3, ProfileAssistant.main.local_profile["life"]);
+        Stores.Store.answerPaid = true;
+        try
+        {
+            Run("click BaseUI/LifeBuy/Refill");
+        }
+        finally
+        {
+            Stores.Store.answerPaid = false;
+        }
+        Assert.Equal(8, ProfileAssistant.main.local_profile["life"]);
+        ProfileAssistant.main.local_profile["life"] = 3;
         ProfileAssistant.main.local_profile.LifeLimit = 3;
         Run("click BaseUI/LifeBuy/Close", "wait 0.3", "click BaseUI/NotEnoughLifes/Close");
         Assert.Contains("Refill (button off)", Run("wait 0.3", "click BaseUI/LevelList/LevelListUI/Lives", "wait 0.3", "show BaseUI/LifeBuy"));

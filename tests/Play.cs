@@ -28,7 +28,16 @@ public abstract class Play
         MapCutScene.isPlaying = false;
         ZXInteraction.SetGlobalInteraction(true);
         IconFlyer.FlyerCount = 0;
+        // A save that has seen the map objects' tutorials; the tests of a tutorial clear its own.
+        foreach (var type in MapObjectTutorials)
+            ProfileAssistant.main.local_profile.SetMapTutShows(type, 1);
     }
+
+    protected static readonly MapCutScene.MapTutorialType[] MapObjectTutorials =
+    {
+        MapCutScene.MapTutorialType.Tut_BonusClick2Get, MapCutScene.MapTutorialType.Tut_MineCollectWorkers, MapCutScene.MapTutorialType.Tut_MineClick2Build,
+        MapCutScene.MapTutorialType.Tut_BuildingClick2Buy, MapCutScene.MapTutorialType.Tut_LevSelPopUp_FreezeTime, MapCutScene.MapTutorialType.Tut_LevSelPopUp_Play,
+    };
 
     /// <summary>A second start of the program on the same data folder.</summary>
     protected void Restart()

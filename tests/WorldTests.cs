@@ -25,9 +25,31 @@ public class WorldTests : Play
         var cards = OpenWorlds();
         Assert.Contains("World1 {State=1 Current}", cards);
         Assert.Contains("World2 {State=0 NotCurrent}", cards);
+        Assert.DoesNotContain("Play", Run("show BaseUI/SelectMap/Cards/World2"));
+        Assert.DoesNotContain("Locked", Run("show BaseUI/SelectMap/Cards/World1"));
+        Run("click BaseUI/SelectMap/Cards/World2/Play", "wait 0.3");
+        Assert.Equal(1, ProfileAssistant.main.local_profile.CurrentMap);
         Run("click BaseUI/SelectMap/Cards/World2/Locked", "wait 0.3");
         Assert.Equal("Cloud_BlockMap", UIAssistant.main.GetCurrentPage());
-        Assert.Contains("Item2 (off, disabled)", Run("click BaseUI/Cloud_BlockMap/Close", "click BaseUI/SelectMap/Back", "wait 0.3", "show BaseUI/LevelList"));
+        Assert.Contains("Item 1: 2 (off, disabled)", Run("click BaseUI/Cloud_BlockMap/Close", "click BaseUI/SelectMap/Back", "wait 0.3", "click BaseUI/LevelList/LevelListUI/WorldsList", "show BaseUI/LevelList"));
+    }
+
+    [Fact]
+    public void TheBuiltTowerOffersAFreeTravelThatOpensTheWorldForADayAndTheListShowsIt()
+    {
+        Profile["seed"] = 50;
+        OpenMap(1);
+        Run("tap 600 200", "wait 0.5", "click BaseUI/BuyBuilding/BuyBuildings/Buy", "wait 0.5");
+        Assert.Equal(0, Profile["seed"]);
+        Run("click BaseUI/LevelList/LevelListUI/Worlds", "wait 0.3", "click BaseUI/SelectMap/Cards/World2/Locked", "wait 0.5");
+        Run("click BaseUI/win_UseVouchers/FreeTravel", "wait 0.5", "click BaseUI/SelectMap/Back", "wait 0.3", "click BaseUI/LevelList/LevelListUI/Worlds", "wait 0.3");
+        Assert.Equal(MapCardState.UnlockedTemporally, Profile.worlds[2].State);
+        var card = Run("show BaseUI/SelectMap/Cards/World2");
+        Assert.Matches("TimerText \"2[34]h 59m\"", card);
+        Assert.DoesNotContain("Locked (button)", card);
+        Run("click BaseUI/SelectMap/Cards/World2/Play", "wait 0.3");
+        Assert.Equal(2, Profile.CurrentMap);
+        Assert.Contains("Item 1: 2 (off)", Run("click BaseUI/LevelList/LevelListUI/WorldsList", "show BaseUI/LevelList/LevelListUI/WorldsList"));
     }
 
     [Fact]

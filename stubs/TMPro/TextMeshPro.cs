@@ -1,9 +1,11 @@
 // Working replacement for TextMesh Pro (TMPro): text components that keep their text, colour and
-// gradient, and a dropdown with its options and selected value.
+// gradient, and a dropdown with its options and selected value, whose list of items, made from its
+// template's item, opens on a click and closes on the next or on a choice.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -70,7 +72,7 @@ namespace TMPro
     {
     }
 
-    public class TMP_Dropdown : Selectable
+    public class TMP_Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -96,7 +98,50 @@ namespace TMPro
         public List<OptionData> options = new List<OptionData>();
         public DropdownEvent onValueChanged = new DropdownEvent();
         public TMP_Text captionText;
+        // The list's template; its item is the Toggle holding itemText.
+        public RectTransform template;
+        public TMP_Text itemText;
         [SerializeField] int m_Value;
+        [NonSerialized] GameObject m_List;
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (m_List != null)
+                Hide();
+            else if (IsActive() && interactable)
+                Show();
+        }
+
+        /// <summary>A list of new items, one an option, each labelled with the option's text.</summary>
+        public void Show()
+        {
+            m_List = Instantiate(template.gameObject, transform);
+            m_List.name = "Dropdown List";
+            var item = m_List.GetComponentInChildren<Toggle>(true);
+            for (int i = 0; i < options.Count; i++)
+            {
+                var copy = Instantiate(item.gameObject, item.transform.parent);
+                copy.name = "Item " + i + ": " + options[i].text;
+                copy.transform.Find(itemText.name).GetComponent<TMP_Text>().text = options[i].text;
+                var toggle = copy.GetComponent<Toggle>();
+                toggle.SetIsOnWithoutNotify(i == m_Value);
+                int index = i;
+                toggle.onValueChanged.AddListener(on =>
+                {
+                    value = index;
+                    Hide();
+                });
+                copy.SetActive(true);
+            }
+            Destroy(item.gameObject);
+            m_List.SetActive(true);
+        }
+
+        public void Hide()
+        {
+            Destroy(m_List);
+            m_List = null;
+        }
 
         public int value
         {

@@ -1,5 +1,6 @@
 // Plain holders for what only a renderer or a device would use: renderers, sprites, materials, the camera
-// (screen to world is the identity), particles, animations (a played clip ends after its length), sound.
+// (screen to world is the identity), particles, animations (a played clip ends after its length; an
+// animator's controller shows and hides children by the state entered), sound.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -536,8 +537,31 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// An animator controller: the states a trigger or a parameter's value ("State=1") enters, each
+    /// with the children (paths under the animator) its clip shows and hides.
+    /// </summary>
     public class RuntimeAnimatorController : Object
     {
+        public class State
+        {
+            public string enteredBy;
+            public string[] shown = new string[0];
+            public string[] hidden = new string[0];
+        }
+
+        public List<State> states = new List<State>();
+
+        internal void Enter(Transform root, string key)
+        {
+            foreach (var state in states.Where(x => x.enteredBy == key))
+            {
+                foreach (var path in state.shown)
+                    root.Find(path).gameObject.SetActive(true);
+                foreach (var path in state.hidden)
+                    root.Find(path).gameObject.SetActive(false);
+            }
+        }
     }
 
     public class Animator : Behaviour
@@ -554,6 +578,13 @@ namespace UnityEngine
         {
             played.Add(name);
             m_State = name;
+            Enter(name);
+        }
+
+        void Enter(string key)
+        {
+            if (runtimeAnimatorController != null)
+                runtimeAnimatorController.Enter(transform, key);
         }
 
         public void ResetTrigger(string name)
@@ -570,6 +601,7 @@ namespace UnityEngine
         {
             m_Parameters[name] = value;
             played.Add(name + "=" + value);
+            Enter(name + "=" + value);
         }
 
         public void SetFloat(string name, float value)
