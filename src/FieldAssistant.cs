@@ -39,6 +39,7 @@ public class FieldAssistant : MonoBehaviour
         Debug.Log("StartLevel " + LevelProfile.main.level);
         SessionAssistant.main.StartSession();
         UIAssistant.main.ShowPage("Field");
+        UIAssistant.main.SetPanelVisible(UIAssistant.main.loadingPage, true, true);
         StartCoroutine(CreateField());
         SUBoosterList.Show();
     }
@@ -115,6 +116,7 @@ public class FieldAssistant : MonoBehaviour
         {
             yield return null;
         }
+        UIAssistant.main.SetPanelVisible(UIAssistant.main.loadingPage, false, true);
         FieldAppeared = true;
         SessionAssistant.main.BeginPlay();
     }

@@ -89,6 +89,16 @@ public class InfraTests : Play
     }
 
     [Fact]
+    public void LevelStartShowsItsTipUntilTheFieldAppears()
+    {
+        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap 0 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play");
+        Assert.Contains("TipField", Run("show BaseUI/LoadingScreen"));
+        Assert.False(FieldAssistant.main.FieldAppeared);
+        Assert.StartsWith("not active", Run("wait 0.5", "show BaseUI/LoadingScreen"));
+        Assert.True(FieldAssistant.main.FieldAppeared);
+    }
+
+    [Fact]
     public void SliderShowsTheValueSavedBeforeARestart()
     {
         Assert.Contains("Volume slider=0", Run("wait 1.2", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
