@@ -1,4 +1,4 @@
-// The assistants' root: the object registry, the pools and their prefabs, and the pause controller.
+// The assistants' root: the object registry, the pools with the flyers' trail, and the pause controller.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,20 +12,10 @@ public static partial class Scenes
         var pools = root.AddComponent<PoolManager>();
         pools.Pools = new List<PoolManager.PoolPart>
         {
-            new PoolManager.PoolPart { Prefab = Sparkle(), ObjectCount = 2, AutoCreateTag = PoolManager.PoolType.Game },
-            new PoolManager.PoolPart { Prefab = FlyParticle(), ObjectCount = 1, AutoCreateTag = PoolManager.PoolType.Game, Tag = "Effects" },
+            new PoolManager.PoolPart { Prefab = FlyParticle(), ObjectCount = 1, AutoCreateTag = PoolManager.PoolType.Game },
         };
         root.AddComponent<GamePauseController>();
         return root;
-    }
-
-    static PoolObject Sparkle()
-    {
-        var prefab = GameObject.CreatePrefab("Sparkle");
-        prefab.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("sparkle");
-        var item = prefab.AddComponent<PoolObject>();
-        item.Lifetime = 1f;
-        return item;
     }
 
     static PoolObject FlyParticle()
@@ -42,5 +32,12 @@ public static partial class Scenes
         item.sortingLayer = "Effects";
         item.sortingOrder = 10;
         return item;
+    }
+
+    // A flying object trails a pooled particle.
+    static GameObject FlyTrail(GameObject flyer)
+    {
+        flyer.AddComponent<FlyToChipParticle>().PoolObjectName = "FlyParticle";
+        return flyer;
     }
 }

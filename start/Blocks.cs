@@ -1,6 +1,6 @@
-// The field's blocks (the mole with its layers that flies to its goal, the stone, the shell that
-// opens for a few swaps, the bubble that goes by itself, the ghost that moves on) and the chip that
-// fades after a few swaps.
+// The field's blocks (the mole with its layers, each crushed with a sparkle, that flies to its
+// goal, the stone, the shell that opens for a few swaps, the bubble that goes by itself, the ghost
+// that moves on) and the chip that fades after a few swaps.
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,9 +13,14 @@ public static partial class Scenes
             audio.sounds.Add(AudioClip.Create(sound, 0.2f));
 
         var mole = BlockPrefab<Block>("Mole", 3, true);
+        var sparkle = Sparkle();
+        pools.Pools.Add(new PoolManager.PoolPart { Prefab = sparkle, ObjectCount = 2, AutoCreateTag = PoolManager.PoolType.Game });
         var layers = new BlockStateDefault[3];
         for (int i = 0; i < 3; i++)
+        {
             layers[i] = BlockLayer(mole, "Layer" + (3 - i), "Mole" + (3 - i));
+            layers[i].CrushPrefab = sparkle.gameObject;
+        }
         layers[0].StateChanged.AddPersistentListener(layers[0], "HitAndNextState", layers[1]);
         layers[1].StateChanged.AddPersistentListener(layers[1], "HitAndNextState", layers[2]);
         layers[2].StateChanged.AddPersistentListener(layers[2], "DestroyBlockAndGoToTargetPanel", "1");
@@ -94,9 +99,19 @@ public static partial class Scenes
         return layer;
     }
 
+    // The crush effect of a mole's layer, back in the pool after its lifetime.
+    static PoolObject Sparkle()
+    {
+        var prefab = GameObject.CreatePrefab("Sparkle");
+        prefab.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("sparkle");
+        var item = prefab.AddComponent<PoolObject>();
+        item.Lifetime = 1f;
+        return item;
+    }
+
     static PoolObject MoleFlyer()
     {
-        var prefab = GameObject.CreatePrefab("MoleUI", true);
+        var prefab = FlyTrail(GameObject.CreatePrefab("MoleUI", true));
         prefab.AddComponent<Image>().sprite = Sprite.Blank("Mole");
         var flyer = prefab.AddComponent<FieldObjectUIFlyer>();
         flyer.isTarget = true;

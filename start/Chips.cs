@@ -78,7 +78,7 @@ public static partial class Scenes
             generator.ItemID = resource;
             trailer.AddComponent<Trailer>().hitEvent.AddPersistentListener(generator, "LaunchToTaskPanel");
             content.prefabs.Add(trailer);
-            var flyer = BonusPart(resource + "UI", true).AddComponent<FieldObjectUIFlyer>();
+            var flyer = FlyTrail(BonusPart(resource + "UI", true)).AddComponent<FieldObjectUIFlyer>();
             flyer.isTarget = true;
             flyer.ChangeValue = -1;
             flyer.speedRange = new Vector2(1f, 1f);

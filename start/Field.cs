@@ -21,8 +21,8 @@ public static partial class Scenes
         assistants.AddComponent<AnimationAssistant>();
         var content = assistants.GetComponent<ContentAssistant>();
         content.prefabs.Add(ChipPrefab<SimpleChip>("SimpleChip"));
-        content.prefabs.Add(ChipPrefab<HLineBomb>("HLineBomb"));
-        content.prefabs.Add(ChipPrefab<VLineBomb>("VLineBomb"));
+        content.prefabs.Add(FlyTrail(ChipPrefab<HLineBomb>("HLineBomb")));
+        content.prefabs.Add(FlyTrail(ChipPrefab<VLineBomb>("VLineBomb")));
         foreach (var type in new[] { "SimpleChip", "HLineBomb", "VLineBomb", "FadingChip", "TimeBomb", "ReduceLimitChip" })
             session.chipInfos.Add(new SessionAssistant.ChipInfo { name = type, color = true });
         BuildBlocks(content, assistants.GetComponent<PoolManager>(), assistants.GetComponent<AudioAssistant>());

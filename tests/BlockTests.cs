@@ -30,7 +30,10 @@ public class BlockTests : Play
         Assert.Null(Slot.GetSlot(new int2(4, 1)).chip);
         Assert.Contains("Left \"2\"", Run("show BaseUI/Field/Targets"));
         var sounds = AudioAssistant.main.GetComponent<AudioSource>().played;
-        MatchOverMole();
+        Paint();
+        At(4, 2).id = 3;
+        Assert.Contains("Sparkle [sparkle]", Run(Drag(5, 3, 5, 2), "wait 0.5", "show Pool"));
+        Run("wait 1.5");
         Assert.Contains("Mole [Mole2]", Run("show Field/Slots/4,1"));
         Assert.Null(Slot.GetSlot(new int2(4, 1)).chip);
         Assert.Equal("BlockHit", sounds.Last());
@@ -40,9 +43,10 @@ public class BlockTests : Play
 
         Paint();
         At(4, 2).id = 3;
-        Run(Drag(5, 3, 5, 2), "wait 0.1");
-        Assert.Contains("MoleUI", Run("show Pool"));
-        Run("wait 2");
+        var flying = Run(Drag(5, 3, 5, 2), "wait 0.1", "show Pool");
+        Assert.Contains("MoleUI", flying);
+        Assert.Contains("FlyParticle", flying);
+        Assert.DoesNotContain("FlyParticle", Run("wait 2", "show Pool"));
         Assert.Null(BlockAt(4, 1));
         Assert.NotNull(At(4, 1));
         Assert.Contains("Left \"1\"", Run("show BaseUI/Field/Targets"));

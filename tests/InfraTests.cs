@@ -26,19 +26,6 @@ public class InfraTests : Play
     }
 
     [Fact]
-    public void PooledParticlesHideAfterTheirLifetime()
-    {
-        PoolManager.main.CreatePoolsByTag("Effects");
-        var particle = PoolManager.main.GetObject("FlyParticle").GetComponent<PoolParticleObject>();
-        Assert.Equal("Effects", particle.GetComponent<Renderer>().sortingLayerName);
-        particle.Launch(0.2f);
-        Run("wait 0.5");
-        Assert.True(particle.gameObject.activeSelf);
-        Run("wait 0.5");
-        Assert.False(particle.gameObject.activeSelf);
-    }
-
-    [Fact]
     public void PauseStopsCoroutinesAndThePauseController()
     {
         int frames = 0;
