@@ -133,12 +133,15 @@ public static partial class Scenes
         settings.NotificationsToggle.onValueChanged.AddPersistentListener(settings, "SwitchNotificationToggle");
         var mute = Toggle(page.transform, "Mute");
         mute.onValueChanged.AddPersistentListener(audio, "set_mute");
+        audio.muteToggle = mute;
         var icon = Node<Image>(mute.transform, "Icon");
         var muteIcon = icon.gameObject.AddComponent<MuteIcon>();
         muteIcon.on = Sprite.Blank("sound_on");
         muteIcon.off = Sprite.Blank("sound_off");
         icon.sprite = muteIcon.on;
-        Node<Slider>(page.transform, "Volume").gameObject.AddComponent<SliderValueFromMemory>().key = "Volume";
+        var volume = Node<Slider>(page.transform, "Volume");
+        volume.gameObject.AddComponent<SliderValueFromMemory>().key = "Volume";
+        volume.onValueChanged.AddPersistentListener(audio, "set_volume");
         var close = Button(page.transform, "Close", "Close");
         close.gameObject.AddComponent<AndroidBackButton>();
         close.onClick.AddPersistentListener(ui, "ShowPreviousPage");

@@ -86,15 +86,6 @@ public class InfraTests : Play
     }
 
     [Fact]
-    public void SliderShowsTheValueSavedBeforeARestart()
-    {
-        Assert.Contains("Volume slider=0", Run("wait 1.2", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
-        PlayerPrefs.SetFloat("Volume", 0.75f);
-        Restart();
-        Assert.Contains("Volume slider=0.75", Run("wait 1.2", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
-    }
-
-    [Fact]
     public void LogLinesReachTheDebugPanel()
     {
         Debug.Log("first line");

@@ -69,6 +69,27 @@ public class ShellTests : Play
     }
 
     [Fact]
+    public void MuteToggleShowsTheMuteOfTheLastStart()
+    {
+        Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "click BaseUI/Settings/Mute");
+        Restart();
+        Assert.Contains("Mute (on)|Icon [sound_off]", Flat(Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings/Mute")));
+        Run("click BaseUI/Settings/Mute");
+        Assert.False(AudioAssistant.main.mute);
+    }
+
+    [Fact]
+    public void VolumeSliderSetsTheSoundAndShowsItAfterARestart()
+    {
+        Assert.Contains("Volume slider=1", Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
+        Run("slide BaseUI/Settings/Volume 0.25");
+        Assert.Equal(0.25f, AudioAssistant.main.GetComponent<AudioSource>().volume);
+        Restart();
+        Assert.Contains("Volume slider=0.25", Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
+        Assert.Equal(0.25f, AudioAssistant.main.GetComponent<AudioSource>().volume);
+    }
+
+    [Fact]
     public void StoryRunsOnceAndTheCharacterSpeaks()
     {
         Assert.Contains("\"Long ago the valley bloomed.\"", Run("wait 1.5", "show BaseUI/DialogClouds"));

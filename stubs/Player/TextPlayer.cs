@@ -1,5 +1,5 @@
 // The host's screen and touch, in text: steps frames of 1/30 s and reads one command a line
-// (wait, click, press, tap, drag, key, screen, show, quit); `show` prints the active hierarchy.
+// (wait, click, press, slide, tap, drag, key, screen, show, quit); `show` prints the active hierarchy.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -51,6 +51,9 @@ namespace Host
                     break;
                 case "press":
                     Press(args[1], Number(args[2]));
+                    break;
+                case "slide":
+                    Slide(args[1], Number(args[2]));
                     break;
                 case "tap":
                     Touch(new Vector2(Number(args[1]), Number(args[2])), TouchPhase.Began);
@@ -119,30 +122,55 @@ namespace Host
             return found == null ? null : found.gameObject;
         }
 
-        void Press(string path, float seconds)
+        /// <summary>The object at the path if a touch can reach it, else null with the reason printed.</summary>
+        GameObject Reach(string path)
         {
             var go = Find(path);
             if (go == null)
             {
                 mOut.WriteLine("no object: " + path);
-                return;
+                return null;
             }
             if (!go.activeInHierarchy)
             {
                 mOut.WriteLine("not active: " + path);
-                return;
+                return null;
             }
             if (go.GetComponentsInParent<CanvasGroup>().Any(g => !g.blocksRaycasts))
             {
                 mOut.WriteLine("blocked: " + path);
-                return;
+                return null;
             }
+            return go;
+        }
+
+        void Press(string path, float seconds)
+        {
+            var go = Reach(path);
+            if (go == null)
+                return;
             var data = new PointerEventData(EventSystem.current) { position = go.transform.position, pressPosition = go.transform.position, pointerPress = go };
             Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             if (seconds > 0f)
                 Engine.Run(seconds);
             Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+            Engine.Step();
+        }
+
+        /// <summary>Moves a slider, if interactable, to the value as a drag of its handle would.</summary>
+        void Slide(string path, float value)
+        {
+            var go = Reach(path);
+            if (go == null)
+                return;
+            var slider = go.GetComponent<Slider>();
+            if (slider == null || !slider.interactable)
+            {
+                mOut.WriteLine("no slider to move: " + path);
+                return;
+            }
+            slider.value = value;
             Engine.Step();
         }
 
