@@ -95,7 +95,6 @@ public static partial class Scenes
 
         var badge = Node<NotificationCounter>(Button(page.transform, "Achievements", "Achievements").transform, "Badge");
         badge.CounterName = NotificationCounterNames.AchievementsCommon;
-        badge.transform.parent.gameObject.AddComponent<NotificationCounterChanger>().CounterName = NotificationCounterNames.AchievementsCommon;
         Node<Image>(badge.transform, "Dot").sprite = Sprite.Blank("badge");
 
         foreach (var orientation in new[] { ScreenOrientationMask.ScreenOrientation.Portrait, ScreenOrientationMask.ScreenOrientation.Landscape })

@@ -115,15 +115,15 @@ public class ShellTests : Play
     }
 
     [Fact]
-    public void BadgesFollowTheProfileAcrossStarts()
+    public void AchievementsBadgeStaysAcrossStartsUntilTheCupIsSeen()
     {
         Assert.DoesNotContain("Dot", Run("wait 1.5", "show BaseUI/MainMenu/Achievements"));
-        Object.FindObjectOfType<NotificationCounterChanger>().ActivateCounter();
-        Assert.Contains("Dot", Run("wait 0.3", "show BaseUI/MainMenu/Achievements"));
+        AchievAssistant.main.ChangeAchievState(achievGlobalTypes.Local, achievTypes.DestroySlotContent, "Stone");
         Restart();
         Assert.Contains("Dot", Run("wait 1.5", "show BaseUI/MainMenu/Achievements"));
-        Object.FindObjectOfType<NotificationCounterChanger>().DeactivateCounter();
-        Assert.DoesNotContain("Dot", Run("wait 0.3", "show BaseUI/MainMenu/Achievements"));
+        Run("click BaseUI/MainMenu/Achievements", "wait 0.5", "click BaseUI/Achievements/Close", "wait 0.5");
+        Restart();
+        Assert.DoesNotContain("Dot", Run("wait 1.5", "show BaseUI/MainMenu/Achievements"));
     }
 
     [Fact]
