@@ -95,7 +95,6 @@ public static partial class Scenes
 
         var badge = Node<NotificationCounter>(Button(page.transform, "Achievements", "Achievements").transform, "Badge");
         badge.CounterName = NotificationCounterNames.AchievementsCommon;
-        badge.transform.parent.gameObject.AddComponent<NotificationCounterChanger>().CounterName = NotificationCounterNames.AchievementsCommon;
         Node<Image>(badge.transform, "Dot").sprite = Sprite.Blank("badge");
 
         foreach (var orientation in new[] { ScreenOrientationMask.ScreenOrientation.Portrait, ScreenOrientationMask.ScreenOrientation.Landscape })
@@ -133,12 +132,15 @@ public static partial class Scenes
         settings.NotificationsToggle.onValueChanged.AddPersistentListener(settings, "SwitchNotificationToggle");
         var mute = Toggle(page.transform, "Mute");
         mute.onValueChanged.AddPersistentListener(audio, "set_mute");
+        audio.muteToggle = mute;
         var icon = Node<Image>(mute.transform, "Icon");
         var muteIcon = icon.gameObject.AddComponent<MuteIcon>();
         muteIcon.on = Sprite.Blank("sound_on");
         muteIcon.off = Sprite.Blank("sound_off");
         icon.sprite = muteIcon.on;
-        Node<Slider>(page.transform, "Volume").gameObject.AddComponent<SliderValueFromMemory>().key = "Volume";
+        var volume = Node<Slider>(page.transform, "Volume");
+        volume.gameObject.AddComponent<SliderValueFromMemory>().key = "Volume";
+        volume.onValueChanged.AddPersistentListener(audio, "set_volume");
         var close = Button(page.transform, "Close", "Close");
         close.gameObject.AddComponent<AndroidBackButton>();
         close.onClick.AddPersistentListener(ui, "ShowPreviousPage");

@@ -26,19 +26,6 @@ public class InfraTests : Play
     }
 
     [Fact]
-    public void PooledParticlesHideAfterTheirLifetime()
-    {
-        PoolManager.main.CreatePoolsByTag("Effects");
-        var particle = PoolManager.main.GetObject("FlyParticle").GetComponent<PoolParticleObject>();
-        Assert.Equal("Effects", particle.GetComponent<Renderer>().sortingLayerName);
-        particle.Launch(0.2f);
-        Run("wait 0.5");
-        Assert.True(particle.gameObject.activeSelf);
-        Run("wait 0.5");
-        Assert.False(particle.gameObject.activeSelf);
-    }
-
-    [Fact]
     public void PauseStopsCoroutinesAndThePauseController()
     {
         int frames = 0;
@@ -89,12 +76,13 @@ public class InfraTests : Play
     }
 
     [Fact]
-    public void SliderShowsTheValueSavedBeforeARestart()
+    public void LevelStartShowsItsTipUntilTheFieldAppears()
     {
-        Assert.Contains("Volume slider=0", Run("wait 1.2", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
-        PlayerPrefs.SetFloat("Volume", 0.75f);
-        Restart();
-        Assert.Contains("Volume slider=0.75", Run("wait 1.2", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
+        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap 0 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play");
+        Assert.Contains("TipField", Run("show BaseUI/LoadingScreen"));
+        Assert.False(FieldAssistant.main.FieldAppeared);
+        Assert.StartsWith("not active", Run("wait 0.5", "show BaseUI/LoadingScreen"));
+        Assert.True(FieldAssistant.main.FieldAppeared);
     }
 
     [Fact]

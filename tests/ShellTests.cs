@@ -69,6 +69,27 @@ public class ShellTests : Play
     }
 
     [Fact]
+    public void MuteToggleShowsTheMuteOfTheLastStart()
+    {
+        Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "click BaseUI/Settings/Mute");
+        Restart();
+        Assert.Contains("Mute (on)|Icon [sound_off]", Flat(Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings/Mute")));
+        Run("click BaseUI/Settings/Mute");
+        Assert.False(AudioAssistant.main.mute);
+    }
+
+    [Fact]
+    public void VolumeSliderSetsTheSoundAndShowsItAfterARestart()
+    {
+        Assert.Contains("Volume slider=1", Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
+        Run("slide BaseUI/Settings/Volume 0.25");
+        Assert.Equal(0.25f, AudioAssistant.main.GetComponent<AudioSource>().volume);
+        Restart();
+        Assert.Contains("Volume slider=0.25", Run("wait 1.5", "click BaseUI/MainMenu/SettingsButton", "show BaseUI/Settings"));
+        Assert.Equal(0.25f, AudioAssistant.main.GetComponent<AudioSource>().volume);
+    }
+
+    [Fact]
     public void StoryRunsOnceAndTheCharacterSpeaks()
     {
         Assert.Contains("\"Long ago the valley bloomed.\"", Run("wait 1.5", "show BaseUI/DialogClouds"));
@@ -94,15 +115,15 @@ public class ShellTests : Play
     }
 
     [Fact]
-    public void BadgesFollowTheProfileAcrossStarts()
+    public void AchievementsBadgeStaysAcrossStartsUntilTheCupIsSeen()
     {
         Assert.DoesNotContain("Dot", Run("wait 1.5", "show BaseUI/MainMenu/Achievements"));
-        Object.FindObjectOfType<NotificationCounterChanger>().ActivateCounter();
-        Assert.Contains("Dot", Run("wait 0.3", "show BaseUI/MainMenu/Achievements"));
+        AchievAssistant.main.ChangeAchievState(achievGlobalTypes.Local, achievTypes.DestroySlotContent, "Stone");
         Restart();
         Assert.Contains("Dot", Run("wait 1.5", "show BaseUI/MainMenu/Achievements"));
-        Object.FindObjectOfType<NotificationCounterChanger>().DeactivateCounter();
-        Assert.DoesNotContain("Dot", Run("wait 0.3", "show BaseUI/MainMenu/Achievements"));
+        Run("click BaseUI/MainMenu/Achievements", "wait 0.5", "click BaseUI/Achievements/Close", "wait 0.5");
+        Restart();
+        Assert.DoesNotContain("Dot", Run("wait 1.5", "show BaseUI/MainMenu/Achievements"));
     }
 
     [Fact]
