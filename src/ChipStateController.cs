@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Takes a chip with layers through its states, one a hit, and to its destroy state after the last.
+/// Takes a chip with layers through its states, one a hit, and to its destroy state after the last;
+/// the chip stays in play in them.
 /// </summary>
 public class ChipStateController : MonoBehaviour
 {
@@ -41,6 +42,9 @@ public class ChipStateController : MonoBehaviour
         else
         {
             Destroy(mChip.gameObject);
+            return;
         }
+        // The chip stays in play in its new state.
+        mChip.chip.destroying = false;
     }
 }

@@ -79,7 +79,8 @@ public class FieldAssistant : MonoBehaviour
         {
             GetNewBlock(Slot.GetSlot(setting.position), setting.block_type, setting.block_level);
         }
-        foreach (var setting in settings.OrderBy(x => x.position.y).ThenBy(x => x.position.x))
+        // The level's own chips first, so that the random ones make no line with them.
+        foreach (var setting in settings.OrderBy(x => string.IsNullOrEmpty(x.chip)).ThenBy(x => x.position.y).ThenBy(x => x.position.x))
         {
             var slot = Slot.GetSlot(setting.position);
             if (slot.block && !slot.block.CanItContainChip)
@@ -156,19 +157,23 @@ public class FieldAssistant : MonoBehaviour
         return new Vector3((coord.x - (field.width - 1) / 2f) * offset, (coord.y - (field.height - 1) / 2f) * offset, 0f);
     }
 
-    // A colour that makes no line of three with the chips to the left and below.
+    // A colour that makes no line of three with the chips around.
     int FreeColor(Slot slot)
     {
         var colors = Enumerable.Range(0, field.colorItems.Count).Where(color =>
-            !SameTwice(slot, Side.Left, color) && !SameTwice(slot, Side.Bottom, color)).ToList();
+            Same(slot, Side.Left, color) + Same(slot, Side.Right, color) < 2 && Same(slot, Side.Bottom, color) + Same(slot, Side.Top, color) < 2).ToList();
         return colors.Count > 0 ? colors.GetRandom() : Random.Range(0, field.colorItems.Count);
     }
 
-    static bool SameTwice(Slot slot, Side side, int color)
+    // How many chips of the colour follow on from the slot to the side, up to two.
+    static int Same(Slot slot, Side side, int color)
     {
-        var first = slot[side];
-        var second = first ? first[side] : null;
-        return second && first.chip && second.chip && first.chip.id == color && second.chip.id == color;
+        int count = 0;
+        for (var next = slot[side]; count < 2 && next && next.chip && next.chip.id == color; next = next[side])
+        {
+            count++;
+        }
+        return count;
     }
 
     /// <summary>

@@ -598,6 +598,10 @@ public class SessionAssistant : MonoBehaviour
     {
         UIAssistant.main.ShowPage(page, false, true);
         UIAssistant.main.GetCPanelByName(page).SendMessage("UpdateContent");
+        // The next frame, once the page's parts have started, they refresh (the best score).
+        yield return new WaitForEndOfFrame();
+        yield return null;
+        ItemCounter.RefreshAll();
         while (MapEventAssistant.main.current != null && MapEventAssistant.main.current.name == name)
         {
             yield return null;

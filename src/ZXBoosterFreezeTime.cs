@@ -2,29 +2,55 @@ using System.Collections;
 using System.Collections.Generic;
 using Berry.Utils;
 using Berry;
+using MEC;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Both methods are empty; activating this booster does nothing.
+/// Freezes the level's time for its seconds and spends one "freezeTime".
 /// </summary>
 public class ZXBoosterFreezeTime : IBoosterLogicPrimitive
 {
-	/// <summary>
-	/// Static, shared by all instances, but never set here.
-	/// </summary>
 	public static bool busy = false;
 	BoosterButton booster;
+
+	public int freezeSeconds = 60;
 
 	public GameObject freezeActionPrefab;
 	
 	public void BoosterActivate()
 	{
-		
+		if(busy){ return; }
+		StartCoroutine(FreezeTime());
 	}
 
 	IEnumerator FreezeTime()
 	{
-		yield return 0;
+		SessionAssistant.main.CriticalOperation = true;
+		busy = true;
+
+		yield return StartCoroutine(Utils.WaitFor(SessionAssistant.main.CanIWait, 0.1f));
+
+		// As the start booster does: a second one while frozen neither stacks nor extends it.
+		if(!SessionAssistant.main.timeIsFreeze){
+			SessionAssistant.main.timeIsFreeze = true;
+			Timing.RunCoroutine(RunTimerForFreezingCoroutine());
+		}
+		bool freeBooster = BoosterList.isFreeBooster(boosterButton.boosterItemId);
+		if(!freeBooster){
+			ProfileAssistant.main.local_profile["freezeTime"]--;
+		}
+
+		BoosterSuccess();
+		SessionAssistant.main.CriticalOperation = false;
+		boosterButton.HandleBackButtLight(string.Empty);
+		ItemCounter.RefreshAll();
+		busy = false;
+	}
+
+	IEnumerator<float> RunTimerForFreezingCoroutine()
+	{
+		yield return Timing.WaitForSeconds(freezeSeconds);
+		SessionAssistant.main.timeIsFreeze = false;
 	}
 }

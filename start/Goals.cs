@@ -129,9 +129,8 @@ public static partial class Scenes
         var ui = baseUI.GetComponent<UIAssistant>();
         var offer = Page(baseUI.transform, "NoMoreMoves", true);
         var popup = offer.AddComponent<NoMoreMovesPopup>();
-        Node<TextMeshProUGUI>(offer.transform, "Text").gameObject.AddComponent<DinaLabel>().key = "no_more_moves";
-        ContinueOffer(offer.transform, popup, "Moves", LevelData.UsefulStat.Moves, IconFlyer.FlyerType.Moves);
-        ContinueOffer(offer.transform, popup, "Time", LevelData.UsefulStat.Time, IconFlyer.FlyerType.Time);
+        ContinueOffer(offer.transform, popup, "Moves", LevelData.UsefulStat.Moves, IconFlyer.FlyerType.Moves, "no_more_moves");
+        ContinueOffer(offer.transform, popup, "Time", LevelData.UsefulStat.Time, IconFlyer.FlyerType.Time, "no_more_time");
         Button(offer.transform, "Close", "No, thanks").onClick.AddPersistentListener(ui, "ShowPage", "LevelLose");
 
         var lost = Page(baseUI.transform, "LevelLose", false);
@@ -186,11 +185,12 @@ public static partial class Scenes
         Button(booster.transform, "OK", "OK").onClick.AddPersistentListener(boosterPopup, "OkButtonPressed");
     }
 
-    // The offer's button and the icon that flies to the HUD's counter, shown for their limitation.
-    static void ContinueOffer(Transform page, NoMoreMovesPopup popup, string name, LevelData.UsefulStat limitation, IconFlyer.FlyerType type)
+    // The offer's text, its button and the icon that flies to the HUD's counter, shown for their limitation.
+    static void ContinueOffer(Transform page, NoMoreMovesPopup popup, string name, LevelData.UsefulStat limitation, IconFlyer.FlyerType type, string text)
     {
         var mask = Node<LimitationMask>(page, name + "Offer", false);
         mask.visibleMask = new[] { limitation };
+        Node<TextMeshProUGUI>(mask.transform, "Text").gameObject.AddComponent<DinaLabel>().key = text;
         Button(mask.transform, "Add" + name, "+" + name).onClick.AddPersistentListener(popup, "AddExtra" + name);
         var flyer = Node<IconUIFlyer>(mask.transform, name + "Flyer");
         flyer.flyerType = type;

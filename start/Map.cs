@@ -33,7 +33,7 @@ public static partial class Scenes
     /// A stage: the given one (or a new profile) with the entry's fields; colour goals by colour
     /// (the other colours are no goal),
     /// holes and chips placed by coordinates make its own counts and slots, new chips coming in at
-    /// the top and under walls.
+    /// the top, under holes and under walls.
     /// </summary>
     static LevelProfile Stage(JObject entry, LevelProfile from)
     {
@@ -51,10 +51,11 @@ public static partial class Scenes
         if (holes != null || chips != null)
         {
             profile.slots = new List<SlotSettings>();
+            Func<int, int, bool> hole = (x, y) => holes != null && holes.Any(h => (int)h[0] == x && (int)h[1] == y);
             for (int x = 0; x < profile.width; x++)
                 for (int y = 0; y < profile.height; y++)
-                    if (holes == null || !holes.Any(h => (int)h[0] == x && (int)h[1] == y))
-                        profile.slots.Add(new SlotSettings(x, y) { generator = y == profile.height - 1 || profile.wall_horizontal.Contains(new int2(x, y)) });
+                    if (!hole(x, y))
+                        profile.slots.Add(new SlotSettings(x, y) { generator = y == profile.height - 1 || hole(x, y + 1) || profile.wall_horizontal.Contains(new int2(x, y)) });
             foreach (var chip in chips ?? new JArray())
                 JsonConvert.PopulateObject(chip.ToString(), profile.slots.Find(s => s.position.Equals(new int2((int)chip["x"], (int)chip["y"]))));
         }
@@ -73,7 +74,11 @@ public static partial class Scenes
         root.AddComponent<AssetBundleLoader>();
         root.AddComponent<ColorGroupAssistant>().ColorGroups = data.colorGroups;
         root.AddComponent<TrailerGroupsAssistant>().TrailerGroupInfoList = data.trailerGroups;
-        root.AddComponent<SessionAssistant>().BaseUI = ui;
+        var session = root.AddComponent<SessionAssistant>();
+        session.BaseUI = ui;
+        // GAME_ALCHEMIST, when set, gives a win the alchemist's page.
+        if (Environment.GetEnvironmentVariable("GAME_ALCHEMIST") != null)
+            session.winAwardPage = "WinAwardAlchemist";
         root.AddComponent<FieldAssistant>();
         root.AddComponent<MapEventAssistant>();
         root.AddComponent<AchievAssistant>();
