@@ -143,6 +143,21 @@ public class BoosterTests : Play
     }
 
     [Fact]
+    public void FreezeTimeStopsTheClockForItsSeconds()
+    {
+        Give("freezeTime");
+        StartLevel(3, 300);
+        Run(Use("freezeTime"), "wait 0.5");
+        float left = SessionAssistant.main.timeLeft;
+        Run("wait 2");
+        Assert.Equal(left, SessionAssistant.main.timeLeft);
+        Assert.Equal(1, Profile["freezeTime"]);
+        Assert.DoesNotContain("Backlight", Run("show BaseUI/Field/Boosters/freezeTime"));
+        Run("wait 58");
+        Assert.True(SessionAssistant.main.timeLeft < left);
+    }
+
+    [Fact]
     public void StartNuclearBombDefusesTheTimeBombsOnTheirWay()
     {
         Give("nuclearBomb");

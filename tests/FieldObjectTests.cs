@@ -40,7 +40,7 @@ public class FieldObjectTests : Play
     }
 
     [Fact]
-    public void HousesLaunchABirdAndABombFromTheirCellsAndSetThemOff()
+    public void HousesLaunchABirdAndABombFromTheirCellsAndSetThemOffEachMove()
     {
         // Level 9 has a bird house at 0,5 and a bomb house at 5,5; each swap sets them going.
         Restart();
@@ -54,5 +54,12 @@ public class FieldObjectTests : Play
         Assert.Empty(Ladybird.BirdsInAir);
         Assert.Empty(Object.FindObjectsOfType<VLineBomb>());
         Assert.Equal(2, Slot.all.Values.Count(x => x.chip && x.chip.chipType.EndsWith("House")));
+
+        Run("wait 1");
+        Paint();
+        At(1, 0).id = At(0, 0).id;
+        Run(Drag(2, 1, 2, 0), "wait 0.5");
+        Assert.Equal(23, SessionAssistant.main.movesCount);
+        Assert.Single(Ladybird.BirdsInAir);
     }
 }

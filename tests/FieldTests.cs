@@ -33,6 +33,26 @@ public class FieldTests : Play
     }
 
     [Fact]
+    public void BoardsAreMadeWithNoLineTheLevelsOwnChipsIncludedAndSlotsUnderAHoleRefill()
+    {
+        for (int seed = 1; seed <= 10; seed++)
+        {
+            Restart();
+            Random.InitState(seed);
+            StartLevel(4, 450);
+            Assert.Empty(SessionAssistant.main.FindMatches());
+        }
+
+        Restart();
+        StartLevel(2, 150);
+        Paint();
+        At(1, 3).id = 0; At(3, 2).id = 0;
+        Run(Drag(3, 2, 3, 3), "wait 3");
+        Assert.Equal(24, SessionAssistant.main.movesCount);
+        Assert.All(Slot.all.Values, x => Assert.True(x.chip && x.chip.IsResting));
+    }
+
+    [Fact]
     public void SwapThatMakesALineDestroysItAndRefillsElseSwapsBack()
     {
         StartLevel(1, 0);
@@ -111,7 +131,10 @@ public class FieldTests : Play
         Run("wait 1.5");
         Assert.False(SessionAssistant.main.isPlaying);
         Assert.Equal("NoMoreMoves", UIAssistant.main.GetCurrentPage());
-        Assert.Contains("AddTime (button)", Run("show BaseUI/NoMoreMoves"));
+        var offer = Run("show BaseUI/NoMoreMoves");
+        Assert.Contains("AddTime (button)", offer);
+        Assert.Contains("Text \"Out of time! Keep playing?\"", offer);
+        Assert.DoesNotContain("Out of moves", offer);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using GameCoreLogic.Model.Board.Base;
+using System;
 using System.Linq;
 using Stores;
 using UnityEngine;
@@ -79,6 +80,7 @@ public class GoalTests : Play
         var award = Flat(Run("show BaseUI/WinAward"));
         Assert.Contains("Coins|Image [goldStage1]|Count \"10\"", award);
         Assert.Contains("Score \"2500\"", award);
+        Assert.Contains("Best \"2600\"", award);
         Assert.Equal(0, ProfileAssistant.main.local_profile["seed"]);
         Run("click BaseUI/WinAward/OK", "wait 0.5");
         Assert.Equal(10, ProfileAssistant.main.local_profile["seed"]);
@@ -118,8 +120,10 @@ public class GoalTests : Play
     [Fact]
     public void TheAlchemistsBottleMultipliesTheSeedsByTheStage()
     {
+        Environment.SetEnvironmentVariable("GAME_ALCHEMIST", "1");
+        Restart();
+        Environment.SetEnvironmentVariable("GAME_ALCHEMIST", null);
         ProfileAssistant.main.local_profile.levels[Level.GenerateLevelID(1, 0, 1)].Stage = 1;
-        SessionAssistant.main.winAwardPage = "WinAwardAlchemist";
         StartLevel(1, 0);
         Paint();
         At(1, 0).id = 0;
