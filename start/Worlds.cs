@@ -47,7 +47,7 @@ public static partial class Scenes
         }
         Button(select.transform, "Back", "Back").onClick.AddPersistentListener(ui, "ShowPage", "LevelList");
 
-        var vouchers = Page(baseUI.transform, "win_UseVouchers", true);
+        var vouchers = Page(baseUI.transform, "win_UseVouchers", false);
         vouchers.AddComponent<UseVouchersPopup>();
         var purchaser = vouchers.AddComponent<BerryStorePurchaserVoucher>();
         var free = Button(vouchers.transform, "FreeTravel", "Travel free");

@@ -59,7 +59,11 @@ public class WorldTests : Play
         var page = Run("show BaseUI/win_UseVouchers");
         Assert.Contains("FreeTravel", page);
         Assert.DoesNotContain("Buy", page);
-        Run("click BaseUI/win_UseVouchers/FreeTravel", "wait 0.3", "click BaseUI/win_UseVouchers/Close", "wait 0.3");
+        Run("click BaseUI/win_UseVouchers/FreeTravel", "wait 0.5");
+        Assert.Contains("Play (button)", Run("show BaseUI/SelectMap/Cards/World2"));
+        // The free trip's day is over.
+        ProfileAssistant.main.local_profile.worlds[2].OpenDate = DateTime.Now.AddSeconds(-1);
+        Run("click BaseUI/SelectMap/Back", "wait 0.3", "click BaseUI/LevelList/LevelListUI/Worlds", "wait 0.5", "click BaseUI/MapTravelingFinished/Close", "wait 0.3");
         Run("click BaseUI/SelectMap/Cards/World2/Locked", "wait 0.3", "click BaseUI/win_UseVouchers/Buy", "wait 0.3");
         Assert.Equal(2, UIAssistant.main.GetCPanelByName("win_UseVouchers").GetComponent<BerryStorePurchaserVoucher>().MapIndex);
         Assert.Equal("win_UseVouchers", UIAssistant.main.GetCurrentPage());
