@@ -90,6 +90,7 @@ public class Building : MonoBehaviour
     public void CheckState()
     {
         var profile = ProfileAssistant.main.local_profile;
+        RefreshCollectedRewards();
         CheckState(profile.current_level, profile.last_open_level);
     }
 

@@ -50,6 +50,26 @@ public class BuildingTests : Play
     }
 
     [Fact]
+    public void MineAndGateFollowTheLevelsWonInTheSession()
+    {
+        OpenMap(1);
+        Run("tap 150 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
+        Paint();
+        At(1, 1).id = 2;
+        SessionAssistant.main.score = 1990;
+        Run(Drag(2, 1, 2, 2), "wait 2.5", "click BaseUI/WinAward/OK", "wait 1");
+        Assert.Equal(BuildingState.READY_TO_PURCHASE, Building<MineBuilding>("Mine").State);
+
+        Run("tap 300 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
+        Paint();
+        At(0, 0).id = At(1, 0).id = At(2, 1).id = 2;
+        At(2, 0).id = 3;
+        SessionAssistant.main.countOfEachTargetCount[2] = 3;
+        Run(Drag(2, 0, 2, 1), "wait 2.5", "click BaseUI/WinAward/OK", "wait 1");
+        Assert.Contains("\"Pass level 4 to build the bridge.\"", Run("tap 450 200", "wait 0.3", "show BaseUI/DialogClouds"));
+    }
+
+    [Fact]
     public void MineIsBuiltCollectsWhatItMadeAndUpgrades()
     {
         Profile["seed"] = 300;
