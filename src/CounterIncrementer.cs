@@ -32,6 +32,13 @@ public class CounterIncrementer : MonoBehaviour
     {
         Begin();
         mValue += by;
+        // A counter of the profile's item ends on its count, which may show what lands already.
+        var item = GetComponent<ItemCounter>();
+        if (item)
+        {
+            int count = ProfileAssistant.main.local_profile[item.itemID];
+            mValue = by > 0 ? Mathf.Min(mValue, count) : Mathf.Max(mValue, count);
+        }
     }
 
     // Counting starts from the number shown.

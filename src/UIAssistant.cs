@@ -111,7 +111,6 @@ public class UIAssistant : MonoBehaviour
     {
         if (pageStack.Count < 2)
             return;
-        SetPanelVisible(GetCurrentPage(), false, false);
         RemoveTopPageFromStack();
         SetPanelVisible(GetCurrentPage(), true, false);
     }
@@ -131,7 +130,10 @@ public class UIAssistant : MonoBehaviour
     public void RemoveTopPageFromStack()
     {
         if (pageStack.Count > 0)
+        {
+            SetPanelVisible(GetCurrentPage(), false, false);
             pageStack.RemoveAt(pageStack.Count - 1);
+        }
     }
 
     public void SetPanelVisible(string name, bool visible, bool immediate = false)

@@ -13,6 +13,7 @@ public class AltarTests : Play
         Assert.Contains("mana|Icon [mana]|Count \"20\"", page);
         Run("click BaseUI/AltarPresent/Take", "wait 3");
         Assert.Equal(20, Profile["mana"]);
+        Assert.Contains("Count \"20\"", Run("show BaseUI/LevelList/LevelListUI/Mana"));
         Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
         Run("tap 0 400", "wait 0.5");
         Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
@@ -26,6 +27,7 @@ public class AltarTests : Play
         OpenMap(1);
         Assert.Contains("PriceItem|Icon [wood]|Count \"30\"", Flat(Run("tap 150 400", "wait 0.5", "show BaseUI/AltarQuest")));
         Run("click BaseUI/AltarQuest/Take", "wait 0.5");
+        Assert.StartsWith("not active", Run("show BaseUI/AltarQuest"));
         Assert.Equal(10, Profile["wood"]);
         Assert.Equal(BuildingState.Finished, Profile.buildings.GetItemForWorld(1, "Quest").State);
         Run("wait 7");
