@@ -531,7 +531,11 @@ public class SessionAssistant : MonoBehaviour
             info.Stage = Mathf.Max(info.Stage, level.stageNumber + 1);
             info.Stars = Mathf.Max(info.Stars, stars);
             info.Score = Mathf.Max(info.Score, score);
-            profile.last_open_level = Mathf.Max(profile.last_open_level, level.levelNumber + 1);
+            // Levels behind an unbought gate stay closed until it is bought.
+            if (!LevelMap.main.mapBuildings.OfType<OpenLevelBuilding>().Any(x => !x.IsBuildingScenarioDone() && x.LevelToActivate.Number <= level.levelNumber && level.levelNumber < x.OpenLevelsTo))
+            {
+                profile.last_open_level = Mathf.Max(profile.last_open_level, level.levelNumber + 1);
+            }
             profile.current_level = Mathf.Max(profile.current_level, level.levelNumber + 1);
             var source = Level.all[level.level];
             if (source.RewardPrefab != null && source.RewardPrefab.Prefab && source.RewardPrefab.Stage == level.stageNumber + 1)

@@ -23,9 +23,15 @@ public class BuildingTests : Play
 
         Restart();
         Profile["seed"] = 50;
-        OpenMap(4);
+        OpenMap(3);
+        Run("tap 450 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
+        Paint();
+        At(1, 0).id = 0;
+        SessionAssistant.main.countOfEachTargetCount[0] = 3;
+        SessionAssistant.main.countOfEachTargetCount[1] = SessionAssistant.main.countOfEachTargetCount[2] = 0;
+        Run(Drag(2, 0, 2, 1), "wait 2.5", "click BaseUI/WinAward/OK", "wait 6");
+        Assert.Equal(4, Profile.last_open_level);
         bridge = Building<OpenLevelBuilding>("Bridge");
-        Run("wait 2");
         Assert.Equal(BuildingState.READY_TO_PURCHASE, bridge.State);
         Assert.Contains("SignImage [sign_red]", Run("show Map/World1/Bridge"));
         Profile["seed"] = 150;
@@ -39,7 +45,8 @@ public class BuildingTests : Play
         Assert.Equal(2, Profile["voucher"]);
         Assert.Equal(5, Profile.last_open_level);
         Assert.True(IconFlyer.FlyerCount > 0);
-        Run("wait 4");
+        Assert.Contains("Count \"2\"", Run("wait 2", "show BaseUI/LevelListUIVouchers"));
+        Run("wait 2");
         Assert.Equal(0, IconFlyer.FlyerCount);
         Assert.True(bridge.IsBuildingScenarioDone());
         Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
