@@ -72,7 +72,8 @@ public class BuildingTests : Play
         At(0, 0).id = At(1, 0).id = At(2, 1).id = 2;
         At(2, 0).id = 3;
         SessionAssistant.main.countOfEachTargetCount[2] = 3;
-        Run(Drag(2, 0, 2, 1), "wait 2.5", "click BaseUI/WinAward/OK", "wait 1");
+        // Level 3's win also awards its booster.
+        Run(Drag(2, 0, 2, 1), "wait 2.5", "click BaseUI/WinAward/OK", "wait 1", "click BaseUI/WinAwardBooster/OK", "wait 0.5");
         Assert.Contains("\"Pass level 4 to build the bridge.\"", Run("tap 450 200", "wait 0.3", "show BaseUI/DialogClouds"));
     }
 
