@@ -14,11 +14,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public class Sprite : Object
@@ -42,44 +37,10 @@ namespace UnityEngine
         {
             return Create(texture, rect, pivot);
         }
-
-        public Bounds bounds
-        {
-            get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); }
-        }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            return new Shader { m_Name = name };
-        }
     }
 
     public class Material : Object
     {
-        public Color color = Color.white;
-        public Shader shader;
-
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            color = source.color;
-            shader = source.shader;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-        }
-
-        public void SetColor(string name, Color value)
-        {
-        }
     }
 
     public class Renderer : Component
@@ -87,39 +48,17 @@ namespace UnityEngine
         public bool enabled = true;
         public string sortingLayerName = "Default";
         public int sortingOrder;
-        public Material material;
-        public Material sharedMaterial;
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
-        public Vector2 size = Vector2.one;
     }
 
     public class TrailRenderer : Renderer
     {
         public float time = 1f;
-
-        public void Clear()
-        {
-        }
-    }
-
-    public class LineRenderer : Renderer
-    {
-    }
-
-    public class MeshRenderer : Renderer
-    {
     }
 
     public class ParticleSystemRenderer : Renderer
@@ -145,22 +84,9 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-    }
-
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public Color backgroundColor;
-        public float fieldOfView = 60f;
-
-        public static Camera main
-        {
-            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
-        }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -176,21 +102,6 @@ namespace UnityEngine
         {
             return position;
         }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return WorldToViewportPoint(position);
-        }
     }
 
     public class ParticleSystem : Component
@@ -199,22 +110,11 @@ namespace UnityEngine
         [NonSerialized] bool m_Stopped = true;
         public float duration = 1f;
         public float startLifetime = 1f;
-        public bool loop;
         public Color startColor = Color.white;
 
         public MainModule main
         {
             get { return new MainModule(this); }
-        }
-
-        public bool isPlaying
-        {
-            get { return !m_Stopped && (loop || Time.time < m_PlayedAt + duration); }
-        }
-
-        public bool isStopped
-        {
-            get { return !isPlaying; }
         }
 
         public void Play()
@@ -248,14 +148,6 @@ namespace UnityEngine
             }
         }
 
-        public void Clear()
-        {
-        }
-
-        public void Emit(int count)
-        {
-        }
-
         public struct MainModule
         {
             readonly ParticleSystem m_System;
@@ -270,51 +162,12 @@ namespace UnityEngine
                 get { return m_System.duration; }
                 set { m_System.duration = value; }
             }
-
-            public bool loop
-            {
-                get { return m_System.loop; }
-                set { m_System.loop = value; }
-            }
-
-            public MinMaxCurve startLifetime
-            {
-                get { return m_System.startLifetime; }
-                set { m_System.startLifetime = value.constant; }
-            }
-
-            public MinMaxGradient startColor
-            {
-                get { return m_System.startColor; }
-                set { m_System.startColor = value.color; }
-            }
-        }
-
-        public struct MinMaxCurve
-        {
-            public float constant;
-
-            public static implicit operator MinMaxCurve(float value)
-            {
-                return new MinMaxCurve { constant = value };
-            }
-        }
-
-        public struct MinMaxGradient
-        {
-            public Color color;
-
-            public static implicit operator MinMaxGradient(Color value)
-            {
-                return new MinMaxGradient { color = value };
-            }
         }
     }
 
     public class AnimationClip : Object
     {
         public float length;
-        public bool legacy = true;
 
         public AnimationClip()
         {
@@ -332,7 +185,6 @@ namespace UnityEngine
         public AnimationClip clip;
         public float speed = 1f;
         public float time;
-        public float weight = 1f;
         public bool enabled;
 
         public string name
@@ -344,18 +196,6 @@ namespace UnityEngine
         {
             get { return clip.length; }
         }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 1f; }
-            set { time = value * length; }
-        }
-    }
-
-    public enum PlayMode
-    {
-        StopSameLayer,
-        StopAll
     }
 
     public enum QueueMode
@@ -368,7 +208,6 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         public List<AnimationClip> clips = new List<AnimationClip>();
-        public bool playAutomatically = true;
         [NonSerialized] Dictionary<string, AnimationState> m_States;
         [NonSerialized] AnimationState m_Playing;
         [NonSerialized] float m_PlayedAt;
@@ -405,11 +244,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetClipCount()
-        {
-            return States.Count;
-        }
-
         public AnimationClip GetClip(string name)
         {
             AnimationState state;
@@ -425,12 +259,6 @@ namespace UnityEngine
         public void RemoveClip(string name)
         {
             States.Remove(name);
-        }
-
-        public void RemoveClip(AnimationClip c)
-        {
-            foreach (var key in States.Where(p => p.Value.clip == c).Select(p => p.Key).ToArray())
-                States.Remove(key);
         }
 
         public bool isPlaying
@@ -462,16 +290,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Play(PlayMode mode)
-        {
-            return Play();
-        }
-
-        public bool Play(string name, PlayMode mode)
-        {
-            return Play(name);
-        }
-
         public AnimationState PlayQueued(string name, QueueMode queue = QueueMode.CompleteOthers)
         {
             if (queue == QueueMode.PlayNow || !isPlaying)
@@ -479,11 +297,6 @@ namespace UnityEngine
             else
                 m_Queue.Enqueue(name);
             return this[name];
-        }
-
-        public void CrossFade(string name, float fadeLength = 0.3f)
-        {
-            Play(name);
         }
 
         public void Stop()
@@ -496,11 +309,6 @@ namespace UnityEngine
         {
             if (m_Playing != null && m_Playing.name == name)
                 m_Playing = null;
-        }
-
-        public void Rewind()
-        {
-            m_PlayedAt = Time.time;
         }
 
         public void Sample()
@@ -523,7 +331,6 @@ namespace UnityEngine
     {
         internal string m_Name;
         public float normalizedTime;
-        public float length;
 
         public bool IsName(string name)
         {
@@ -536,14 +343,8 @@ namespace UnityEngine
         }
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-    }
-
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1f;
         [NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
         [NonSerialized] string m_State = "";
 
@@ -554,10 +355,6 @@ namespace UnityEngine
         {
             played.Add(name);
             m_State = name;
-        }
-
-        public void ResetTrigger(string name)
-        {
         }
 
         public void SetBool(string name, bool value)
@@ -575,18 +372,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value)
         {
             m_Parameters[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            object v;
-            return m_Parameters.TryGetValue(name, out v) && (bool)v;
-        }
-
-        public int GetInteger(string name)
-        {
-            object v;
-            return m_Parameters.TryGetValue(name, out v) ? (int)v : 0;
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
@@ -625,21 +410,12 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public float pitch = 1f;
         public bool mute;
-        public bool loop;
-        public bool playOnAwake;
         [NonSerialized] float m_PlayedAt = float.NegativeInfinity;
         [NonSerialized] float m_Length;
 
         /// <summary>The clips this source played, in order; the player's record of the sound.</summary>
         [NonSerialized] public readonly List<string> played = new List<string>();
-
-        public bool isPlaying
-        {
-            get { return loop ? m_Length >= 0f && m_PlayedAt > float.NegativeInfinity : Time.time < m_PlayedAt + m_Length; }
-        }
 
         public void Play()
         {
@@ -673,64 +449,22 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
-
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
         public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
-    }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
     }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public bool overrideSorting;
         public float scaleFactor = 1f;
-
-        public static void ForceUpdateCanvases()
-        {
-        }
     }
 
     public static class RectTransformUtility
     {
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            localPoint = rect.InverseTransformPoint(screenPoint);
-            return true;
-        }
-
-        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
-        {
-            worldPoint = screenPoint;
-            return true;
-        }
-
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
         {
             return worldPoint;
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
-        {
-            var local = rect.InverseTransformPoint(screenPoint);
-            return rect.rect.Contains(local);
         }
     }
 }
