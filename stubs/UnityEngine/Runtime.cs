@@ -15,14 +15,8 @@ namespace UnityEngine
         public static float unscaledTime;
         public static float unscaledDeltaTime;
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
         public static float realtimeSinceStartup;
         public static int frameCount;
-
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
-        }
 
         internal static void Advance(float dt)
         {
@@ -47,13 +41,11 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -97,16 +89,10 @@ namespace UnityEngine
         static bool s_MouseUp;
 
         public static Vector3 mousePosition;
-        public static bool multiTouchEnabled = true;
 
         public static int touchCount
         {
             get { return s_Touches.Count; }
-        }
-
-        public static Touch[] touches
-        {
-            get { return s_Touches.ToArray(); }
         }
 
         public static Touch GetTouch(int index)
@@ -132,26 +118,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key)
         {
             return s_KeysDown.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return s_KeysDown.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return false;
-        }
-
-        public static bool GetButtonDown(string name)
-        {
-            return false;
-        }
-
-        public static float GetAxis(string name)
-        {
-            return 0f;
         }
 
         /// <summary>The player's touch for the next frame: one finger at a position in a phase.</summary>
@@ -190,17 +156,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation
-    {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
-        LandscapeLeft,
-        LandscapeRight,
-        AutoRotation,
-        Landscape = LandscapeLeft
-    }
-
     public struct Resolution
     {
         public int width;
@@ -213,23 +168,10 @@ namespace UnityEngine
         public static int width = 1080;
         public static int height = 1920;
         public static bool fullScreen = true;
-        public static float dpi = 320f;
-        public static int sleepTimeout;
-
-        public static ScreenOrientation orientation
-        {
-            get { return width > height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait; }
-            set { }
-        }
 
         public static Resolution currentResolution
         {
             get { return new Resolution { width = width, height = height, refreshRate = 60 }; }
-        }
-
-        public static Rect safeArea
-        {
-            get { return new Rect(0f, 0f, width, height); }
         }
 
         public static void SetResolution(int w, int h, bool full)
@@ -238,30 +180,6 @@ namespace UnityEngine
             height = h;
             fullScreen = full;
         }
-    }
-
-    public enum RuntimePlatform
-    {
-        WindowsEditor,
-        OSXPlayer,
-        WindowsPlayer,
-        IPhonePlayer,
-        Android,
-        LinuxPlayer
-    }
-
-    public enum SystemLanguage
-    {
-        English,
-        Russian,
-        Unknown
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork
     }
 
     public enum LogType
@@ -278,8 +196,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-        public static int targetFrameRate = 30;
-        public static bool runInBackground = true;
 
         public static string persistentDataPath
         {
@@ -292,59 +208,9 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static string version
-        {
-            get { return "1.0"; }
-        }
-
-        public static SystemLanguage systemLanguage
-        {
-            get { return SystemLanguage.English; }
-        }
-
-        public static NetworkReachability internetReachability
-        {
-            get { return NetworkReachability.NotReachable; }
-        }
-
         public static void RegisterLogCallback(LogCallback handler)
         {
             logMessageReceived += handler;
-        }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log("OpenURL " + url);
-        }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
         }
 
         internal static void Log(string message, string stack, LogType type)
@@ -355,8 +221,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild = true;
-
         static void Write(LogType type, object message)
         {
             var text = message == null ? "Null" : message.ToString();
@@ -365,11 +229,6 @@ namespace UnityEngine
         }
 
         public static void Log(object message)
-        {
-            Write(LogType.Log, message);
-        }
-
-        public static void Log(object message, Object context)
         {
             Write(LogType.Log, message);
         }
@@ -384,22 +243,7 @@ namespace UnityEngine
             Write(LogType.Warning, message);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            Write(LogType.Warning, message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write(LogType.Warning, string.Format(format, args));
-        }
-
         public static void LogError(object message)
-        {
-            Write(LogType.Error, message);
-        }
-
-        public static void LogError(object message, Object context)
         {
             Write(LogType.Error, message);
         }
@@ -412,24 +256,6 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             Write(LogType.Exception, exception);
-        }
-
-        public static void Assert(bool condition, object message = null)
-        {
-            if (!condition)
-                Write(LogType.Assert, message ?? "Assertion failed");
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f)
-        {
-        }
-
-        public static void Break()
-        {
         }
     }
 
@@ -472,34 +298,12 @@ namespace UnityEngine
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         public static void SetInt(string key, int value)
         {
             Set(key, value);
         }
 
         public static void SetFloat(string key, float value)
-        {
-            Set(key, value);
-        }
-
-        public static void SetString(string key, string value)
         {
             Set(key, value);
         }
@@ -515,38 +319,16 @@ namespace UnityEngine
             JsonElement e;
             return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : defaultValue;
         }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            JsonElement e;
-            return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
-        }
     }
 
     public static class Resources
     {
         static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
 
-        /// <summary>The start registers the assets that the game loads by path.</summary>
-        public static void Register(string path, Object asset)
-        {
-            s_Assets[path] = asset;
-        }
-
         public static T Load<T>(string path) where T : Object
         {
             Object asset;
             return s_Assets.TryGetValue(path, out asset) ? asset as T : null;
-        }
-
-        public static Object Load(string path)
-        {
-            return Load<Object>(path);
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return s_Assets.Where(p => p.Key.StartsWith(path)).Select(p => p.Value).OfType<T>().ToArray();
         }
     }
 
@@ -571,37 +353,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class HeaderAttribute : PropertyAttribute
-    {
-        public HeaderAttribute(string header)
-        {
-        }
-    }
-
-    public sealed class SpaceAttribute : PropertyAttribute
-    {
-        public SpaceAttribute(float height = 8f)
-        {
-        }
-    }
-
     public sealed class RangeAttribute : PropertyAttribute
     {
         public RangeAttribute(float min, float max)
-        {
-        }
-    }
-
-    public sealed class TextAreaAttribute : PropertyAttribute
-    {
-        public TextAreaAttribute(int minLines = 3, int maxLines = 3)
-        {
-        }
-    }
-
-    public sealed class MultilineAttribute : PropertyAttribute
-    {
-        public MultilineAttribute(int lines = 3)
         {
         }
     }
@@ -639,44 +393,11 @@ namespace UnityEngine
     {
     }
 
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    public sealed class CreateAssetMenuAttribute : Attribute
-    {
-        public string fileName;
-        public string menuName;
-        public int order;
-    }
-
     public struct LayerMask
     {
-        public int value;
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
-
-        public static implicit operator LayerMask(int value)
-        {
-            return new LayerMask { value = value };
-        }
-
         public static int NameToLayer(string layerName)
         {
             return layerName == "UI" ? 5 : 0;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer == 5 ? "UI" : "Default";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            return layerNames.Aggregate(0, (m, n) => m | (1 << NameToLayer(n)));
         }
     }
 }
@@ -686,37 +407,13 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-        }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-        public int buildIndex;
-    }
-
     public static class SceneManager
     {
         internal static string s_Active = "Main";
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = s_Active };
-        }
-
-        public static void LoadScene(string sceneName)
-        {
-            Engine.s_PendingScene = sceneName;
-        }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            Engine.s_PendingScene = sceneBuildIndex.ToString();
-        }
     }
 }
