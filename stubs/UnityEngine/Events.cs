@@ -9,8 +9,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public class PersistentCall
@@ -36,11 +34,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, Object argument)
         {
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, objectArgument = argument });
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return m_PersistentCalls.Count;
         }
 
         public void RemoveAllListeners()
@@ -108,44 +101,6 @@ namespace UnityEngine.Events
             InvokeAll(new object[] { arg0 });
         }
     }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call)
-        {
-            m_Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            m_Calls.Remove(call);
-        }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            InvokeAll(new object[] { arg0, arg1 });
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call)
-        {
-            m_Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1, T2> call)
-        {
-            m_Calls.Remove(call);
-        }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            InvokeAll(new object[] { arg0, arg1, arg2 });
-        }
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -161,49 +116,22 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current;
-        public GameObject currentSelectedGameObject;
 
         void Awake()
         {
             current = this;
         }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            currentSelectedGameObject = selected;
-        }
-
-        public bool IsPointerOverGameObject(int pointerId = -1)
-        {
-            return false;
-        }
     }
 
     public class BaseEventData
     {
-        public GameObject selectedObject;
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left,
-            Right,
-            Middle
-        }
-
         public Vector2 position;
-        public Vector2 delta;
         public Vector2 pressPosition;
-        public int pointerId;
-        public int clickCount = 1;
-        public float clickTime;
-        public InputButton button;
         public GameObject pointerPress;
-        public GameObject pointerEnter;
-        public GameObject pointerDrag;
-        public bool dragging;
 
         public PointerEventData(EventSystem eventSystem)
         {
@@ -242,20 +170,5 @@ namespace UnityEngine.EventSystems
     public interface ISelectHandler : IEventSystemHandler
     {
         void OnSelect(BaseEventData eventData);
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-        void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-        void OnDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
     }
 }
