@@ -122,14 +122,6 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; !(t is null); t = t.m_Parent)
-                if (ReferenceEquals(t, p))
-                    return true;
-            return false;
-        }
-
         public int GetSiblingIndex()
         {
             return m_Parent is null ? Engine.RootIndex(m_GameObject) : m_Parent.m_Children.IndexOf(this);
@@ -143,20 +135,9 @@ namespace UnityEngine
             m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var child in m_Children.ToArray())
-                child.SetParent(null);
         }
 
         public Vector3 lossyScale
@@ -176,31 +157,10 @@ namespace UnityEngine
             set { localPosition = m_Parent is null ? value : m_Parent.InverseTransformPoint(value); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 localEulerAngles
         {
             get { return localRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
         }
 
         public Vector3 TransformPoint(Vector3 p)
@@ -208,36 +168,11 @@ namespace UnityEngine
             return position + rotation * Vector3.Scale(lossyScale, p);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var s = lossyScale;
             var local = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            localPosition += translation;
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            localPosition += new Vector3(x, y, z);
         }
 
         public void Rotate(Vector3 eulers)
@@ -249,29 +184,10 @@ namespace UnityEngine
         {
             Rotate(new Vector3(x, y, z));
         }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-        }
-
-        public void LookAt(Vector3 target)
-        {
-            var dir = target - position;
-            if (dir.sqrMagnitude > 0f)
-                rotation = Quaternion.LookRotation(dir);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
-        }
     }
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100f, 100f);
 
@@ -279,12 +195,6 @@ namespace UnityEngine
         {
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return localPosition; }
-            set { localPosition = value; }
         }
 
         public Rect rect
@@ -314,14 +224,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal)
-                sizeDelta = new Vector2(size, sizeDelta.y);
-            else
-                sizeDelta = new Vector2(sizeDelta.x, size);
-        }
-
         public void GetWorldCorners(Vector3[] corners)
         {
             var r = rect;
@@ -329,21 +231,6 @@ namespace UnityEngine
             corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
             corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
             corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
-        }
-
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0f);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0f);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0f);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
         }
     }
 }
