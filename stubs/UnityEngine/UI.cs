@@ -140,5 +140,5 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-   }
+    }
 }
