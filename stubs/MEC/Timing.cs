@@ -17,16 +17,6 @@ namespace MEC
             m_Id = id;
         }
 
-        public bool IsValid
-        {
-            get { return m_Id != 0; }
-        }
-
-        public bool IsRunning
-        {
-            get { return Timing.IsRunning(this); }
-        }
-
         public bool Equals(CoroutineHandle other)
         {
             return m_Id == other.m_Id;
@@ -51,13 +41,6 @@ namespace MEC
         {
             return a.m_Id != b.m_Id;
         }
-    }
-
-    public enum Segment
-    {
-        Update,
-        LateUpdate,
-        FixedUpdate
     }
 
     public static class Timing
@@ -86,11 +69,6 @@ namespace MEC
             get { return Time.time; }
         }
 
-        public static float DeltaTime
-        {
-            get { return Time.deltaTime; }
-        }
-
         static void Hook()
         {
             if (s_Hooked)
@@ -114,19 +92,9 @@ namespace MEC
             return Run(coroutine, null, tag);
         }
 
-        public static CoroutineHandle RunCoroutine(IEnumerator<float> coroutine, int layer)
-        {
-            return Run(coroutine, layer, null);
-        }
-
         public static CoroutineHandle RunCoroutine(IEnumerator<float> coroutine, int layer, string tag)
         {
             return Run(coroutine, layer, tag);
-        }
-
-        public static CoroutineHandle RunCoroutine(IEnumerator<float> coroutine, Segment segment)
-        {
-            return Run(coroutine, null, null);
         }
 
         static CoroutineHandle Run(IEnumerator<float> coroutine, int? layer, string tag)
@@ -232,26 +200,9 @@ namespace MEC
             return s_Routines.Any(r => r.handle == handle);
         }
 
-        public static int KillCoroutines()
-        {
-            int count = s_Routines.Count;
-            s_Routines.Clear();
-            return count;
-        }
-
         public static int KillCoroutines(CoroutineHandle handle)
         {
             return s_Routines.RemoveAll(r => r.handle == handle);
-        }
-
-        public static int KillCoroutines(string tag)
-        {
-            return s_Routines.RemoveAll(r => r.tag == tag);
-        }
-
-        public static int KillCoroutines(int layer)
-        {
-            return s_Routines.RemoveAll(r => r.layer == layer);
         }
 
         public static int KillCoroutines(int layer, string tag)
@@ -268,40 +219,6 @@ namespace MEC
         {
             s_Paused = false;
         }
-
-        public static int PauseCoroutines(CoroutineHandle handle)
-        {
-            return SetPaused(r => r.handle == handle, true);
-        }
-
-        public static int ResumeCoroutines(CoroutineHandle handle)
-        {
-            return SetPaused(r => r.handle == handle, false);
-        }
-
-        public static int PauseCoroutines(string tag)
-        {
-            return SetPaused(r => r.tag == tag, true);
-        }
-
-        public static int ResumeCoroutines(string tag)
-        {
-            return SetPaused(r => r.tag == tag, false);
-        }
-
-        static int SetPaused(Func<Routine, bool> which, bool paused)
-        {
-            var found = s_Routines.Where(which).ToArray();
-            foreach (var r in found)
-                r.paused = paused;
-            return found.Length;
-        }
-
-        /// <summary>Whether the routines are paused as a whole (Pause/ResumeCoroutines).</summary>
-        public static bool Paused
-        {
-            get { return s_Paused; }
-        }
     }
 }
 
@@ -311,11 +228,6 @@ public static class MECExtensionMethods
     public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, GameObject gameObject)
     {
         return CancelWith(coroutine, () => gameObject && gameObject.activeInHierarchy);
-    }
-
-    public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, GameObject gameObject1, GameObject gameObject2)
-    {
-        return CancelWith(coroutine, () => gameObject1 && gameObject1.activeInHierarchy && gameObject2 && gameObject2.activeInHierarchy);
     }
 
     public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, Func<bool> condition)
