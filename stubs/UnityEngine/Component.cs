@@ -36,34 +36,14 @@ namespace UnityEngine
             m_GameObject.name = value;
         }
 
-        public bool CompareTag(string value)
-        {
-            return m_GameObject.CompareTag(value);
-        }
-
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return m_GameObject.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>()
         {
             return m_GameObject.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            m_GameObject.GetComponents(results);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -76,19 +56,9 @@ namespace UnityEngine
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            m_GameObject.GetComponentsInChildren(includeInactive, results);
-        }
-
         public T GetComponentInParent<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentInParent<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInParent<T>(includeInactive);
         }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -99,11 +69,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             m_GameObject.SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(methodName, value, options);
         }
     }
 
@@ -142,12 +107,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -163,16 +122,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutines(this, c => c == routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutines(this, c => c.m_Routine == routine);
-        }
-
         public void StopCoroutine(string methodName)
         {
             Engine.StopCoroutines(this, c => c.m_MethodName == methodName);
@@ -181,31 +130,6 @@ namespace UnityEngine
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this, c => true);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            Engine.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
         }
     }
 }
