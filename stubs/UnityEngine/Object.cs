@@ -96,21 +96,9 @@ namespace UnityEngine
                 Engine.DestroyNow(obj);
         }
 
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            var go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null)
-                go.transform.root.gameObject.m_DontDestroy = true;
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             return FindObjectsOfType<T>().FirstOrDefault();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -138,27 +126,9 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, parent, false, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Clone(original, null, false, position, rotation);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             return (T)Cloner.Clone(original, parent, false, position, rotation);
-        }
-    }
-
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new()
-        {
-            return new T();
         }
     }
 }
