@@ -1,5 +1,5 @@
 // Working replacement for TextMesh Pro (TMPro): text components that keep their text, colour and
-// gradient, and a dropdown with its options and selected value.
+// gradient, and a dropdown.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -82,11 +82,6 @@ namespace UnityEngine
             return b == 0f ? a : a / b;
         }
 
-        public Transform root
-        {
-            get { return m_Parent is null ? this : m_Parent.root; }
-        }
-
         public int childCount
         {
             get { return m_Children.Count; }
