@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: component lookups, enabled,
-// coroutines and Invoke; the engine loop (Engine.cs) calls their messages.
+// coroutines; the engine loop (Engine.cs) calls their messages.
 using System;
 using System.Collections;
 using System.Collections.Generic;

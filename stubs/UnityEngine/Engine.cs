@@ -1,6 +1,6 @@
 // The engine stand-in's loop: the scene's roots, the lifecycle messages as Unity calls them (Awake and
 // OnEnable on activation, Start before the first Update, Update, LateUpdate, OnDisable, OnDestroy),
-// coroutines, Invoke, deferred Destroy and the frame step that the player drives.
+// coroutines, deferred Destroy and the frame step that the player drives.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,7 +65,6 @@ namespace UnityEngine
         static readonly List<GameObject> s_Roots = new List<GameObject>();
         static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, float time, float repeat)> s_Invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<(Object obj, float time)> s_Destroys = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
 
@@ -268,7 +267,6 @@ namespace UnityEngine
                 if (b is MonoBehaviour mb)
                 {
                     StopCoroutines(mb, x => true);
-                    CancelInvokes(mb, null);
                 }
                 if (active && b.m_Enabled)
                     Call(b, "OnDisable");
@@ -385,27 +383,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (var invoke in s_Invokes.ToArray())
-            {
-                if (invoke.time > Time.time || !s_Invokes.Contains(invoke))
-                    continue;
-                s_Invokes.Remove(invoke);
-                if (Object.IsNull(invoke.owner))
-                    continue;
-                if (invoke.repeat > 0f)
-                    s_Invokes.Add((invoke.owner, invoke.method, invoke.time + invoke.repeat, invoke.repeat));
-                if (invoke.owner.isActiveAndEnabled)
-                    Call(invoke.owner, invoke.method);
-            }
-        }
-
         static bool Running(Behaviour b)
         {
             return !b.m_Destroyed && b.m_Awoken && b.m_Enabled && b.m_GameObject.activeInHierarchy;
@@ -430,7 +407,6 @@ namespace UnityEngine
                     Call(b, "Update");
             }
             RunCoroutines(false);
-            RunInvokes();
             OnUpdate?.Invoke();
             foreach (var b in s_Behaviours.ToArray())
             {
@@ -474,7 +450,6 @@ namespace UnityEngine
             s_Roots.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
-            s_Invokes.Clear();
             s_Destroys.Clear();
             s_PendingScene = null;
             OnReset?.Invoke();
