@@ -8,7 +8,6 @@ public static partial class Scenes
     public static void Start()
     {
         Engine.Reset();
-        Engine.SceneBuilder = Build;
         Build("Main");
         Engine.Step();
     }

@@ -1,6 +1,6 @@
 // The engine stand-in's loop: the scene's roots, the lifecycle messages as Unity calls them (Awake and
 // OnEnable on activation, Start before the first Update, Update, LateUpdate, OnDisable, OnDestroy),
-// coroutines, Invoke, deferred Destroy and the frame step that the player drives.
+// coroutines, deferred Destroy and the frame step that the player drives.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,26 +23,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_Until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            m_Until = Time.realtimeSinceStartup + time;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return Time.realtimeSinceStartup < m_Until; }
-        }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 
@@ -65,36 +46,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
-        }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
@@ -114,7 +65,6 @@ namespace UnityEngine
         static readonly List<GameObject> s_Roots = new List<GameObject>();
         static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, float time, float repeat)> s_Invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<(Object obj, float time)> s_Destroys = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
 
@@ -123,11 +73,6 @@ namespace UnityEngine
 
         /// <summary>Runs when Reset forgets all state.</summary>
         public static event Action OnReset;
-
-        /// <summary>Builds a scene by name; the start registers it. SceneManager.LoadScene calls it.</summary>
-        public static Action<string> SceneBuilder;
-
-        internal static string s_PendingScene;
 
         internal static void AddRoot(GameObject go)
         {
@@ -317,7 +262,6 @@ namespace UnityEngine
                 if (b is MonoBehaviour mb)
                 {
                     StopCoroutines(mb, x => true);
-                    CancelInvokes(mb, null);
                 }
                 if (active && b.m_Enabled)
                     Call(b, "OnDisable");
@@ -434,37 +378,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            s_Invokes.Add((owner, method, Time.time + time, repeat));
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
-        }
-
-        static void RunInvokes()
-        {
-            foreach (var invoke in s_Invokes.ToArray())
-            {
-                if (invoke.time > Time.time || !s_Invokes.Contains(invoke))
-                    continue;
-                s_Invokes.Remove(invoke);
-                if (Object.IsNull(invoke.owner))
-                    continue;
-                if (invoke.repeat > 0f)
-                    s_Invokes.Add((invoke.owner, invoke.method, invoke.time + invoke.repeat, invoke.repeat));
-                if (invoke.owner.isActiveAndEnabled)
-                    Call(invoke.owner, invoke.method);
-            }
-        }
-
         static bool Running(Behaviour b)
         {
             return !b.m_Destroyed && b.m_Awoken && b.m_Enabled && b.m_GameObject.activeInHierarchy;
@@ -489,7 +402,6 @@ namespace UnityEngine
                     Call(b, "Update");
             }
             RunCoroutines(false);
-            RunInvokes();
             OnUpdate?.Invoke();
             foreach (var b in s_Behaviours.ToArray())
             {
@@ -506,15 +418,6 @@ namespace UnityEngine
                 }
             }
             Input.EndFrame();
-            if (s_PendingScene != null)
-            {
-                var scene = s_PendingScene;
-                s_PendingScene = null;
-                foreach (var root in Roots().Where(r => !r.m_DontDestroy).ToArray())
-                    DestroyNow(root);
-                SceneManagement.SceneManager.s_Active = scene;
-                SceneBuilder?.Invoke(scene);
-            }
         }
 
         /// <summary>Runs frames until the given seconds of game time have passed.</summary>
@@ -533,9 +436,7 @@ namespace UnityEngine
             s_Roots.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
-            s_Invokes.Clear();
             s_Destroys.Clear();
-            s_PendingScene = null;
             OnReset?.Invoke();
             Time.Reset();
             Input.EndFrame();
