@@ -2,6 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The choice of a new mine's resource: a button a resource the site allows; the choice builds it.
+/// Its opening ends the mine's tutorial event.
 /// </summary>
 public class CreateMinePopup : MonoBehaviour
 {
@@ -10,6 +11,8 @@ public class CreateMinePopup : MonoBehaviour
     public void SetBuilding(MineBuilding building)
     {
         mBuilding = building;
+        // The mine's tutorial that led here is over.
+        MapEventAssistant.main.RemoveEvent(MapEventNames.MineTutorial, true);
         foreach (BuildingResourceType type in System.Enum.GetValues(typeof(BuildingResourceType)))
         {
             var choice = transform.Find(type.ToString());

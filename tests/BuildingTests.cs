@@ -59,6 +59,7 @@ public class BuildingTests : Play
     [Fact]
     public void MineAndGateFollowTheLevelsWonInTheSession()
     {
+        Profile.SetMapTutShows(MapCutScene.MapTutorialType.Tut_MineClick2Build, 0);
         OpenMap(1);
         Run("tap 150 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
         Paint();
@@ -66,6 +67,9 @@ public class BuildingTests : Play
         SessionAssistant.main.score = 1990;
         Run(Drag(2, 1, 2, 2), "wait 2.5", "click BaseUI/WinAward/OK", "wait 1");
         Assert.Equal(BuildingState.READY_TO_PURCHASE, Building<MineBuilding>("Mine").State);
+        // Its tutorial leads to the build page, which ends the tutorial's map event.
+        Assert.Contains("Tut_MineClick2BuildHint", Run("wait 2", "show BaseUI/MapTutorial"));
+        Run("tap 150 200", "wait 2", "click BaseUI/SelectMine/Close", "wait 1");
 
         Run("tap 300 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
         Paint();
@@ -73,7 +77,9 @@ public class BuildingTests : Play
         At(2, 0).id = 3;
         SessionAssistant.main.countOfEachTargetCount[2] = 3;
         // Level 3's win also awards its booster.
-        Run(Drag(2, 0, 2, 1), "wait 2.5", "click BaseUI/WinAward/OK", "wait 1", "click BaseUI/WinAwardBooster/OK", "wait 0.5");
+        Run(Drag(2, 0, 2, 1), "wait 2.5");
+        Assert.Equal("WinAward", UIAssistant.main.GetCurrentPage());
+        Run("click BaseUI/WinAward/OK", "wait 1", "click BaseUI/WinAwardBooster/OK", "wait 0.5");
         Assert.Contains("\"Pass level 4 to build the bridge.\"", Run("tap 450 200", "wait 0.3", "show BaseUI/DialogClouds"));
     }
 
