@@ -41,7 +41,8 @@ public class BlockMovingTeleport : BlockMoving
         // Делаем чип статичным
         mFieldObject.Freezed = true;
         // отключаем гравитацию над нужной ячейкой
-        if (targetSlot.chip)
+        var targetChip = targetSlot.chip;
+        if (targetChip)
         {
             // Gravity on the target's chip is off only while the start animation runs and comes
             // back on before the slot change.
@@ -64,9 +65,9 @@ public class BlockMovingTeleport : BlockMoving
         }
 
         // включаем
-        if (targetSlot.chip)
+        if (targetChip)
         {
-            targetSlot.chip.EnableGravity();
+            targetChip.EnableGravity();
         }
 
         var oldSlot = mFieldObject.GetSlot();

@@ -217,9 +217,15 @@ public class SessionAssistant : MonoBehaviour
         Chip first = a.chip;
         Chip second = b.chip;
         Swap(a, b);
-        while (!first.IsResting || !second.IsResting)
+        while (InPlay(first) && InPlay(second) && (!first.IsResting || !second.IsResting))
         {
             yield return null;
+        }
+        if (!InPlay(first) || !InPlay(second))
+        {
+            // A chip taken on its way: the swap ends where it stands.
+            mSwapping = false;
+            yield break;
         }
         var matched = FindMatches();
         var plasma = first.logic is PlasmaChip ? first : second.logic is PlasmaChip ? second : null;
@@ -245,6 +251,11 @@ public class SessionAssistant : MonoBehaviour
             Messenger.Broadcast("CanDecreaseTimeBombCounter");
         }
         mSwapping = false;
+    }
+
+    static bool InPlay(Chip chip)
+    {
+        return chip && !chip.destroying;
     }
 
     static void Swap(Slot a, Slot b)

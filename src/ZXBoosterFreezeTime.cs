@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Freezes the level's time for its seconds and spends one "freezeTime".
+/// Freezes the level's time for its seconds and spends one "freezeTime"; useless on a level with no clock.
 /// </summary>
 public class ZXBoosterFreezeTime : IBoosterLogicPrimitive
 {
@@ -31,14 +31,19 @@ public class ZXBoosterFreezeTime : IBoosterLogicPrimitive
 
 		yield return StartCoroutine(Utils.WaitFor(SessionAssistant.main.CanIWait, 0.1f));
 
-		// As the start booster does: a second one while frozen neither stacks nor extends it.
-		if(!SessionAssistant.main.timeIsFreeze){
-			SessionAssistant.main.timeIsFreeze = true;
-			Timing.RunCoroutine(RunTimerForFreezingCoroutine());
-		}
-		bool freeBooster = BoosterList.isFreeBooster(boosterButton.boosterItemId);
-		if(!freeBooster){
-			ProfileAssistant.main.local_profile["freezeTime"]--;
+		// A level with no clock: the click is reported as useless and nothing is spent.
+		if(LevelProfile.main.limitation != Limitation.Time){
+			boosterButton.UselessBoosterClick();
+		}else{
+			// As the start booster does: a second one while frozen neither stacks nor extends it.
+			if(!SessionAssistant.main.timeIsFreeze){
+				SessionAssistant.main.timeIsFreeze = true;
+				Timing.RunCoroutine(RunTimerForFreezingCoroutine());
+			}
+			bool freeBooster = BoosterList.isFreeBooster(boosterButton.boosterItemId);
+			if(!freeBooster){
+				ProfileAssistant.main.local_profile["freezeTime"]--;
+			}
 		}
 
 		BoosterSuccess();

@@ -78,4 +78,16 @@ public class BlockTests : Play
         var ghost = Slot.all.Values.Single(x => x.block != null && x.block.name == "Ghost");
         Assert.NotNull(ghost.chip);
     }
+
+    [Fact]
+    public void ChipSwappedAwayWhileTheGhostVanishesFallsHomeAndTheNextSwapIsTaken()
+    {
+        Paint();
+        At(4, 2).id = 3;
+        // The ghost goes for 7,2 and holds its chip while it vanishes; the swap of 7,2 and 6,2 comes meanwhile.
+        Run(Drag(5, 3, 5, 2), "wait 0.33", Drag(7, 2, 6, 2), "wait 2");
+        Assert.All(Slot.all.Values.Where(x => x.chip), x => Assert.True(x.chip.IsResting));
+        MatchOverMole();
+        Assert.Equal(26, SessionAssistant.main.movesCount);
+    }
 }

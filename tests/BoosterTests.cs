@@ -143,7 +143,7 @@ public class BoosterTests : Play
     }
 
     [Fact]
-    public void FreezeTimeStopsTheClockForItsSeconds()
+    public void FreezeTimeStopsTheClockForItsSecondsAndIsUselessWithNoClock()
     {
         Give("freezeTime");
         StartLevel(3, 300);
@@ -155,6 +155,12 @@ public class BoosterTests : Play
         Assert.DoesNotContain("Backlight", Run("show BaseUI/Field/Boosters/freezeTime"));
         Run("wait 58");
         Assert.True(SessionAssistant.main.timeLeft < left);
+
+        Restart();
+        Give("freezeTime");
+        StartBlockLevel();
+        Assert.Contains("Text \"Can't be used now. There is no clock.\"", Run(Use("freezeTime"), "wait 0.5", "show BaseUI/DialogClouds"));
+        Assert.Equal(2, Profile["freezeTime"]);
     }
 
     [Fact]

@@ -62,4 +62,20 @@ public class FieldObjectTests : Play
         Assert.Equal(23, SessionAssistant.main.movesCount);
         Assert.Single(Ladybird.BirdsInAir);
     }
+
+    [Fact]
+    public void SwapWhoseChipTheHousesBombTakesOnItsWayEndsAndTheNextSwapIsTaken()
+    {
+        Restart();
+        StartSecondWorldLevel(9, 600);
+        Paint();
+        At(1, 0).id = At(0, 0).id;
+        // The swap of 1,1 and 2,1 comes in the frame the houses launch; their line bomb takes column 1.
+        Run(Drag(2, 1, 2, 0), "wait 0.27", Drag(1, 1, 2, 1), "wait 3");
+        Assert.Equal(24, SessionAssistant.main.movesCount);
+        Paint();
+        At(1, 0).id = At(0, 0).id;
+        Run(Drag(2, 1, 2, 0), "wait 0.5");
+        Assert.Equal(23, SessionAssistant.main.movesCount);
+    }
 }
