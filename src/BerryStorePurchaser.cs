@@ -2,7 +2,7 @@ using Stores;
 using UnityEngine;
 
 /// <summary>
-/// Buys an item pack in the store: paid, the items are credited.
+/// Buys an item pack in the store: paid, the items are credited (lives up to their limit).
 /// </summary>
 public class BerryStorePurchaser : MonoBehaviour
 {
@@ -18,7 +18,9 @@ public class BerryStorePurchaser : MonoBehaviour
             {
                 return;
             }
-            ProfileAssistant.main.local_profile[itemId] += count;
+            var profile = ProfileAssistant.main.local_profile;
+            // A life refill fills the lives up to the limit.
+            profile[itemId] += itemId == "life" ? profile.LifeLimit - profile["life"] : count;
             ProfileAssistant.main.SaveUserInventory();
             ItemCounter.RefreshAll();
         });

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using GameCoreLogic.Model.Board.Base;
 using thelab.core;
 using UnityEngine;
 
@@ -48,13 +49,18 @@ public class LevelMap : MonoBehaviour
         {
             TasksAssistant.main.CreateTasks();
         }
+        // A won level's buildings are checked when its win page closes.
+        bool winPageWaits = MapEventAssistant.main.queue.Exists(x => x.name == MapEventNames.RewardLevelCommonWindow);
         foreach (var building in mapBuildings)
         {
             if (!building.Initialized)
             {
                 building.Initialize();
             }
-            building.CheckState();
+            if (!winPageWaits)
+            {
+                building.CheckState();
+            }
         }
     }
 

@@ -589,7 +589,6 @@ public class SessionAssistant : MonoBehaviour
     {
         yield return new WaitForSeconds(endDelay);
         FieldAssistant.main.ClearField();
-        LevelList.ShowPage();
         MapEventAssistant.main.AddEvent(MapEventNames.RewardLevelCommonWindow, () => StartCoroutine(AwardRoutine(MapEventNames.RewardLevelCommonWindow, winAwardPage, () =>
         {
             foreach (var item in buildingInventory.items)
@@ -597,6 +596,7 @@ public class SessionAssistant : MonoBehaviour
                 ProfileAssistant.main.local_profile[item.Key] += item.Value;
             }
         })), 1);
+        LevelList.ShowPage();
         if (collectedBoosterReward != null)
         {
             MapEventAssistant.main.AddEvent(MapEventNames.RewardLevelBoosterWindow, () => StartCoroutine(AwardRoutine(MapEventNames.RewardLevelBoosterWindow, "WinAwardBooster", () =>

@@ -203,7 +203,6 @@ public static partial class Scenes
         var refillPurchaser = refill.gameObject.AddComponent<BerryStorePurchaser>();
         refillPurchaser.productId = "life_refill";
         refillPurchaser.itemId = "life";
-        refillPurchaser.count = 5;
         refill.onClick.AddPersistentListener(refillPurchaser, "Purchase");
         Button(buy.transform, "Close", "Close").onClick.AddPersistentListener(ui, "ShowPreviousPage");
     }

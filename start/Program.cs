@@ -1,5 +1,5 @@
 // The host: builds the scene and hands it to the text player, which reads commands from standard
-// input or from the file named as the argument. GAME_SEED, when set, seeds the boards.
+// input or from the file named as the argument. GAME_SEED, when a number, seeds the boards.
 using System;
 using System.IO;
 using Host;
@@ -8,9 +8,9 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        var seed = Environment.GetEnvironmentVariable("GAME_SEED");
-        if (seed != null)
-            UnityEngine.Random.InitState(int.Parse(seed));
+        int seed;
+        if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out seed))
+            UnityEngine.Random.InitState(seed);
         Scenes.Start();
         var player = new TextPlayer(Console.Out);
         using (var input = args.Length > 0 ? File.OpenText(args[0]) : Console.In)

@@ -11,6 +11,17 @@ public class BuildingTests : Play
         return (T)LevelMap.main.mapBuildings.Find(x => x.name == name);
     }
 
+    // Level 4 from the map, levels 1 to 3 passed, one swap (2,0 with 2,1) from its win.
+    void OpenLevel4OneMoveFromItsWin()
+    {
+        OpenMap(3);
+        Run("tap 450 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
+        Paint();
+        At(1, 0).id = 0;
+        SessionAssistant.main.countOfEachTargetCount[0] = 3;
+        SessionAssistant.main.countOfEachTargetCount[1] = SessionAssistant.main.countOfEachTargetCount[2] = 0;
+    }
+
     [Fact]
     public void GateShowsThenAsksForItsLevelsThenSignsAndIsBoughtForItsLevelsAndVouchers()
     {
@@ -23,12 +34,7 @@ public class BuildingTests : Play
 
         Restart();
         Profile["seed"] = 50;
-        OpenMap(3);
-        Run("tap 450 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
-        Paint();
-        At(1, 0).id = 0;
-        SessionAssistant.main.countOfEachTargetCount[0] = 3;
-        SessionAssistant.main.countOfEachTargetCount[1] = SessionAssistant.main.countOfEachTargetCount[2] = 0;
+        OpenLevel4OneMoveFromItsWin();
         Run(Drag(2, 0, 2, 1), "wait 2.5", "click BaseUI/WinAward/OK", "wait 6");
         Assert.Equal(4, Profile.last_open_level);
         bridge = Building<OpenLevelBuilding>("Bridge");
@@ -54,6 +60,19 @@ public class BuildingTests : Play
         Assert.Null(MapEventAssistant.main.current);
         Restart();
         Assert.Equal(BuildingState.PURCHASED, Profile.buildings.GetItemForWorld(1, "Bridge").State);
+    }
+
+    [Fact]
+    public void WinPageComesBeforeTheGatesTutorialAndItsBuyPage()
+    {
+        Profile.SetMapTutShows(MapCutScene.MapTutorialType.Tut_BuildingClick2Buy, 0);
+        OpenLevel4OneMoveFromItsWin();
+        Assert.DoesNotContain("Tut_BuildingClick2BuyHint", Run(Drag(2, 0, 2, 1), "wait 4", "show BaseUI/MapTutorial"));
+        Assert.Equal("WinAward", UIAssistant.main.GetCurrentPage());
+        Assert.Contains("Tut_BuildingClick2BuyHint", Run("click BaseUI/WinAward/OK", "wait 4", "show BaseUI/MapTutorial"));
+        Run("tap 450 200", "wait 1");
+        Assert.Equal("BuyBuilding", UIAssistant.main.GetCurrentPage());
+        Assert.False(UIAssistant.main.GetCPanelByName("WinAward").gameObject.activeSelf);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using MEC;
 using UnityEngine;
@@ -91,5 +92,26 @@ public class InfraTests : Play
         Debug.Log("first line");
         Debug.LogWarning("second line");
         Assert.Contains("Output \"first line\\nsecond line\"", Run("wait 0.1", "show BaseUI/DebugPanel"));
+    }
+
+    [Fact]
+    public void StartTakesASeedThatIsNoNumberAsNone()
+    {
+        var commands = Path.Combine(DataPath, "commands.txt");
+        Directory.CreateDirectory(DataPath);
+        File.WriteAllText(commands, "quit");
+        try
+        {
+            foreach (var seed in new[] { "", "abc" })
+            {
+                System.Environment.SetEnvironmentVariable("GAME_SEED", seed);
+                Program.Main(new[] { commands });
+            }
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("GAME_SEED", null);
+        }
+        Assert.NotNull(LevelMap.main);
     }
 }

@@ -81,7 +81,7 @@ public class MapTests : Play
         {
             Stores.Store.answerPaid = false;
         }
-        Assert.Equal(8, ProfileAssistant.main.local_profile["life"]);
+        Assert.Equal(5, ProfileAssistant.main.local_profile["life"]);
         ProfileAssistant.main.local_profile["life"] = 3;
         ProfileAssistant.main.local_profile.LifeLimit = 3;
         Run("click BaseUI/LifeBuy/Close", "wait 0.3", "click BaseUI/NotEnoughLifes/Close");

@@ -68,4 +68,16 @@ public class TaskTests : Play
         Assert.DoesNotContain("Play the next level", Run("click BaseUI/LevelList/LevelListUI/Tasks", "wait 0.5", "show BaseUI/TaskList"));
         Assert.Equal(TasksAssistant.TaskStates.None, StateOf(8));
     }
+
+    [Fact]
+    public void NextLevelTaskOfAnotherWorldLogsItsFaultAndTheListStillAnswers()
+    {
+        // World 1's last level passed: the next level, 5, has no button on this map, and its task's tap throws.
+        OpenMap(4, 3);
+        Run("click BaseUI/LevelList/LevelListUI/Tasks", "wait 0.5");
+        var cells = UIAssistant.main.GetCPanelByName("TaskList").GetComponentsInChildren<UnityEngine.UI.Button>().Where(x => x.name == "TaskCell(Clone)").ToList();
+        int next = cells.FindIndex(x => x.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == "Play the next level") + 1;
+        Run("click BaseUI/TaskList/Tasks/Area/TaskCell(Clone)#" + next, "wait 1.5", "click BaseUI/TaskList/Map", "wait 0.5");
+        Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+    }
 }

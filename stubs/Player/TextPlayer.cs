@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using TMPro;
 using UnityEngine;
@@ -183,7 +184,17 @@ namespace Host
                 if (handlers.Length == 0)
                     continue;
                 foreach (var h in handlers)
-                    call(h);
+                {
+                    // As the engine's event system does, a handler's exception is logged and play goes on.
+                    try
+                    {
+                        call(h);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e is TargetInvocationException ? e.InnerException : e);
+                    }
+                }
                 return;
             }
         }
