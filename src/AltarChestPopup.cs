@@ -138,8 +138,8 @@ public class AltarChestPopup : MonoBehaviour, IOrientationUpdateListener
 
 	private IEnumerator<float> MoveRewardsToTargetsRoutine()
 	{
-		// The count starts at the number of rewards and drops as each flyer lands. The profile is
-		// written once it reaches zero.
+		// The count starts at the number of rewards and drops as each flyer lands, or at once for a
+		// reward with no icon. The profile is written once it reaches zero.
 		int itemCount = mBuilding.RewardItems.Length;
 		UnityEngine.UI.GridLayoutGroup itemsGrid = GetComponentInChildren<UnityEngine.UI.GridLayoutGroup>();
 		InventoryPrefabItemInfo[] rewardItems = mBuilding.RewardItems;
@@ -148,6 +148,7 @@ public class AltarChestPopup : MonoBehaviour, IOrientationUpdateListener
 			Transform transform = itemsGrid.transform.Find(inventoryPrefabItemInfo.ItemID);
 			if (!transform)
 			{
+				itemCount--;
 				continue;
 			}
 			// Each icon moves into a new holder under the BaseUI object, so it no longer depends

@@ -29,7 +29,8 @@ public class AltarPresentPopup : MonoBehaviour, IOrientationUpdateListener
 	{
 		ItemSprites.ItemSpriteInfo[] sprites = ContentAssistant.main.GetPrefab<ItemSprites>("RewardItemSprites").Sprites;
 		IEnumerable<ItemUIContainer> enumerable = base.transform.GetComponentsInChildren<ItemUIContainer>(true).Where((ItemUIContainer x) => x.Key == "awards");
-		// num counts rewards already placed, and each container's loop resumes from it.
+		// num is the first reward not yet placed, and each container's loop resumes from it until
+		// the container holds ItemsMax.
 		int num = 0;
 		foreach (ItemUIContainer item in enumerable)
 		{
@@ -43,7 +44,7 @@ public class AltarPresentPopup : MonoBehaviour, IOrientationUpdateListener
 			{
 				Object.Destroy(item2.gameObject);
 			}
-			for (int i = num; i < mBuilding.RewardItems.Length; i++)
+			for (int i = num; i < mBuilding.RewardItems.Length && num2 > 0; i++)
 			{
 				InventoryPrefabItemInfo awardItem = mBuilding.RewardItems[i];
 				// Rewards without a content prefab are skipped and not counted.
@@ -52,7 +53,7 @@ public class AltarPresentPopup : MonoBehaviour, IOrientationUpdateListener
 				{
 					continue;
 				}
-				num++;
+				num = i + 1;
 				num2--;
 				GameObject obj = Object.Instantiate(item3, transform.transform);
 				// LaunchIcons later finds the reward icons through this FlyerTarget and its type.

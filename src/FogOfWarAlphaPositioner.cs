@@ -135,6 +135,7 @@ public class FogOfWarAlphaPositioner : MonoBehaviour
 			transform.localScale = finishScale * timer;
 			yield return null;
 		}
+		transform.localScale = finishScale;
 		DebugHelper.LogFormat(DebugName.MapTutorials, $"FogOfWarAlphaPositioner >> ScaleSlowlyTo END>> finishScale = {finishScale}");
 	}
 

@@ -147,7 +147,7 @@ public class MapCutScene : MonoBehaviour
 		// on once the hint is shown.
 		ZXInteraction.SetGlobalInteraction(false);
 		List<MapScenarioActionBase> mapScenList = CreateMapScenList(list);
-		StartCoroutine(ScenarioRoutine(mapScenList));
+		StartCoroutine("ScenarioRoutine", mapScenList);
 
 	}
 
@@ -214,6 +214,8 @@ public class MapCutScene : MonoBehaviour
 	public void DiscardTutorial()
 	{
 		DebugHelper.LogFormat(DebugName.MapTutorials, $" DiscardTutorial begin ActiveScenario = {ActiveScenario}");
+		// The sequence stops here, so no later step runs and OnFinishEvent fires once.
+		StopCoroutine("ScenarioRoutine");
 		isPlaying = false;
 		ZXInteraction.ControlCameraEnabled = true;
 		continueButton.gameObject.SetActive(false);
@@ -664,6 +666,10 @@ public class MapCutScene : MonoBehaviour
 		}
 		quadItemList.Clear();
 		UIFog.SetActive(false);
+		if (CustomUIFog != null)
+		{
+			CustomUIFog.SetActive(false);
+		}
 	}
 
 	IEnumerator HideBlackBackFogSlowly()

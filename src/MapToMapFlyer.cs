@@ -31,12 +31,12 @@ public class MapToMapFlyer : ObjectFlyer
         // start height when the flight ends.
         iTween.MoveBy(core, iTween.Hash("y", offsetHeight, "time", flyTime * 0.25f, "easeType", iTween.EaseType.easeOutQuad));
         iTween.MoveBy(core, iTween.Hash("y", -offsetHeight, "delay", flyTime * 0.25f, "time", flyTime * 0.75f, "easeType", iTween.EaseType.easeInCubic));
-        iTween.ScaleFrom(core, iTween.Hash("scale", Vector3.zero, "time", 0.1f, "easyType", iTween.EaseType.linear));
+        iTween.ScaleFrom(core, iTween.Hash("scale", Vector3.zero, "time", 0.1f, "easeType", iTween.EaseType.linear));
 
         // Moves to local zero, which is the origin of whatever the flyer is parented to.
         iTween.MoveTo(this.gameObject, iTween.Hash("position", Vector3.zero, "time", flyTime, "islocal", true, "easeType", iTween.EaseType.easeInOutCubic, "onComplete", "Finish"));
         // Shrinks over the last 20%: flyTime 0.5 starts at 0.4 s and lasts 0.1 s.
-        iTween.ScaleTo(core, iTween.Hash("scale", Vector3.zero, "delay", flyTime * 0.8f, "time", flyTime - flyTime*0.8f, "easyType", iTween.EaseType.linear));
+        iTween.ScaleTo(core, iTween.Hash("scale", Vector3.zero, "delay", flyTime * 0.8f, "time", flyTime - flyTime*0.8f, "easeType", iTween.EaseType.linear));
     }
 
     public void LaunchToUITarget(Transform targ, System.Action action)

@@ -227,7 +227,7 @@ public class MineBuilding : Building
 				string resId = ResourceTypeToItemId[MineType];
 			
 				if(AnalyticsAssistant.main)
-					AnalyticsAssistant.main.SetWorldResourceEarnedInMines(resId, (int)resAdd);
+					AnalyticsAssistant.main.SetWorldResourceEarnedInMines(resId, resourceCount);
 
 				// Counts one collection per click, not the number of items.
 				AchievAssistant.main.ChangeAchievState(achievGlobalTypes.Local, 
@@ -385,6 +385,7 @@ public class MineBuilding : Building
         TryShowUpgradeSign();
 
 		ProfileAssistant.main.RealLocalProfile.buildings[gameObject.name].UpgradeLevel = UpgradeLevel;
+		ProfileAssistant.main.RealLocalProfile.buildings[gameObject.name].LastUpdateTime = LastUpdateTime;
 		ProfileAssistant.main.SaveUserInventory();
 
 		if(UpgradeLevel == 3)

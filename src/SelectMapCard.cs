@@ -293,7 +293,10 @@ public class SelectMapCard : MonoBehaviour
                 animator.SetTrigger("TimerHide");
                 animator.SetTrigger("NotCurrent");
 
-                SelectMap.main.SetPreviousCurrentMap();
+                if (ProfileAssistant.main.local_profile.CurrentMap == MapIndex)
+                {
+                    SelectMap.main.SetPreviousCurrentMap();
+                }
 
                 // Saved at once so a restart cannot bring back the expired opening.
                 UserProfileUtils.WriteLocalProfileOnDevice();

@@ -46,9 +46,9 @@ public class TeleportStone : MonoBehaviour
 		// Starting StartFly here means the camera follows from the end of the 3 second rotation,
 		// the same moment the delayed flight tweens begin.
 		iTween.RotateTo(gameObject, iTween.Hash("x", 0, "time", rotateTime, "easeType", iTween.EaseType.linear, "onComplete", "StartFly"));
-		iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(1.5f, 1.5f, 1f), "time", riseRevealTime, "easyType", iTween.EaseType.linear));
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(1.5f, 1.5f, 1f), "time", riseRevealTime, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo(gameObject, iTween.Hash("position", targetTransform.position + offset, "delay", rotateTime, "time", mFlyTime, "easeType", iTween.EaseType.easeInOutCubic));
-		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.one, "delay", rotateTime, "time", mFlyTime, "easyType", iTween.EaseType.linear));
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.one, "delay", rotateTime, "time", mFlyTime, "easeType", iTween.EaseType.linear));
 		// The stone hovers over the target by the offset, waits half a second, then drops onto it.
 		// The scale to zero starts only after that drop.
 		float endOfFlyTime = rotateTime + mFlyTime + 0.5f;

@@ -56,8 +56,9 @@ public class YourPresentPopupBase : MonoBehaviour, IOrientationUpdateListener
     {
         var imageParent = this.transform.FindDeepChild("ImageParent");
         // Earlier image instances are removed first, so repeated SetData calls don't stack copies.
-        foreach (Transform child in imageParent)
-            Destroy(child.gameObject);
+        if (imageParent)
+            foreach (Transform child in imageParent)
+                Destroy(child.gameObject);
         if (imageParent && mData.PopupImage)
         {
             var imageObj = Instantiate(mData.PopupImage, imageParent);

@@ -8,11 +8,18 @@ public class AltarTests : Play
     public void GiftAltarFillsItsPageAndGivesItsRewardOnce()
     {
         OpenMap(0);
+        // A second reward goes to a second container once the first is full.
+        var shrine = (AltarBuilding)LevelMap.main.mapBuildings.Find(x => x.name == "Shrine");
+        shrine.RewardItems = new[] { shrine.RewardItems[0], new InventoryPrefabItemInfo { ItemID = "gem", Count = 5, ContentName = "AwardItem" } };
+        var awards = UIAssistant.main.GetCPanelByName("AltarPresent").GetComponentInChildren<ItemUIContainer>(true);
+        awards.ItemsMax = 1;
+        Object.Instantiate(awards.gameObject, awards.transform.parent).name = "More";
         var page = Flat(Run("tap 0 400", "wait 0.5", "show BaseUI/AltarPresent"));
         Assert.Contains("TitleText \"The shrine\"", page);
-        Assert.Contains("mana|Icon [mana]|Count \"20\"", page);
+        Assert.Contains("Awards|mana|Icon [mana]|Count \"20\"|More|gem|Icon [gem]|Count \"5\"", page);
         Run("click BaseUI/AltarPresent/Take", "wait 3");
         Assert.Equal(20, Profile["mana"]);
+        Assert.Equal(5, Profile["gem"]);
         Assert.Contains("Count \"20\"", Run("show BaseUI/LevelList/LevelListUI/Mana"));
         Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
         Run("tap 0 400", "wait 0.5");

@@ -122,6 +122,8 @@ public class BuildingTests : Play
         Assert.Contains("PriceLabel \"150\"", Run("show BaseUI/UpgradeMine"));
         Run("click BaseUI/UpgradeMine/Upgrade", "wait 0.5");
         Assert.Equal(2, mine.UpgradeLevel);
+        // The fill timer restarts with the upgrade, in the save too.
+        Assert.Equal(mine.LastUpdateTime, Profile.buildings.GetItemForWorld(1, "Mine").LastUpdateTime);
         Assert.Equal(50, Profile["seed"]);
         Run("tap 150 200", "wait 1", "click BaseUI/UpgradeMine/Upgrade", "wait 0.5");
         Assert.Equal("win_BuyCoins", UIAssistant.main.GetCurrentPage());

@@ -105,17 +105,34 @@ public class WorldTests : Play
     [Fact]
     public void MapTutorialFogsItsTargetWaitsForTheTapAndIsShownOnce()
     {
+        // The step's own fog, which goes with the step.
+        var fog = UnityEngine.Object.Instantiate(MapCutScene.main.UIFog, MapCutScene.main.transform);
+        MapCutScene.main.mapTutorDataList[0].CustomUIFog = fog;
         PressLockedWorld();
         var shown = Run("show BaseUI/MapTutorial");
-        Assert.Contains("UIFog", shown);
+        Assert.Contains("UIFog(Clone)", shown);
         Assert.Contains("\"Your first travel is free!\"", shown);
         Assert.True(MapCutScene.isPlaying);
         Run("click BaseUI/win_UseVouchers/FreeTravel", "wait 0.5");
         Assert.False(MapCutScene.isPlaying);
+        Assert.False(fog.activeSelf);
 
         Restart();
         PressLockedWorld();
         Assert.False(MapCutScene.isPlaying);
+    }
+
+    [Fact]
+    public void ClosingTheLevelPopupEndsItsBoosterTutorialWithItsLaterSteps()
+    {
+        Profile.SetMapTutShows(MapCutScene.MapTutorialType.Tut_LevSelPopUp_FreezeTime, 0);
+        Profile.SetMapTutShows(MapCutScene.MapTutorialType.Tut_LevSelPopUp_Play, 0);
+        OpenMap(2);
+        Run("tap 300 0", "wait 1", "click BaseUI/LevelSelectedPopup/Close", "wait 1");
+        Assert.False(MapCutScene.isPlaying);
+        var shown = Run("tap 300 0", "wait 1", "click BaseUI/LevelSelectedPopup/Play", "wait 2", "show BaseUI/MapTutorial");
+        Assert.DoesNotContain("UIFog", shown);
+        Assert.DoesNotContain("PlayHint", shown);
     }
 
     [Fact]
