@@ -47,12 +47,16 @@ public class DebugPanelSimple : MonoBehaviour
     }
 
     /// <summary>
-    /// Called by Unity for every log message; the stack trace goes to a list with no size cap,
-    /// while the message goes to the capped output list.
+    /// Called by Unity for every log message; the stack trace and the message go to lists capped
+    /// at 200 entries.
     /// </summary>
     void HandleLog(string logString, string stackTrace, LogType type)
     {
         stackList.Add(stackTrace);
+        if (stackList.Count > 200)
+        {
+            stackList.RemoveAt(0);
+        }
         AddOutputLog(logString);
     }
 

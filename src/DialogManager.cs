@@ -55,7 +55,7 @@ public class DialogManager: MonoBehaviour
     /// True means the one-time dialogs have not been shown yet; the saved default of 1 makes a
     /// fresh profile show them.
     /// </summary>
-    private     bool                    mFirstStart         = false;
+    private     bool                    mFirstStart         = true;
     private     int                     mCurrentDialogIndex = 0;
     private     DialogCloud             mBaloon             = null;
     private     bool                    mContinue           = false;
@@ -78,7 +78,9 @@ public class DialogManager: MonoBehaviour
         if (AutoStart && (ShowOneTime==false || mFirstStart))
         {
             OnStartDialogs.Invoke();
-
+            // A list shown to its end starts again from its first dialog.
+            if (mCurrentDialogIndex>=DialogInfoList.Length)
+                mCurrentDialogIndex = -1;
             ShowNextDialog();
         }
         else

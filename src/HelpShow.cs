@@ -20,7 +20,7 @@ public class HelpShow : MonoBehaviour
 
     public void StartHelpSequenceShow()
     {
-        
+        activeHelpQueue.Clear();
         foreach (var item in helpArr)
         {
             if (!item.IsDeactivated())
@@ -33,6 +33,7 @@ public class HelpShow : MonoBehaviour
         foreach (var item in activeHelpQueue)
         {
             Debug.Log(string.Format("0! before listener enum {0} ", item.stringName));
+            ZXExtensions.FindDeepChild(item.helpObj.transform, "Close", true).GetComponent<Button>().onClick.RemoveListener(CloseFirstItem);
             ZXExtensions.FindDeepChild(item.helpObj.transform, "Close", true).GetComponent<Button>().onClick.AddListener(CloseFirstItem);
         }
         if (activeHelpQueue.Count > 0&&!activeHelpQueue[0].IsDeactivated()) StartCoroutine(ShowHelpItem(activeHelpQueue[0].stringName));

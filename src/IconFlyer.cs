@@ -120,7 +120,7 @@ public class IconFlyer : MonoBehaviour
 	}
 
     /// <summary>
-    /// If no target is found, flyerTarget stays null and mTargetPosition is left unchanged.
+    /// If no target is found, the flyer becomes its own target and lands where it is.
     /// </summary>
     private void FindTarget()
     {
@@ -129,7 +129,7 @@ public class IconFlyer : MonoBehaviour
             FlyerTarget target = FlyerHelper.FindTarget(flyerType);
 
             if (!target)
-                return;
+                target = gameObject.AddComponent<FlyerTarget>();
 
             flyerTarget = target;
         }
@@ -377,14 +377,14 @@ public class IconFlyer : MonoBehaviour
                 "x", flyerTarget.IconScaleFactor, 
                 "y", flyerTarget.IconScaleFactor,
                 "time", 0.2f,
-                "easyType", iTween.EaseType.linear
+                "easeType", iTween.EaseType.linear
                 ));
 
             iTween.ScaleTo(opObject, iTween.Hash(
                 "scale", Vector3.one,
                 "delay", 0.2f,
                 "time", 0.2f,
-                "easyType", iTween.EaseType.linear
+                "easeType", iTween.EaseType.linear
                 ));
         }
 
@@ -402,14 +402,14 @@ public class IconFlyer : MonoBehaviour
                     "x", flyerTarget.LabelScaleFactor, 
                     "y", flyerTarget.LabelScaleFactor,
                     "time", 0.2f,
-                    "easyType", iTween.EaseType.linear
+                    "easeType", iTween.EaseType.linear
                     ));
 
                 iTween.ScaleTo(flyerTarget.Label, iTween.Hash(
                     "scale", Vector3.one,
                     "delay", 0.2f,
                     "time", 0.2f,
-                    "easyType", iTween.EaseType.linear
+                    "easeType", iTween.EaseType.linear
                     ));
             }
         }

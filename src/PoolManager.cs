@@ -45,7 +45,7 @@ public class PoolManager : MonoBehaviour
 
     public void CreatePoolFromPrefabName(string name)
     {
-        var target = Pools.FirstOrDefault(x => x.Prefab.name == name);
+        var target = Pools.FirstOrDefault(x => x.Prefab != null && x.Prefab.name == name);
         if(target != null)
         {
             AddPool(target);

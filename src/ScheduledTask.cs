@@ -20,8 +20,8 @@ public abstract class ScheduledTask
     }
 
     /// <summary>
-    /// The action stays due after it fires, so it runs on every later update until it replaces
-    /// nextCall. A null nextCall removes the task from the schedule.
+    /// The action fires once when due; unless it sets a new next call, the task then leaves the
+    /// schedule. A null nextCall removes the task from the schedule.
     /// </summary>
     public void Update(DateTime currentTime)
     {
@@ -33,10 +33,12 @@ public abstract class ScheduledTask
 
         if (nextCall.time <= currentTime)
         {
+            var action = nextCall.action;
+            nextCall = null;
             // An exception is logged and does not stop the other scheduled tasks.
             try
             {
-                nextCall.action.Invoke();
+                action.Invoke();
 
             }
             catch (Exception e)

@@ -30,6 +30,8 @@ public class SettingsPopup : MonoBehaviour {
         Messenger.RemoveListener("AltEnterPressed", WindowModeChanged);
         if (FullscreenToggle)
             FullscreenToggle.onValueChanged.RemoveListener(SwitchFullscreen);
+        if (SystemCursorToggle)
+            SystemCursorToggle.onValueChanged.RemoveListener(SwitchSystemCursorToggle);
     }
 
     void UpdateUIElements() {

@@ -47,9 +47,8 @@ public abstract class TimeShowerBase : MonoBehaviour
 
 		if (TimeLabel)
 		{
-			// MEC coroutines are not tied to this object, so the routine keeps running after it is
-			// disabled.
-			Timing.RunCoroutine(ProcessRoutine());
+			// The routine ends when the object is disabled; the next enable starts a new one.
+			Timing.RunCoroutine(ProcessRoutine().CancelWith(gameObject));
 		}
 	}
 

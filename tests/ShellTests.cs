@@ -106,7 +106,10 @@ public class ShellTests : Play
         Assert.Equal("HelpMap", UIAssistant.main.GetCurrentPage());
         Run("click BaseUI/HelpMap/Close", "wait 0.3");
         Assert.Equal("HelpBoosters", UIAssistant.main.GetCurrentPage());
-        Run("click BaseUI/HelpBoosters/Close", "wait 0.3", "click BaseUI/MainMenu/HelpButton", "wait 0.3");
+        // A second press while a page shows queues it once: one close ends it.
+        Run("click BaseUI/MainMenu/HelpButton", "wait 0.3", "click BaseUI/HelpBoosters/Close", "wait 0.3");
+        Assert.Equal("MainMenu", UIAssistant.main.GetCurrentPage());
+        Run("click BaseUI/MainMenu/HelpButton", "wait 0.3");
         Assert.Equal("HelpBoosters", UIAssistant.main.GetCurrentPage());
         Run("click BaseUI/HelpBoosters/DontShowAgain", "click BaseUI/HelpBoosters/Close", "wait 0.3");
         Restart();
