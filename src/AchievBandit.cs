@@ -31,6 +31,8 @@ public class AchievBandit : AchievBase
         }
         else
         {
+            // No step reached and unclaimed leaves nothing to take.
+            NeedTakeCup = 0;
             for (int i = 0; i < requirement.aimArray.Length; i++)
             {
                 // Goals add up. For example, with aims {10,20,30} the steps unlock at 10, 30 and

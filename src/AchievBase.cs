@@ -73,10 +73,10 @@ public class AchievBase
 	public virtual void TakeReward(GameObject rewardicon, Button closeBtn,int globalRewardValue = 0)
 	{
 		mCloseButton = closeBtn;
-		this.EnableCloseButton(false);
 		// Zero or -1 grants nothing, so a repeated call after the final tier is a no-op.
 		if (NeedTakeCup > 0)
 		{
+			this.EnableCloseButton(false);
 			isRewardToken[NeedTakeCup - 1] = true;
 			// World-primary achievements pay the caller's value; others pay the fixed reward for
 			// the pending tier.

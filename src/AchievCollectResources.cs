@@ -42,6 +42,8 @@ public class AchievCollectResources : AchievBase
         }
         else
         {
+            // No step reached and unclaimed leaves nothing to take.
+            NeedTakeCup = 0;
             for (int i = 0; i < requirement.aimArray.Length; i++)
             {
                 // Thresholds add up. With aims {5,10}, step 2 needs every resource to be at least

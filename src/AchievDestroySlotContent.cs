@@ -30,6 +30,8 @@ public class AchievDestroySlotContent : AchievBase
         }
         else
         {
+            // No step reached and unclaimed leaves nothing to take.
+            NeedTakeCup = 0;
             for (int i = 0; i < requirement.aimArray.Length; i++)
             {
                 // Adds earlier aims, so with {3,7} steps unlock at 3 and 10.

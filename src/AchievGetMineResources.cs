@@ -30,6 +30,8 @@ public class AchievGetMineResources : AchievBase
         }
         else
         {
+            // No step reached and unclaimed leaves nothing to take.
+            NeedTakeCup = 0;
             for (int i = 0; i < requirement.aimArray.Length; i++)
             {
                 // Thresholds add up. With aims {4,6,10}, steps unlock at 4, 10 and 20 harvests.

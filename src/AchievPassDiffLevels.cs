@@ -24,6 +24,8 @@ public class AchievPassDiffLevels : AchievBase
             return NeedTakeCup;
         }
 
+        // No stage reached and unclaimed leaves nothing to take.
+        NeedTakeCup = 0;
         // Thresholds are cumulative: aims {5,10,20} need 5, 15 and 35 passed levels. The first
         // reached, unclaimed stage wins; isRewardToken must be at least as long as aimArray.
         for (int i = 0; i < requirement.aimArray.Length; i++)

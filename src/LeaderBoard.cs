@@ -104,7 +104,7 @@ public class LeaderBoard : MonoBehaviour
         }
         if(ShowWinnerAndLoserMarks )
         if(higherPositionReached )
-        if (loserPos != -1)
+        if (loserPos != -1 && loserPos < realLeaderObjItems.Count)
         {
             DebugHelper.LogFormat(DebugName.Leaderboard, "CreateLeaderItem: realLeaderObjItems.count={0}; loserPos={1}", realLeaderObjItems.Count, loserPos);
             // loserPos is a 1-based place, so as a 0-based index it picks the row just below the

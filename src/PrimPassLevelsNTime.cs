@@ -65,9 +65,9 @@ public class PrimPassLevelsNTime : AchievBase
     public override void TakeReward(GameObject rewardicon, Button closeBtn, int globalRewardValue = 0)
     {
         mCloseButton = closeBtn;
-        EnableCloseButton(false);
         if (NeedTakeCup > 0)
         {
+            EnableCloseButton(false);
             for (int i = 0; i < isRewardToken.Length; i++)
             {
                 isRewardToken[i] = true;

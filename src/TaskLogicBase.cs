@@ -64,6 +64,9 @@ public abstract class TaskLogicBase : MonoBehaviour {
 	public virtual void Hide() {
 		Debug.Log ("TaskLogicBase: Hide");
 		TasksAssistant.main.activeTaskLogic = null;
+		// A closed list has destroyed the cell; there is nothing left to play on.
+		if (!TaskCell)
+			return;
 		Animation animation = TaskCell.transform.GetComponent<Animation> ();
 		animation.Play("TaskDeactivate");
 	}

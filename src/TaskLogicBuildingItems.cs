@@ -95,7 +95,9 @@ public class TaskLogicBuildingItems : TaskLogicBase
 		if (mCurrentIndex >= mLevelsWithItems.Count)
 			mCurrentIndex = 0;
 
-		// Throws when the list is empty, which is possible once every reward is collected.
+		// Once every reward is collected no level is left to go to.
+		if (mLevelsWithItems.Count == 0)
+			return;
 		LevelButton levelButton = mLevelsWithItems[mCurrentIndex];
 		LevelMap.main.ZoomToValue (LevelMap.main.ZoomMiddle);
 		LevelMap.main.GoToTarget(levelButton.transform, -1.0f, (tr) => 

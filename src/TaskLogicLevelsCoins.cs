@@ -130,6 +130,12 @@ public class TaskLogicLevelsCoins : TaskLogicBase
 			mCurrentIndex = 0;
 		}
 
+		// Once the task is done no level is left to go to.
+		if (mLevelButtons.Count == 0)
+		{
+			return;
+		}
+
 		LevelButton button = mLevelButtons[mCurrentIndex];
 
 		LevelMap.main.ZoomToValue(LevelMap.main.ZoomMiddle, null, -1f);

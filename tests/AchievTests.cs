@@ -170,6 +170,18 @@ public class AchievTests : Play
     }
 
     [Fact]
+    public void AMapCellTapClaimsOneTierWhenTheNextIsReachedToo()
+    {
+        OpenMap(1);
+        // The world's gates bought three times over: every tier reached.
+        for (int i = 0; i < 3; i++)
+            AchievAssistant.main.ChangeAchievState(achievGlobalTypes.WorldSecondary, achievTypes.SecBuildAllBuildings, "", "1");
+        string cell = "click BaseUI/WorldPrimaryAchievements/MapPage/Grid/AchievMapCell(Clone)";
+        Run("click BaseUI/LevelList/LevelListUI/WorldAchievements", "wait 0.5", "click BaseUI/WorldPrimaryAchievements/Tabs/Map", "wait 0.5", cell, "wait 4", cell, "wait 4");
+        Assert.Equal(3, Achiev("WorldSecondary_SecBuildAllBuildings__1").NeedTakeCup);
+    }
+
+    [Fact]
     public void CollectionCardsFollowTheirBuildingsUnlockOnceAndOpenTheirItemOrCloud()
     {
         Profile["seed"] = 150;
@@ -194,6 +206,9 @@ public class AchievTests : Play
         Assert.Contains("LockedClick", card.GetComponent<Animation>().played);
         Assert.Contains("Finish its story to add it to the album.", Run("show BaseUI/DialogClouds"));
         Run("wait 5", "click BaseUI/Collections/Tabs/Characters", "click BaseUI/Collections/Close", "wait 0.5");
+        // Opened again: each card once.
+        characters = Run("click BaseUI/LevelList/LevelListUI/Collections", "wait 0.5", "show BaseUI/Collections/CharactersPage/Grid", "click BaseUI/Collections/Close", "wait 0.5");
+        Assert.Equal(5, characters.Split('\n').Count(x => x.Trim().StartsWith("CollectionCard(Clone)")));
 
         // The bridge bought: its card unlocks once, and its tab's badge rises.
         Run("tap 450 200", "wait 1", "click BaseUI/BuyBuilding/BuyBuildings/Buy", "wait 5");

@@ -107,6 +107,22 @@ public class SocialTests : Play
     }
 
     [Fact]
+    public void TheBoardOfALevelNoFriendScoredShowsTheClimbToTheLastRow()
+    {
+        // Third on level 1's board; level 4's, with no score yet, keeps that place.
+        ProfileAssistant.main.local_profile.levels[Level.GenerateLevelID(1, 0, 1)].Score = 1000;
+        OpenMap(3);
+        Run("tap 0 0", "wait 1", "click BaseUI/LevelSelectedPopup/Close", "wait 0.5", "tap 450 0", "wait 1", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
+        Paint();
+        At(1, 0).id = 0;
+        SessionAssistant.main.countOfEachTargetCount[0] = 3;
+        SessionAssistant.main.countOfEachTargetCount[1] = SessionAssistant.main.countOfEachTargetCount[2] = 0;
+        SessionAssistant.main.score = 500;
+        var board = Flat(Run(Drag(2, 0, 2, 1), "wait 4", "show BaseUI/WinAward/Leaders/Rows"));
+        Assert.Contains("Place \"1\"|Name \"You\"", board);
+    }
+
+    [Fact]
     public void SignsShowTheirModesChildren()
     {
         OpenMap();

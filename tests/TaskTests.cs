@@ -58,6 +58,24 @@ public class TaskTests : Play
     }
 
     [Fact]
+    public void ADoneBuildingItemsTaskStaysListedAndItsTapThrowsNothing()
+    {
+        // The bridge's planks all collected: its task is done.
+        Profile.taskStates["7"] = (int)TasksAssistant.TaskStates.Done;
+        OpenMap(4, 3);
+        Run("click BaseUI/LevelList/LevelListUI/Tasks", "wait 0.5");
+        var cells = UIAssistant.main.GetCPanelByName("TaskList").GetComponentsInChildren<UnityEngine.UI.Button>().Where(x => x.name == "TaskCell(Clone)").ToList();
+        int planks = cells.FindIndex(x => x.GetComponentInChildren<TMPro.TextMeshProUGUI>().text.StartsWith("Collect the")) + 1;
+        var logs = new System.Collections.Generic.List<LogType>();
+        Application.LogCallback log = (message, stack, type) => logs.Add(type);
+        Application.logMessageReceived += log;
+        Run("click BaseUI/TaskList/Tasks/Area/TaskCell(Clone)#" + planks, "wait 1");
+        Application.logMessageReceived -= log;
+        Assert.True(planks > 0);
+        Assert.DoesNotContain(LogType.Exception, logs);
+    }
+
+    [Fact]
     public void TheNextLevelTaskLeavesTheListOnceTheCurrentLevelIsPassed()
     {
         // A save whose current level is passed.
