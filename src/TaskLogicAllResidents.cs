@@ -68,6 +68,8 @@ public class TaskLogicAllResidents : TaskLogicBase
 	protected override void OnClick()
 	{
 		base.OnClick();
+		// A task restored as done has looked for no character, and a done one may find none.
+		if (mCharacters == null || mCharacters.Count == 0) return;
 		// Taps cycle through the matching characters. With 2, taps visit 1, 0, 1.
 		mCurrentIndex++;
 		if (mCurrentIndex >= mCharacters.Count) {
