@@ -43,12 +43,17 @@ public class TrailerAssistant : MonoBehaviour
             }
         }
         var trailerGroupItemInfo = TrailerGroupsAssistant.main.GetGroupForLevelProfile(lp);
+        // A level in no group gets no trailers.
+        if (trailerGroupItemInfo == null)
+        {
+            return false;
+        }
         if (string.IsNullOrEmpty(itemId))
         {
             var ignore = fieldObject.GetResourceIgnoreList();
             var tmparray = trailerGroupItemInfo.TrailerItemInfoArray.Where(x => !ignore.Contains(x.ItemId)).ToList();
 
-            // Weighted pick: shares are summed in order until the running total reaches the random
+            // Weighted pick: shares are summed in order until the running total exceeds the random
             // number. If every item is ignored, the total is 0, no id is chosen, and the prefab
             // search below fails with false.
             var overallPortions = tmparray.Sum(x => x.FieldPortion); // общее число долей
@@ -58,7 +63,7 @@ public class TrailerAssistant : MonoBehaviour
             foreach (var tii in tmparray)
             {
                 tmp += tii.FieldPortion; // сумма долей всех фишек до текущей включительно
-                if (portion <= tmp) // случайное число из всего разброса <= сумме долей фишек до этой
+                if (portion < tmp) // случайное число из всего разброса < сумме долей фишек до этой
                 {
                     itemId = tii.ItemId;
                     break;

@@ -8,7 +8,7 @@ public class TrailerResourceMask : ResourceMaskBase
 	{
 		// Visible only when the level's trailer group has ResourceName.
 		TrailerGroupItemInfo groupInfo = TrailerGroupsAssistant.main.GetGroupForLevelProfile(LevelProfile.main);
-		bool exist = groupInfo.Exists(ResourceName);
+		bool exist = groupInfo != null && groupInfo.Exists(ResourceName);
 		this.gameObject.SetActive(exist);
 		return exist;
 	}

@@ -40,6 +40,29 @@ public class FieldObjectTests : Play
     }
 
     [Fact]
+    public void TrailersTakeTheirGroupsSharesAndALevelInNoGroupHasNone()
+    {
+        // Wood's share 0 and mana's 1: the random trailers are mana, the one placed at 5,1 wood.
+        Restart();
+        var forest = TrailerGroupsAssistant.main.TrailerGroupInfoList[1];
+        forest.TrailerItemInfoArray[0].FieldPortion = 0;
+        forest.TrailerItemInfoArray[1].FieldPortion = 1;
+        StartSecondWorldLevel(8, 450);
+        Assert.Single(ObjectBuffer.main.GetObjectsOfType<Trailer>(), x => x.name.StartsWith("Trailerwood"));
+        Assert.Equal(5, Trailers());
+
+        Restart();
+        TrailerGroupsAssistant.main.TrailerGroupInfoList[1].LevelsRange = "3-7";
+        Profile.CurrentMap = 2;
+        Profile.worlds[2].State = MapCardState.Unlocked;
+        Profile.last_open_level = 8;
+        Assert.DoesNotContain("Wood", Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap 450 0", "wait 0.3", "show BaseUI/LevelSelectedPopup/Resources"));
+        Run("click BaseUI/LevelSelectedPopup/Play", "wait 1");
+        Assert.True(SessionAssistant.main.interaction);
+        Assert.Equal(0, Trailers());
+    }
+
+    [Fact]
     public void HousesLaunchABirdAndABombFromTheirCellsAndSetThemOffEachMove()
     {
         // Level 9 has a bird house at 0,5 and a bomb house at 5,5; each swap sets them going.
