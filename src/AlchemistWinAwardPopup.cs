@@ -5,6 +5,9 @@ using UnityEngine;
 
 public class AlchemistWinAwardPopup : WinAwardPopup
 {
+    // The session inventory whose seeds are already multiplied.
+    InventoryContainer mMultipliedInventory;
+
     public override void UpdateContent()
     {
         Transform itemsContainer = transform.FindDeepChild("Items", false);
@@ -136,10 +139,12 @@ public class AlchemistWinAwardPopup : WinAwardPopup
         int stage = Mathf.Min(4, ProfileAssistant.main.local_profile.levels[LevelProfile.main.level].Stage);
 
         int goldCount = SessionAssistant.main.buildingInventory["seed"];
-        goldCount = (int)(goldCount * GameVariant.main.GetStageMultiplier(stage));
+        if (mMultipliedInventory != SessionAssistant.main.buildingInventory)
+            goldCount = (int)(goldCount * GameVariant.main.GetStageMultiplier(stage));
+        mMultipliedInventory = SessionAssistant.main.buildingInventory;
 
-        // The multiplied amount is written back to the inventory, so every run multiplies the
-        // current value again.
+        // The multiplied amount is written back to the inventory; a repeat run for the same
+        // session finds it multiplied and keeps it.
         SessionAssistant.main.buildingInventory["seed"] = goldCount;
 
         Debug.Log("^^^^^^^^^^^^^^^^^^^^^ LaunchBottleToGold 1");

@@ -44,13 +44,16 @@ public class LoseTargetIndicator : MonoBehaviour
 		ImageCompleted.SetActive(false);
 		ImageUncompleted.SetActive(false);
 
-		JalvitoLabel targetJalvito = targetLabel.GetComponent<JalvitoLabel>();
+		JalvitoLabel targetJalvito = targetLabel ? targetLabel.GetComponent<JalvitoLabel>() : null;
 		if (targetJalvito)
 		{
 			targetJalvito.Init();
 		}
 
-		targetLabel.gameObject.SetActive(false);
+		if (targetLabel)
+		{
+			targetLabel.gameObject.SetActive(false);
+		}
 		slashLabel.gameObject.SetActive(false);
 
 		JalvitoLabel gainedJalvito = gainedLabel.GetComponent<JalvitoLabel>();

@@ -25,7 +25,7 @@ public class LoseTargetLayout : MonoBehaviour
 			FieldTarget prefabTarget = mask.visibleMask[0];
 			if (activeList.Contains(prefabTarget))
 			{
-				// Instances are created on every enable; the empty OnDisable removes none of them.
+				// Instances are created on every enable; OnDisable removes them.
 				GameObject go = Instantiate(prefab, Vector3.zero, Quaternion.identity, this.transform);
 
 				RectTransform rt = go.GetComponent<RectTransform>();

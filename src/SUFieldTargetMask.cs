@@ -66,6 +66,7 @@ public class SUFieldTargetMask : TargetMaskBase
 
 	public override void ChangeOrUpdateCounter(int val)
 	{
+		mCountRemain += val;
 		UpdateCounter(true);
 	}
 }

@@ -28,6 +28,10 @@ public class ScoreBar : MonoBehaviour {
 	}
 
 	void Update() {
+		if (SessionAssistant.main == null) {
+			return;
+		}
+
 		float progress = 0f;
 		// Maps score piecewise onto bar positions. With stars at 1000 and 2000 placed at 0.3 and
 		// 0.6, a score of 1500 gives 0.3 + 0.5 * 0.3 = 0.45.

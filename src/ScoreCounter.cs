@@ -22,7 +22,7 @@ public class ScoreCounter : MonoBehaviour {
 		target = SessionAssistant.main.score;
 		// Same easing as the score bar: 30% per frame, with a snap once the step is 3 or less.
 		var stepFloat = (target - current) * 0.30f;
-		var step = stepFloat > 3 ? stepFloat : target - current;
+		var step = stepFloat > 3 ? stepFloat : Mathf.Abs(target - current);
 		this.current = Mathf.MoveTowards(this.current, this.target, step);
 
 		this.label.text = Mathf.RoundToInt(this.current).ToString();

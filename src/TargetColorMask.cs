@@ -45,7 +45,7 @@ public class TargetColorMask : TargetMaskBase
 
 			// An icon that is already active means the goal was completed before, so the sound is
 			// not repeated.
-			if (!ImageCompleted.activeInHierarchy && value <= 0)
+			if (!ImageCompleted.activeSelf && value <= 0)
 			{
 				mCompleted = true;
 

@@ -68,6 +68,15 @@ public class GoalTests : Play
         Run("click BaseUI/LevelLose/OK", "wait 0.5");
         Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
         Assert.Empty(Slot.all);
+
+        // The level's popup and its second loss show its goals once.
+        var popup = Run("tap 0 0", "wait 0.3", "show BaseUI/LevelSelectedPopup/Targets");
+        Run("click BaseUI/LevelSelectedPopup/Play", "wait 1");
+        SessionAssistant.main.movesCount = 0;
+        SessionAssistant.main.GetMovementID();
+        Run("wait 0.5", "click BaseUI/NoMoreMoves/Close", "wait 0.5");
+        Assert.Single(Flat(popup).Split('|'), x => x == "Colors(Clone)");
+        Assert.Single(Flat(Run("show BaseUI/LevelLose")).Split('|'), x => x == "Colors(Clone)");
     }
 
     [Fact]
@@ -85,6 +94,9 @@ public class GoalTests : Play
         Run("click BaseUI/WinAward/OK", "wait 0.5");
         Assert.Equal(10, ProfileAssistant.main.local_profile["seed"]);
         Assert.Equal("LevelList", UIAssistant.main.GetCurrentPage());
+        // Played again, the goal panel shows its goal once.
+        Run("tap 150 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Play", "wait 1");
+        Assert.Single(Flat(Run("show BaseUI/Field/Targets")).Split('|'), x => x == "Score(Clone)");
     }
 
     // Wins level 3's second stage with a line of colour 2, its last goal.
