@@ -36,7 +36,9 @@ public class FieldObjectUIFlyer : MonoBehaviour
     //------------------------------------------------------------------------------
     public void GoOn(Transform destinationObject)
     {
-        mTarget = destinationObject;
+        // LaunchRoutine finds the target again by name under its parent.
+        TargetName = destinationObject.name;
+        mTargetParent = destinationObject.parent;
         Timing.RunCoroutine(LaunchRoutine());
     }
     //------------------------------------------------------------------------------

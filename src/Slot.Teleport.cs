@@ -148,7 +148,7 @@ public class SlotTeleport : MonoBehaviour
             durationTeleportIn = teleportAnim.FadeDuration;
             teleportAnim.AnimateTeleport();
         }
-        if (teleportSpriteOutArr[startingPoint] != null)
+        if (teleportSpriteOutArr[lastActiveTarget] != null)
         {
             TeleportSubObject teleportAnim2 = teleportSpriteOutArr[lastActiveTarget].GetComponentInChildren<TeleportSubObject>();
             durationTeleportOut = teleportAnim2.FadeDuration;
