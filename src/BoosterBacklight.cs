@@ -44,6 +44,8 @@ public class BoosterBacklight : MonoBehaviour {
             yield return null;
             animationStatus = mAnimator.GetCurrentAnimatorStateInfo(0);
         }
+        if (FinishHidingCallback != null)
+            FinishHidingCallback();
         Destroy(this.gameObject);
     }
 }

@@ -127,7 +127,7 @@ public class BoosterButton : MonoBehaviour
 
     public void SortingLockedBooster()
     {
-        if (!(ProfileAssistant.main.local_profile.inventoryItemsActivator.IsItemActivated(boosterItemId)))
+        if (!(ProfileAssistant.main.UnlockAllBoosters || ProfileAssistant.main.local_profile.inventoryItemsActivator.IsItemActivated(boosterItemId)))
             transform.SetAsLastSibling();
     }
 

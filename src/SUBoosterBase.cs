@@ -28,6 +28,13 @@ public class SUBoosterBase : MonoBehaviour
 		}
 	}
 
+	// Its launch is done once it is gone: every flight it sent is counted on its own.
+	void OnDestroy ()
+	{
+		if (Launcher != null)
+			SUBoosterLauncher.FlyerCount--;
+	}
+
 	protected virtual void BoosterActivation()
 	{
 		StartCoroutine (AddSomePowerups ());

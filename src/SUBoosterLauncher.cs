@@ -9,7 +9,8 @@ public class SUBoosterLauncher : MonoBehaviour
 	public float LaunchTime = 1.0f;
 
 	/// <summary>
-	/// Shared by all launchers. It goes up once per Launch and down as each flight lands.
+	/// Shared by all launchers. It goes up once per Launch until its effect is gone, and once per
+	/// flight until it lands.
 	/// </summary>
 	public static int FlyerCount = 0;
 
@@ -34,6 +35,7 @@ public class SUBoosterLauncher : MonoBehaviour
 			newObject.transform.position = transform.position;
 			// The flyer starts at the same UI size as the launcher.
 			newObject.GetComponent<RectTransform>().sizeDelta = gameObject.GetComponent<RectTransform>().sizeDelta;
+			FlyerCount++;
 			ObjectMoverArc.MoveToGameObj 
 			(
 				newObject,
@@ -67,6 +69,7 @@ public class SUBoosterLauncher : MonoBehaviour
 	public void MoveToTargetUI(GameObject targetObj, GameObject sourceObj, Action onFinish)
 	{
 		sourceObj.transform.position = transform.position;
+		FlyerCount++;
 		ObjectMoverArc.MoveToGameObj 
 		(
 			sourceObj,
@@ -136,6 +139,7 @@ public class SUBoosterLauncher : MonoBehaviour
 			}
 			else
 			{
+				chip.destroying = false;
 				Debug.LogErrorFormat("Prefab {0} not found in PoolManager", poolObjectName);
 			}
 		}
@@ -162,7 +166,6 @@ public class SUBoosterLauncher : MonoBehaviour
 		SimpleChip chip = FieldAssistant.main.GetFreeUncoloredChip(true);
 		if (chip) 
 		{
-			chip.destroying = true;
 			string powerupChipPrefabName = GetPowerupPrefabName (powerup, chip);
 			if (powerupChipPrefabName == null) 
 				return;
@@ -170,6 +173,8 @@ public class SUBoosterLauncher : MonoBehaviour
 			FieldObject powerUpChip = ContentAssistant.main.GetItem<FieldObject> (powerupChipPrefabName);
 			if (powerUpChip)
 			{
+				chip.destroying = true;
+				FlyerCount++;
 				// The launcher lives in UI space. Its position is read as a screen point and
 				// converted to field-camera world space, so the flyer starts over the button.
 				powerUpChip.transform.position = SessionAssistant.main.FieldCamera.ScreenToWorldPoint(transform.position);

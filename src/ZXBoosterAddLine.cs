@@ -45,6 +45,8 @@ public class ZXBoosterAddLine: IBoosterLogic
                     {
                         boosterButton.BoosterCANTBeAppliedToThisSlot();
                     }
+                    else if (startPosition == Vector2.zero)
+                        target = null;
                 }
                 else target = null;
 			}

@@ -301,6 +301,9 @@ public class ZXBoosterDown: IBoosterLogic
 			DebugHelper.Log(DebugName.MUBoosters, " *BoosterDown* mDoDownEffectCount-- => " + mDoDownEffectCount);
 		}
 		else
-			mDoDownEffectCount = 0;
+		{
+			Destroy(animatedObjs[ind]);
+			mDoDownEffectCount--;
+		}
 	}
 }

@@ -28,14 +28,15 @@ public class ZXBoosterNuclearBomb : IBoosterLogicPrimitive
 
 		yield return StartCoroutine(Utils.WaitFor(SessionAssistant.main.CanIWait, 0.1f));
 
-		foreach (var item in SessionAssistant.main.FindTimeBombs())
+		var bombs = SessionAssistant.main.FindTimeBombs();
+		foreach (var item in bombs)
 		{
 			item.GetComponent<Chip>().DestroyChip();
 		}
 
-		// Stock is spent only if power-ups remain after the bombs are destroyed; otherwise the
-		// click is reported as useless and nothing is spent.
-		if(SessionAssistant.main.FindPowerups().Count > 0){
+		// Stock is spent only if there were bombs to destroy; otherwise the click is reported as
+		// useless and nothing is spent.
+		if(bombs.Count > 0){
 			bool freeBooster = BoosterList.isFreeBooster(boosterButton.boosterItemId);
 			if(!freeBooster){
 				ProfileAssistant.main.local_profile["nuclearBomb"]--;

@@ -63,8 +63,7 @@ public class ZXBoosterVolcano : IBoosterLogic
 					yield return StartCoroutine( Utils.WaitFor( () => SessionAssistant.main.CanIWait() ) );
 					int counterDrop = 0;
 
-					// At least one target is assumed when the tapped cell must be swapped in,
-					// since the last element is read.
+					// With no target at all there is none for the tapped cell to replace.
 					List<Slot> targets = mTargetSelector.FindSlots();
 
 					var fieldObject = someSlot != null ? someSlot.GetTopFieldObject() : null;
@@ -81,7 +80,7 @@ public class ZXBoosterVolcano : IBoosterLogic
 					{
 						// The replaced target is unfrozen and the tapped cell frozen, so only
 						// cells that will be hit stay frozen.
-						if( !targets.Contains( someSlot ) )
+						if( targets.Count > 0 && !targets.Contains( someSlot ) )
 						{
 							targets[targets.Count - 1].Freezed = false; // Перезаписываем последнюю цель на кликнутый слот:
 							targets.Remove( targets[targets.Count - 1] );

@@ -132,13 +132,15 @@ public class BoosterTests : Play
     }
 
     [Fact]
-    public void NuclearBombDestroysTheTimeBombs()
+    public void NuclearBombDestroysTheTimeBombsAndIsUselessWithNone()
     {
         Give("nuclearBomb");
         StartSecondWorldLevel(7, 300);
         var bomb = At(3, 4);
         Run(Use("nuclearBomb"), "wait 0.5");
         Assert.True(Gone(bomb));
+        Assert.Equal(1, Profile["nuclearBomb"]);
+        Assert.Contains("Text \"Can't be used now. There are no bombs.\"", Run("wait 3", Use("nuclearBomb"), "wait 0.5", "show BaseUI/DialogClouds"));
         Assert.Equal(1, Profile["nuclearBomb"]);
     }
 
@@ -176,6 +178,15 @@ public class BoosterTests : Play
         Run("wait 2");
         Assert.True(Gone(bomb));
         Assert.Equal(1, Profile["nuclearBomb"]);
+
+        // With no time bomb on level 2 nothing flies, and the launch still comes to its end.
+        Restart();
+        Give("nuclearBomb");
+        Profile.CurrentMap = 1;
+        Profile.last_open_level = 2;
+        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap 150 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Boosters/nuclearBomb", "click BaseUI/LevelSelectedPopup/Play", "wait 3");
+        Assert.Equal(1, Profile["nuclearBomb"]);
+        Assert.False(SessionAssistant.main.NeedDelayCutScene);
     }
 
     [Fact]
