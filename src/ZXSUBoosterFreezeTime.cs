@@ -14,8 +14,9 @@ public class ZXSUBoosterFreezeTime : SUBoosterBase {
 
     protected override void BoosterActivation() {
         //Freeze time
-        if (Launcher != null) {
-            var target = FindObjectsOfType<FlyerTarget>().FirstOrDefault(x=>x.flyerType == IconFlyer.FlyerType.Time);
+        var target = FindObjectsOfType<FlyerTarget>().FirstOrDefault(x=>x.flyerType == IconFlyer.FlyerType.Time);
+        // A level with no clock has no time counter to fly to.
+        if (Launcher != null && target) {
             var flyerUI = PoolManager.main.GetObject("FreezeTimeUI");
             if (!flyerUI) {
                 flyerUI = Instantiate(flyerUIPrefab, SessionAssistant.main.BaseUI.transform);

@@ -179,14 +179,16 @@ public class BoosterTests : Play
         Assert.True(Gone(bomb));
         Assert.Equal(1, Profile["nuclearBomb"]);
 
-        // With no time bomb on level 2 nothing flies, and the launch still comes to its end.
+        // Level 2 has no time bomb and no clock: nothing flies, and the launch still comes to its end.
         Restart();
-        Give("nuclearBomb");
+        Give("nuclearBomb", "freezeTime");
         Profile.CurrentMap = 1;
         Profile.last_open_level = 2;
-        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap 150 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Boosters/nuclearBomb", "click BaseUI/LevelSelectedPopup/Play", "wait 3");
+        Run("wait 1.5", "click BaseUI/MainMenu/Play", "wait 0.3", "tap 150 0", "wait 0.3", "click BaseUI/LevelSelectedPopup/Boosters/nuclearBomb",
+            "click BaseUI/LevelSelectedPopup/Boosters/freezeTime", "click BaseUI/LevelSelectedPopup/Play", "wait 3");
         Assert.Equal(1, Profile["nuclearBomb"]);
         Assert.False(SessionAssistant.main.NeedDelayCutScene);
+        Assert.False(SessionAssistant.main.CriticalOperation);
     }
 
     [Fact]
