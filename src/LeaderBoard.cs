@@ -176,8 +176,8 @@ public class LeaderBoard : MonoBehaviour
                 // The scale is taken before the pop so the second tween returns to it after the
                 // 0.1 s grow.
                 Vector3 targetScale = target.transform.localScale;
-                iTween.ScaleBy(target.gameObject, iTween.Hash("x", 1.2, "y", 1.2, "time", 0.1, "easyType", iTween.EaseType.linear));
-                iTween.ScaleTo(target.gameObject, iTween.Hash("scale", targetScale, "delay", .1, "time", 0.1, "easyType", iTween.EaseType.linear));
+                iTween.ScaleBy(target.gameObject, iTween.Hash("x", 1.2, "y", 1.2, "time", 0.1, "easeType", iTween.EaseType.linear));
+                iTween.ScaleTo(target.gameObject, iTween.Hash("scale", targetScale, "delay", .1, "time", 0.1, "easeType", iTween.EaseType.linear));
             });
         }
     }
