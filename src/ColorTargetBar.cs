@@ -10,7 +10,7 @@ public class ColorTargetBar : MonoBehaviour
 	public Transform[] items;
 	public TextMeshProUGUI[] counters;
 	ModeMask modeMask;
-	int z;
+	int count;
 	bool active = true;
 
 	void Awake()
@@ -46,10 +46,10 @@ public class ColorTargetBar : MonoBehaviour
 
 		for (int i = 0; i < 6; i++)
 		{
-			z = SessionAssistant.main.countOfEachTargetCount[i];
-			counters[i].text = z.ToString();
+			count = SessionAssistant.main.countOfEachTargetCount[i];
+			counters[i].text = count.ToString();
 			// Counts of -1000000 or below hide the slot.
-			items[i].gameObject.SetActive(z > -1000000);
+			items[i].gameObject.SetActive(count > SessionAssistant.NoTarget);
 		}
 	}
 }

@@ -55,17 +55,17 @@ public class LoseTargetLayout : MonoBehaviour
 
 	private void Refresh()
 	{
-		ModeMask[] masksInChilds = this.transform.GetComponentsInChildren<ModeMask>(true);
-		foreach (ModeMask mask in masksInChilds)
+		ModeMask[] childMasks = this.transform.GetComponentsInChildren<ModeMask>(true);
+		foreach (ModeMask mask in childMasks)
 		{
 			CheckItemActivation(mask);
 		}
 
 		// Colour goals are shown only when the level has a Color target, whatever each mask
 		// reports.
-		LoseTargetColorMask[] colorMaks = this.transform.GetComponentsInChildren<LoseTargetColorMask>(true);
+		LoseTargetColorMask[] colorMasks = this.transform.GetComponentsInChildren<LoseTargetColorMask>(true);
 		bool isActiveColorMask = LevelProfile.main.targets.Contains(FieldTarget.Color);
-		foreach (LoseTargetColorMask mask in colorMaks)
+		foreach (LoseTargetColorMask mask in colorMasks)
 		{
 			mask.gameObject.SetActive(isActiveColorMask);
 		}

@@ -25,7 +25,7 @@ public class SUTargetColorMask : MonoBehaviour
 
 			counter.text = value.ToString();
 			// A count at or below -1000000 hides the item.
-			this.gameObject.SetActive(value > -1000000);
+			this.gameObject.SetActive(value > SessionAssistant.NoTarget);
 		}
 		else
 		{

@@ -72,8 +72,8 @@ public class SUTargetLayout : MonoBehaviour
 			{
 				block.Init();
 				// Init runs before RefreshTarget so counters are filled before visibility is set.
-				bool act = block.RefreshTarget();
-				block.gameObject.SetActive(act);
+				bool isTarget = block.RefreshTarget();
+				block.gameObject.SetActive(isTarget);
 			}
 
 			TargetIndicator[] indicatorBlocks = this.transform.GetComponentsInChildren<TargetIndicator>(true);
@@ -84,9 +84,9 @@ public class SUTargetLayout : MonoBehaviour
 
 			// UpdateCounter may activate the mask, but the Color check after it has the final
 			// word.
-			SUTargetColorMask[] colorMaks = this.transform.GetComponentsInChildren<SUTargetColorMask>(true);
+			SUTargetColorMask[] colorMasks = this.transform.GetComponentsInChildren<SUTargetColorMask>(true);
 			bool isActiveColorMask = LevelProfile.main.targets.Contains(FieldTarget.Color);
-			foreach (SUTargetColorMask mask in colorMaks)
+			foreach (SUTargetColorMask mask in colorMasks)
 			{
 				mask.UpdateCounter();
 				mask.gameObject.SetActive(isActiveColorMask);

@@ -6,18 +6,17 @@ public class SUTargetResourcesBack : MonoBehaviour
 	private void OnEnable()
 	{
 		LevelProfile.main.RefreshColors();
-		bool flag = false;
-		SUTargetResourceMask[] componentsInChildren = transform.GetComponentsInChildren<SUTargetResourceMask>(includeInactive: true);
-		foreach (SUTargetResourceMask sUTargetResourceMask in componentsInChildren)
+		SUTargetResourceMask[] masks = transform.GetComponentsInChildren<SUTargetResourceMask>(includeInactive: true);
+		foreach (SUTargetResourceMask mask in masks)
 		{
-			sUTargetResourceMask.Refresh();
+			mask.Refresh();
 		}
 		// Read after the refresh loop, since Refresh may toggle masks; the children show only
 		// while some mask remains active.
-		flag = componentsInChildren.Count((SUTargetResourceMask x) => x.gameObject.activeSelf) > 0;
-		foreach (Transform item in transform)
+		bool anyActive = masks.Count(x => x.gameObject.activeSelf) > 0;
+		foreach (Transform child in transform)
 		{
-			item.gameObject.SetActive(flag);
+			child.gameObject.SetActive(anyActive);
 		}
 	}
 }

@@ -65,6 +65,6 @@ public class TargetColorMask : TargetMaskBase
 		// Icon and counter swap at zero: only one of them is shown.
 		ImageCompleted.SetActive(value <= 0);
 		counter.gameObject.SetActive(value > 0);
-		this.gameObject.SetActive(value > -1000000);
+		this.gameObject.SetActive(value > SessionAssistant.NoTarget);
 	}
 }

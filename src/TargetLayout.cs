@@ -16,19 +16,18 @@ public class TargetLayout : MonoBehaviour
 	private void GenerateObjects()
 	{
 		List<FieldTarget> targets = LevelProfile.main.targets;
-		GameObject[] array = targetPrefabs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject prefab in targetPrefabs)
 		{
 			// A prefab is spawned only when the first entry of its visibleMask is among the
 			// level's targets; later entries are ignored.
-			if (targets.Contains(gameObject.GetComponent<ModeMask>().visibleMask[0]))
+			if (targets.Contains(prefab.GetComponent<ModeMask>().visibleMask[0]))
 			{
-				GameObject gameObject2 = Object.Instantiate(gameObject, Vector3.zero, Quaternion.identity, base.transform);
-				RectTransform component = gameObject2.GetComponent<RectTransform>();
+				GameObject instance = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity, transform);
+				RectTransform rectTransform = instance.GetComponent<RectTransform>();
 				// Local rotation and scale are reset so the spawned widget fits the layout
 				// regardless of the parent's transform.
-				gameObject2.transform.localRotation = Quaternion.identity;
-				component.localScale = new Vector3(1f, 1f, 1f);
+				instance.transform.localRotation = Quaternion.identity;
+				rectTransform.localScale = new Vector3(1f, 1f, 1f);
 			}
 		}
 	}
@@ -41,44 +40,42 @@ public class TargetLayout : MonoBehaviour
 
 	private void OnDisable()
 	{
-		foreach (Transform item in base.transform)
+		foreach (Transform child in transform)
 		{
 			// The goals made on enable go again.
-			if (item.name.EndsWith("(Clone)"))
-				Destroy(item.gameObject);
+			if (child.name.EndsWith("(Clone)"))
+				Destroy(child.gameObject);
 		}
 	}
 
 	private void Refresh()
 	{
-		Transform[] array = targetsOnScena;
-		IEnumerable<TargetMaskBase> enumerable = from x in array.Select((Transform x) => x.GetComponentInChildren<TargetMaskBase>()).OfType<TargetMaskBase>()
-			select x as TargetMaskBase;
-		foreach (TargetMaskBase item in enumerable)
+		IEnumerable<TargetMaskBase> masks = targetsOnScena.Select(x => x.GetComponentInChildren<TargetMaskBase>()).OfType<TargetMaskBase>();
+		foreach (TargetMaskBase mask in masks)
 		{
 			// Init runs before RefreshTarget, whose result decides whether this mask stays
 			// visible.
-			item.Init();
-			bool flag = item.RefreshTarget();
-			item.gameObject.SetActive(flag);
+			mask.Init();
+			bool isTarget = mask.RefreshTarget();
+			mask.gameObject.SetActive(isTarget);
 		}
-		IEnumerable<TargetIndicator> enumerable2 = (from x in array.Select((Transform x) => x.GetComponentInChildren<TargetIndicator>())
+		IEnumerable<TargetIndicator> indicators = (from x in targetsOnScena.Select(x => x.GetComponentInChildren<TargetIndicator>())
 			where x != null
 			select x).ToList();
-		foreach (TargetIndicator item2 in enumerable2)
+		foreach (TargetIndicator indicator in indicators)
 		{
-			item2.Init();
+			indicator.Init();
 		}
-		IEnumerable<TargetColorMask> enumerable3 = (from x in array.Select((Transform x) => x.GetComponentInChildren<TargetColorMask>())
+		IEnumerable<TargetColorMask> colorMasks = (from x in targetsOnScena.Select(x => x.GetComponentInChildren<TargetColorMask>())
 			where x != null
 			select x).ToList();
 		// Colour counters are updated on every enable but shown only when the level has a Color
 		// target.
-		bool flag2 = LevelProfile.main.targets.Contains(FieldTarget.Color);
-		foreach (TargetColorMask item3 in enumerable3)
+		bool hasColorTarget = LevelProfile.main.targets.Contains(FieldTarget.Color);
+		foreach (TargetColorMask colorMask in colorMasks)
 		{
-			item3.UpdateCounter(true);
-			item3.gameObject.SetActive(flag2);
+			colorMask.UpdateCounter(true);
+			colorMask.gameObject.SetActive(hasColorTarget);
 		}
 	}
 }

@@ -18,9 +18,9 @@ public class TrailerResourcesLayout : MonoBehaviour
 			}
 		}
 
-		foreach (Transform tr in this.transform)
+		foreach (Transform child in transform)
 		{
-			tr.gameObject.SetActive(hasObjects);
+			child.gameObject.SetActive(hasObjects);
 		}
 	}
 }
