@@ -133,7 +133,7 @@ public class AlchemistWinAwardPopup : WinAwardPopup
         }
     }
 
-    IEnumerator<float> LaunchBottleToGold(GameObject bottle, Transform targeTransform, CounterIncrementer counter)
+    IEnumerator<float> LaunchBottleToGold(GameObject bottle, Transform targetTransform, CounterIncrementer counter)
     {
         // Same capped stage as in UpdateContent.
         int stage = Mathf.Min(4, ProfileAssistant.main.local_profile.levels[LevelProfile.main.level].Stage);
@@ -168,7 +168,7 @@ public class AlchemistWinAwardPopup : WinAwardPopup
         // frame, so the bottle follows a moving counter.
         while (timer <= 1f)
         {
-            var dest = targeTransform.position;
+            var dest = targetTransform.position;
             timer += Time.deltaTime / time;
             bottle.transform.position = Vector3.Lerp(startPos, dest, Berry.Utils.EasingFunctions.easeOutCubic(timer));
             yield return 0f;

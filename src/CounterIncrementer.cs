@@ -33,10 +33,10 @@ public class CounterIncrementer : MonoBehaviour
         Begin();
         mValue += by;
         // A counter of the profile's item ends on its count, which may show what lands already.
-        var item = GetComponent<ItemCounter>();
-        if (item)
+        var itemCounter = GetComponent<ItemCounter>();
+        if (itemCounter)
         {
-            int count = ProfileAssistant.main.local_profile[item.itemID];
+            int count = ProfileAssistant.main.local_profile[itemCounter.itemID];
             mValue = by > 0 ? Mathf.Min(mValue, count) : Mathf.Max(mValue, count);
         }
     }

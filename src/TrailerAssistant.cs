@@ -30,10 +30,10 @@ public class TrailerAssistant : MonoBehaviour
         {
             return false;
         }
-        var lp = Level.all[LevelProfile.main.level].FirstStageProfile;
+        var levelProfile = Level.all[LevelProfile.main.level].FirstStageProfile;
         if (usePercentOnField)
         {
-            var percent = lp.GetTrailersPercentOnField() / 100f;
+            var percent = levelProfile.GetTrailersPercentOnField() / 100f;
             int currentCount = ObjectBuffer.main.GetObjectsOfType<Trailer>().Count;
             // The cap is slot count times the level percent, truncated. For example, 45 slots at
             // 10% gives 4.5, so at most 4 trailers.
@@ -42,7 +42,7 @@ public class TrailerAssistant : MonoBehaviour
                 return false;
             }
         }
-        var trailerGroupItemInfo = TrailerGroupsAssistant.main.GetGroupForLevelProfile(lp);
+        var trailerGroupItemInfo = TrailerGroupsAssistant.main.GetGroupForLevelProfile(levelProfile);
         // A level in no group gets no trailers.
         if (trailerGroupItemInfo == null)
         {
@@ -51,21 +51,21 @@ public class TrailerAssistant : MonoBehaviour
         if (string.IsNullOrEmpty(itemId))
         {
             var ignore = fieldObject.GetResourceIgnoreList();
-            var tmparray = trailerGroupItemInfo.TrailerItemInfoArray.Where(x => !ignore.Contains(x.ItemId)).ToList();
+            var candidates = trailerGroupItemInfo.TrailerItemInfoArray.Where(x => !ignore.Contains(x.ItemId)).ToList();
 
             // Weighted pick: shares are summed in order until the running total exceeds the random
             // number. If every item is ignored, the total is 0, no id is chosen, and the prefab
             // search below fails with false.
-            var overallPortions = tmparray.Sum(x => x.FieldPortion); // общее число долей
+            var overallPortions = candidates.Sum(x => x.FieldPortion); // общее число долей
             var portion = Random.Range(0, overallPortions); // случайное число попавших в эту сумму
             // определим, какая фишка должна наступить
-            var tmp = 0;
-            foreach (var tii in tmparray)
+            var portionSum = 0;
+            foreach (var info in candidates)
             {
-                tmp += tii.FieldPortion; // сумма долей всех фишек до текущей включительно
-                if (portion < tmp) // случайное число из всего разброса < сумме долей фишек до этой
+                portionSum += info.FieldPortion; // сумма долей всех фишек до текущей включительно
+                if (portion < portionSum) // случайное число из всего разброса < сумме долей фишек до этой
                 {
-                    itemId = tii.ItemId;
+                    itemId = info.ItemId;
                     break;
                 }
             }
@@ -102,9 +102,9 @@ public class TrailerAssistant : MonoBehaviour
         var prefabGenerator = prefabGeneratorsList[Random.Range(0, prefabGeneratorsList.Count)];
         // Keeps the prefab's own scale and centers the copy on the anchor.
         var trailerActualScale = prefabGenerator.transform.localScale;
-        var t = Instantiate(prefabGenerator, fieldObject.TrailerAnchor);
-        t.transform.localScale = trailerActualScale;
-        t.transform.localPosition = Vector3.zero;
+        var trailer = Instantiate(prefabGenerator, fieldObject.TrailerAnchor);
+        trailer.transform.localScale = trailerActualScale;
+        trailer.transform.localPosition = Vector3.zero;
         return true;
     }
 
@@ -126,8 +126,8 @@ public class TrailerAssistant : MonoBehaviour
 
         while (sourceObjectsList.Count > maxTrailersCount)
         {
-            int p = Random.Range(0, sourceObjectsList.Count);
-            sourceObjectsList.RemoveAt(p);
+            int index = Random.Range(0, sourceObjectsList.Count);
+            sourceObjectsList.RemoveAt(index);
         }
 
         foreach (var source in sourceObjectsList)

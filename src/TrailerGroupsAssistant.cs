@@ -32,8 +32,7 @@ public class TrailerGroupsAssistant : MonoBehaviour
     {
         foreach (TrailerGroupItemInfo item in TrailerGroupInfoList)
         {
-            bool has = HasLevel(path, levelNumber, item.LevelsRange);
-            if (has) return item;
+            if (HasLevel(path, levelNumber, item.LevelsRange)) return item;
         }
         Debug.LogErrorFormat("Нет группы подфишек для уровня в настройках бери панели for path {0} levelID {1}", path, levelNumber);
 
@@ -76,9 +75,9 @@ public class TrailerGroupsAssistant : MonoBehaviour
             int numStart = 0;
             int numFinish = 0;
             int rangesIndex = 0;
-            foreach (string rnge in rangesArr)
+            foreach (string bound in rangesArr)
             {
-                var levelArr = rnge.Split('.');
+                var levelArr = bound.Split('.');
                 int pathCurr = 0;
                 int levelCurr = 0;
                 if (levelArr.Length == 2)
@@ -107,10 +106,10 @@ public class TrailerGroupsAssistant : MonoBehaviour
                 // Endpoints match by equality and inner levels match by the exclusive between
                 // test. For "1.5-1.10", level 7 on path 1 fails on the "1.5" token because the end
                 // is still 0. It then passes on the "1.10" token, where 5 < 7 < 10.
-                var levelsEqual = (levelNumber == levelCurr) || (levelNumber > numStart && levelNumber < numFinish);
+                var levelMatches = (levelNumber == levelCurr) || (levelNumber > numStart && levelNumber < numFinish);
                 // The path is compared against the token being read, so for a pair the inner
                 // levels are checked against the end token's path.
-                if (path == pathCurr && levelsEqual)
+                if (path == pathCurr && levelMatches)
                 {
                     return true;
                 }

@@ -10,22 +10,22 @@ public class WinAwardBoosterPopup : MonoBehaviour, IOrientationUpdateListener
     {
         // Does nothing without an "AwardItem" child; past this point collectedBoosterReward must
         // be set.
-        Transform obj = transform.FindDeepChild("AwardItem");
+        Transform awardItem = transform.FindDeepChild("AwardItem");
 
-        if (!obj)
+        if (!awardItem)
             return;
 
         mBoosterReward = SessionAssistant.main.collectedBoosterReward;
 
-        Transform sBooster = obj.FindDeepChild("BoosterObject", true);
+        Transform sBooster = awardItem.FindDeepChild("BoosterObject", true);
 
         //иконка
-        Transform iconTransform = obj.transform.FindDeepChild("Icon", true);
+        Transform iconTransform = awardItem.FindDeepChild("Icon", true);
         Image bImage = iconTransform.GetComponent<Image>();
         bImage.sprite = mBoosterReward.IconSprite;
 
         //кол-во
-        Transform txtCountTransform = obj.transform.FindDeepChild("Text", true);
+        Transform txtCountTransform = awardItem.FindDeepChild("Text", true);
         TextMeshProUGUI bText = txtCountTransform.GetComponent<TextMeshProUGUI>();
         bText.text = mBoosterReward.Quantity.ToString();
         //описание

@@ -7,12 +7,12 @@ using TMPro;
 public class WinAwardPopup : MonoBehaviour, IOrientationUpdateListener
 {
     public virtual void UpdateContent() {
-        Transform obj = transform.FindDeepChild("Items", false);
-        if (!obj)
+        Transform items = transform.FindDeepChild("Items", false);
+        if (!items)
             return;
 
-        Transform objectTransform = obj.FindDeepChild("GoldAndObject", true);
-        Transform resourceTransform = obj.FindDeepChild("Resources", true);
+        Transform objectTransform = items.FindDeepChild("GoldAndObject", true);
+        Transform resourceTransform = items.FindDeepChild("Resources", true);
 
         InventoryContainer buildingContainer = SessionAssistant.main.buildingInventory;
         RewardPrefabInfo reward = SessionAssistant.main.collectedReward;
@@ -22,13 +22,13 @@ public class WinAwardPopup : MonoBehaviour, IOrientationUpdateListener
         objectTransform.gameObject.SetActive(reward != null || buildingContainer["seed"] > 0);
 		resourceTransform.gameObject.SetActive(buildingContainer["wood"] > 0 || buildingContainer["mana"] > 0 || buildingContainer["gem"] > 0);
 
-        foreach (Transform trans in resourceTransform) {
+        foreach (Transform child in resourceTransform) {
             // The child's lowercased name is the inventory key, e.g. a child named "Wood" reads
             // buildingContainer["wood"].
-            int resourceCount = buildingContainer[trans.name.ToLower()];
-            trans.gameObject.SetActive(resourceCount > 0);
+            int resourceCount = buildingContainer[child.name.ToLower()];
+            child.gameObject.SetActive(resourceCount > 0);
             if (resourceCount > 0) {
-                TextMeshProUGUI txt = trans.GetComponentInChildren<TextMeshProUGUI>();
+                TextMeshProUGUI txt = child.GetComponentInChildren<TextMeshProUGUI>();
                 txt.text = resourceCount.ToString();
             }
 
@@ -50,13 +50,12 @@ public class WinAwardPopup : MonoBehaviour, IOrientationUpdateListener
                 // Scale is read from the prefab and reapplied after parenting; zero offsets make
                 // the rect fill its anchors in the container.
                 Vector3 scale = uiPrefab.localScale;
-                var rewardUI = (RectTransform)GameObject.Instantiate(uiPrefab, container);
+                var rewardUI = GameObject.Instantiate(uiPrefab, container);
 
-                RectTransform mapRect = rewardUI;
-                mapRect.localScale = scale;
-                mapRect.localRotation = Quaternion.identity;
-                mapRect.offsetMin = Vector2.zero;
-                mapRect.offsetMax = Vector2.zero;
+                rewardUI.localScale = scale;
+                rewardUI.localRotation = Quaternion.identity;
+                rewardUI.offsetMin = Vector2.zero;
+                rewardUI.offsetMax = Vector2.zero;
 
                 RewardAnimator animator = rewardUI.GetComponent<RewardAnimator>();
                 if (animator) animator.PlayIdleAnimation();
@@ -70,12 +69,12 @@ public class WinAwardPopup : MonoBehaviour, IOrientationUpdateListener
             coinsTransform.gameObject.SetActive(count > 0);
             if (count > 0) {
                 //picture
-                Image im = coinsTransform.Find("Image").GetComponent<Image>();
+                Image image = coinsTransform.Find("Image").GetComponent<Image>();
 				// Stage is capped at 3, so Stage 5 uses the sprite "goldStage3".
-				int index = Mathf.Min(3, ProfileAssistant.main.local_profile.levels[LevelProfile.main.level].Stage);
-				Sprite sp = ItemSprites.FindSprite("goldStage"+index); 
-				if (im && sp)
-                    im.sprite = sp;
+				int stage = Mathf.Min(3, ProfileAssistant.main.local_profile.levels[LevelProfile.main.level].Stage);
+				Sprite sprite = ItemSprites.FindSprite("goldStage"+stage); 
+				if (image && sprite)
+                    image.sprite = sprite;
                 //count
                 TextMeshProUGUI txt = coinsTransform.GetComponentInChildren<TextMeshProUGUI>();
                 if (txt)
