@@ -76,10 +76,10 @@ public class FieldObjectUIFlyer : MonoBehaviour
         }
         else
         {
-            GameObject obj = GameObject.Find(TargetName);
-            if (obj)
+            GameObject targetObject = GameObject.Find(TargetName);
+            if (targetObject)
             {
-                mTarget = obj.transform;
+                mTarget = targetObject.transform;
             }
         }
         // если цель задана как иконка, летим в нее
@@ -127,8 +127,7 @@ public class FieldObjectUIFlyer : MonoBehaviour
 
         if (!string.IsNullOrEmpty(StartAnimName))
         {
-            float rnd = UnityEngine.Random.Range(StartAnimaSpeedRange.x, StartAnimaSpeedRange.y);
-            startAnimTime = rnd;
+            startAnimTime = UnityEngine.Random.Range(StartAnimaSpeedRange.x, StartAnimaSpeedRange.y);
             mMovingAnim = GetComponent<FieldObjectAnimation>();
             mMovingAnim.Play(StartAnimName);
             mMovingAnim.ChangeAnimationSpeed(StartAnimName, startAnimTime);

@@ -142,10 +142,10 @@ public class IconFlyer : MonoBehaviour
     /// </summary>
     protected virtual void SetTargetPosition()
     {
-        var opTransform = flyerTarget.Icon != null ? flyerTarget.Icon.transform : flyerTarget.transform;
+        var targetTransform = flyerTarget.Icon != null ? flyerTarget.Icon.transform : flyerTarget.transform;
 
-        var localPos = opTransform.TransformPoint(Vector3.zero);
-        var screenPos = LevelMap.main.mapCamera.WorldToScreenPoint(localPos);
+        var worldPos = targetTransform.TransformPoint(Vector3.zero);
+        var screenPos = LevelMap.main.mapCamera.WorldToScreenPoint(worldPos);
 
         mTargetPosition = screenPos;
         mTargetPosition.z = 0;
@@ -296,9 +296,6 @@ public class IconFlyer : MonoBehaviour
 
         var dest = hangPos;
         
-        var pos1 = Vector3.Lerp(startPos, dest, 1f);
-        var pos2 = Vector3.Lerp(startPos, dest, 1.5f);
-        
         while (timer <= 1f)
         {   
             timer += Time.deltaTime / time;
@@ -349,8 +346,8 @@ public class IconFlyer : MonoBehaviour
             if (sr)
             {
                 // The sprite fades only within the last 0.67 units of the target.
-                dist = Mathf.Clamp((dest - transform.position).magnitude * 1.5f, 0f, 1f);
-                sr.color = new Color(sr.color.r, sr.color.g, sr.color.b, dist);
+                var alpha = Mathf.Clamp((dest - transform.position).magnitude * 1.5f, 0f, 1f);
+                sr.color = new Color(sr.color.r, sr.color.g, sr.color.b, alpha);
             }
 
             yield return 0;
@@ -365,22 +362,22 @@ public class IconFlyer : MonoBehaviour
         if (!string.IsNullOrEmpty(inventoryName))
             ProfileAssistant.main.RealLocalProfile[inventoryName] += inventoryValue;
 		
-        var opObject = flyerTarget.Icon != null ? flyerTarget.Icon : flyerTarget.gameObject;
+        var targetObject = flyerTarget.Icon != null ? flyerTarget.Icon : flyerTarget.gameObject;
 
-        var startScale = opObject.transform.localScale;
+        var startScale = targetObject.transform.localScale;
 
         if (flyerTarget.Icon != null && flyerTarget.IconScaleFactor > 1.0f)
         {
             // Pulses up over 0.2 s, then the delayed second tween returns the scale to one over
             // the next 0.2 s.
-            iTween.ScaleTo(opObject, iTween.Hash(
+            iTween.ScaleTo(targetObject, iTween.Hash(
                 "x", flyerTarget.IconScaleFactor, 
                 "y", flyerTarget.IconScaleFactor,
                 "time", 0.2f,
                 "easeType", iTween.EaseType.linear
                 ));
 
-            iTween.ScaleTo(opObject, iTween.Hash(
+            iTween.ScaleTo(targetObject, iTween.Hash(
                 "scale", Vector3.one,
                 "delay", 0.2f,
                 "time", 0.2f,

@@ -11,8 +11,8 @@ public class IconUIFlyer : IconFlyer
     protected override void SetTargetPosition()
     {
         // Lands on the target's Icon when it has one, otherwise on the target itself.
-        Transform targetTraf = flyerTarget.Icon != null ? flyerTarget.Icon.transform : flyerTarget.transform;
-        mTargetPosition = targetTraf.transform.position;
+        Transform targetTransform = flyerTarget.Icon != null ? flyerTarget.Icon.transform : flyerTarget.transform;
+        mTargetPosition = targetTransform.position;
     }
     public override Vector3 GetStartPosition()
     {
@@ -41,10 +41,6 @@ public class IconUIFlyer : IconFlyer
 
         float time = flyTime1; // hanging
         float timer = 0f;
-        var source = GetStartPosition();
-        var start_dest = source + mHangPosDelta;
-        Vector3 pos1 = Vector3.Lerp(source, start_dest, 1f);
-        Vector3 pos2 = Vector3.Lerp(source, start_dest, 1.5f);
         while (timer <= 1f)
         {
             timer += Time.deltaTime / time;
@@ -94,9 +90,9 @@ public class IconUIFlyer : IconFlyer
 
             SetTargetPosition();
             target = mTargetPosition;
-            var _start = GetStartPosition() + startPosDelta;
+            var start = GetStartPosition() + startPosDelta;
 
-            transform.position = Vector3.Lerp(_start, target, timer);
+            transform.position = Vector3.Lerp(start, target, timer);
 
             if (sr)
             {
