@@ -52,8 +52,7 @@ public class ObjectMoverArc : MonoBehaviour {
 
         if (obj is AChipBase)
         {
-            var chip1 = obj as AChipBase;
-            chip1.chip.activePhysics = true;
+            chip.chip.activePhysics = true;
         }
 
         if (targetSlot.chip && targetSlot.chip.logic.Gravity)
@@ -143,7 +142,7 @@ public class ObjectMoverArc : MonoBehaviour {
          bool lookAtTarget = false, Vector3 scaleTo = default(Vector3), float scalePart = -1,
          float movingTime = -1f, MoveAnimationParameters[] startAnimationParameters = null)
     {
-        RectTransform rectTransf = obj.GetComponent<RectTransform>();
+        RectTransform flyRectTransform = obj.GetComponent<RectTransform>();
 
         Transform destinationObj = destFunc();
         // The flight waits, one frame at a time, until destFunc returns an active transform. It
@@ -202,17 +201,17 @@ public class ObjectMoverArc : MonoBehaviour {
         
         
         float timer = 0f;
-        var startPos1 = obj.transform.position;
-        var dest1 = destRectTransform != null ? destinationObj.position : SessionAssistant.main.FieldCamera.WorldToScreenPoint(destinationObj.position);
+        var arcStart = obj.transform.position;
+        var arcDest = destRectTransform != null ? destinationObj.position : SessionAssistant.main.FieldCamera.WorldToScreenPoint(destinationObj.position);
         // The UI arc is flatter than the field arc, with a peak at 15% of the distance.
-        float height = (dest1 - startPos1).magnitude * 0.15f;
+        float height = (arcDest - arcStart).magnitude * 0.15f;
 
-        int dir = ArcDirectionScreen(startPos1, dest1);
+        int dir = ArcDirectionScreen(arcStart, arcDest);
         
         var localScale = obj.transform.localScale;
         var localScaleDest = scaleTo;
         
-        var startUIScale = rectTransf != null ? rectTransf.sizeDelta : Vector2.one;
+        var startUIScale = flyRectTransform != null ? flyRectTransform.sizeDelta : Vector2.one;
         var destUIScale = destRectTransform != null ? destRectTransform.sizeDelta : Vector2.one;
 
         while (timer <= 1f)
@@ -233,15 +232,15 @@ public class ObjectMoverArc : MonoBehaviour {
                 yield return 0f;
             }
             
-            dest1 = destRectTransform != null ? destinationObj.position : SessionAssistant.main.FieldCamera.WorldToScreenPoint(destinationObj.position);
+            arcDest = destRectTransform != null ? destinationObj.position : SessionAssistant.main.FieldCamera.WorldToScreenPoint(destinationObj.position);
             timer += Time.deltaTime / movingTime;
             // With a scalePart of 0.5, localScale reaches scaleTo at half the flight. A negative
             // scalePart switches to lerping sizeDelta instead.
             float timerScale = timer / scalePart;
-            Vector3 linePos = Vector3.Lerp(startPos1, dest1, timer);
-            if (scalePart < 0 && destRectTransform != null && rectTransf) rectTransf.sizeDelta = Vector2.Lerp(startUIScale, destUIScale, timer);
+            Vector3 linePos = Vector3.Lerp(arcStart, arcDest, timer);
+            if (scalePart < 0 && destRectTransform != null && flyRectTransform) flyRectTransform.sizeDelta = Vector2.Lerp(startUIScale, destUIScale, timer);
             if (timerScale <= 1 && scalePart > 0) obj.transform.localScale = Vector3.Lerp(localScale, localScaleDest, timerScale);
-            Vector3 v = dir > 0 ? startPos1 - dest1 : dest1 - startPos1;
+            Vector3 v = dir > 0 ? arcStart - arcDest : arcDest - arcStart;
             var PlusVert = new Vector3(-v.y, v.x, v.z).normalized;
             float htimer = (timer < 0.6f) 
                 ?                       EasingFunctions.easeOutCubic(timer / 0.6f) 
@@ -252,7 +251,7 @@ public class ObjectMoverArc : MonoBehaviour {
 
             if (lookAtTarget)
             {
-                Vector3 diff = dest1 - obj.transform.position;
+                Vector3 diff = arcDest - obj.transform.position;
                 // Rotation is updated only while the target is more than 10 units away on both
                 // axes. Otherwise the heading near the end would swing wildly.
                 if (Mathf.Abs(diff.x) > 10 && Mathf.Abs(diff.y) > 10)

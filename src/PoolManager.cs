@@ -87,11 +87,11 @@ public class PoolManager : MonoBehaviour
 
     public void CreateObjectInPool(string objectName)
     {
-        var trg = mPools.Find(x => x.Name == objectName);
+        var pool = mPools.Find(x => x.Name == objectName);
         // Unknown names are ignored.
-        if(trg != null)
+        if(pool != null)
         {
-            trg.Container.CreateObjects();
+            pool.Container.CreateObjects();
         }
     }
 
