@@ -70,8 +70,6 @@ public class AnimationAssistant : MonoBehaviour
         if (target.chip || target.block)
             yield break;
 
-        Vector3 scale_target = Vector3.zero;
-
         // The target slot is claimed before the fade starts, and the chip stays busy until the
         // second fade ends.
         target.chip = chip;

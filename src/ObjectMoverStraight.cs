@@ -67,11 +67,10 @@ public class ObjectMoverStraight : ObjectMoverArc
             // Lerp clamps, so an overshooting timer on the last frame still ends exactly on the
             // destination.
             var linePos = Vector3.Lerp(startPos, dest, timer);
-            var newV = linePos;
 
             if (lookAtTarget)
             {
-                var diff = dest - newV;
+                var diff = dest - linePos;
                 float angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg + 270.0f;
                 obj.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
                 Debug.Log($"--------- Look at target");
@@ -87,7 +86,7 @@ public class ObjectMoverStraight : ObjectMoverArc
                 flyRectTransform.sizeDelta = Vector2.Lerp(startSize, finishSize, timer);
             }
 
-            obj.transform.position = newV;
+            obj.transform.position = linePos;
             yield return 0f;
         }
 
