@@ -109,17 +109,17 @@ public class LeaderBoard : MonoBehaviour
             DebugHelper.LogFormat(DebugName.Leaderboard, "CreateLeaderItem: realLeaderObjItems.count={0}; loserPos={1}", realLeaderObjItems.Count, loserPos);
             // loserPos is a 1-based place, so as a 0-based index it picks the row just below the
             // local player, e.g. place 3 gives the fourth row.
-            var itemPred = realLeaderObjItems[loserPos];
-            DebugHelper.LogFormat(DebugName.Leaderboard, "LeaderBoard 3 Loser: username = {0} , loserPos != -1, itemPred pos=", itemPred.nameLabel, itemPred.placeLabel);
-            if(itemPred == null)
+            var loserItem = realLeaderObjItems[loserPos];
+            DebugHelper.LogFormat(DebugName.Leaderboard, "LeaderBoard 3 Loser: username = {0} , loserPos != -1, itemPred pos=", loserItem.nameLabel, loserItem.placeLabel);
+            if(loserItem == null)
             {
                 DebugHelper.LogFormat(DebugName.Leaderboard, "CreateLeaderItem: itemPred == null");
             }
-            if (itemPred.greenBg == null)
+            if (loserItem.greenBg == null)
             {
                 DebugHelper.LogFormat(DebugName.Leaderboard, "CreateLeaderItem: greenBg == null");
             }
-            itemPred.SetWinnerOrLoserMark(false, false);
+            loserItem.SetWinnerOrLoserMark(false, false);
 
             // Only friends placed below the local player enable sharing.
             var friends = realLeaderObjItems.FindAll(x => x.IsFBFriend && x.Place > MyPlace);

@@ -44,27 +44,27 @@ public class LeaderBoardItem : MonoBehaviour
         nameLabel.text = user.name;
         scoreLabel.text = user.GetScore(LevelProfile.main.level).ToString();
 
-        var f = user as FriendUser;
+        var friend = user as FriendUser;
         // Fake friend entries count as not friends, so they never see the send-life button.
-        IsFBFriend = f != null && !f.fake;
+        IsFBFriend = friend != null && !friend.fake;
 
         if (sendLifeButton)
         {
             sendLifeButton.gameObject.SetActive(IsFBFriend);
             if (IsFBFriend)
             {
-                var status = false;
+                var canSendLife = false;
                 var icons = sendLifeButton.transform.FindDeepChild("Icons");
                 if (icons)
                 {
                     if (GiftAssistant.main.CanTransmitGift(GiftId))
                     {
-                        status = true;
+                        canSendLife = true;
                     }
                     ArrowLife = sendLifeButton.transform.FindDeepChild("Arrow");
                     // The arrow is shown only while another life may still be sent today's limit
                     // allowing.
-                    ArrowLife.gameObject.SetActive(status);
+                    ArrowLife.gameObject.SetActive(canSendLife);
                 }
             }
         }
@@ -105,7 +105,7 @@ public class LeaderBoardItem : MonoBehaviour
         // sends at most one gift until a failure or re-enable.
         if (status == GiftTransmitStatus.No)
         {
-            if (GiftAssistant.main.CanTransmitGift("life"))
+            if (GiftAssistant.main.CanTransmitGift(GiftId))
             {
                 DebugHelper.LogFormat(DebugName.Facebook, "Send life to FB friend '{0}'", avatar.facebookUserID);
                 var anim = sendLifeButton.GetComponent<Animation>();
@@ -114,7 +114,7 @@ public class LeaderBoardItem : MonoBehaviour
                     anim.Play();
                 }
                 ArrowLife.gameObject.SetActive(false);
-                Online.main.TrySendGiftToFriend(avatar.facebookUserID, "life", LifeWasSendToFriend);
+                Online.main.TrySendGiftToFriend(avatar.facebookUserID, GiftId, LifeWasSendToFriend);
                 status = GiftTransmitStatus.Processing;
             }
             else

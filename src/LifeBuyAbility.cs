@@ -30,7 +30,7 @@ public class LifeBuyAbility : MonoBehaviour
 				infoList);
 			
 			// The handler turns interaction back on and unsubscribes itself.
-			baloon.OnFinishEvent += new DialogCloud.FinishDelegate(DialogCloudWasHidden);
+			baloon.OnFinishEvent += DialogCloudWasHidden;
 			baloon.AutoClose = true;
 			baloon.ShowDialog();
 			
@@ -48,6 +48,6 @@ public class LifeBuyAbility : MonoBehaviour
 	protected void DialogCloudWasHidden(DialogCloud dialog)
 	{
 		ZXInteraction.SetGlobalInteraction(true, false);
-		dialog.OnFinishEvent -= new DialogCloud.FinishDelegate(DialogCloudWasHidden);
+		dialog.OnFinishEvent -= DialogCloudWasHidden;
 	}
 }

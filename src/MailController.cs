@@ -130,8 +130,8 @@ public class MailController : MonoBehaviour
 		{
 		    // A duplicate has the same sender, type and gift id. The first one in input order is
 		    // kept.
-		    var existsM = mRequests.Find(x => x.UserFBID == req.UserFBID && x.RequestType == req.RequestType && x.GiftId == req.GiftId);
-		    if (existsM != null)
+		    var existing = mRequests.Find(x => x.UserFBID == req.UserFBID && x.RequestType == req.RequestType && x.GiftId == req.GiftId);
+		    if (existing != null)
 		    {
                 DebugHelper.LogFormat(DebugName.Facebook, "Подобный запрос {0} уже есть, удаляем", req.RequestId);
                 Online.main.DeleteRequest(req.RequestId, null);
@@ -211,30 +211,27 @@ public class MailController : MonoBehaviour
 
 	public void ShowTryLaterDueToMaxLife(Transform anchor)
 	{
-        var messageText = "DialogCloud_LifeMaxLimit";
-        ShowDialogue(anchor, messageText);
+        ShowDialogue(anchor, "DialogCloud_LifeMaxLimit");
 	}
 
 	public void ShowTryLaterDueToLimitOnGift(Transform anchor)
 	{
-        var messageText = "online_giftLimitation";
-        ShowDialogue(anchor, messageText);
+        ShowDialogue(anchor, "online_giftLimitation");
 	}
 
 	public void DialoguePleaseConnectToFacebook(Transform anchor)
 	{
-        var messageText = "DialogCloud_ConnectToFB";
-        ShowDialogue(anchor, messageText); 
+        ShowDialogue(anchor, "DialogCloud_ConnectToFB"); 
 	}
 
     public void ShowDialogue(Transform anchor, string messageLocalizKey)
     {
         // Input stays blocked until the cloud finishes. DialogCloudWasHidden turns it back on.
         ZXInteraction.SetGlobalInteraction(false, false);
-        List<DialogCloudInfo> dialoguess = new List<DialogCloudInfo>();
+        List<DialogCloudInfo> dialogues = new List<DialogCloudInfo>();
         DialogCloudInfo dialogCloudInfo = new DialogCloudInfo() { Message = LocalizationAssistant.main[messageLocalizKey] };
-        dialoguess.Add(dialogCloudInfo);
-        DialogCloud dialogCloud = DialogCloudAssistant.main.GetDialog(DefineDirectionAndOffset(anchor), dialoguess);
+        dialogues.Add(dialogCloudInfo);
+        DialogCloud dialogCloud = DialogCloudAssistant.main.GetDialog(DefineDirectionAndOffset(anchor), dialogues);
         dialogCloud.OnFinishEvent += DialogCloudWasHidden;
         dialogCloud.ShowDialog();
         // With no anchor, the cloud appears at this object's position.

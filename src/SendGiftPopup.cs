@@ -45,9 +45,9 @@ public class SendGiftPopup : MonoBehaviour
         // Clicks are ignored while a UI animation is running.
         if (CPanel.uiAnimation > 0) return;
         List<ToggledUserCell> selected = mUserCells.FindAll(x => x.IsSelected);
-        foreach (ToggledUserCell user in selected)
+        foreach (ToggledUserCell cell in selected)
         {
-            Online.main.TrySendGiftToFriend(user.Avatar.facebookUserID, itemInfo.ItemID, null);
+            Online.main.TrySendGiftToFriend(cell.Avatar.facebookUserID, itemInfo.ItemID, null);
         }
         // Popups close even when no friend was selected.
         GiftAssistant.CloseRewardPopups(false);
