@@ -19,13 +19,13 @@ public class AndroidBackButton : MonoBehaviour
 
     void Update()
     {
-        if (GetActiveInPageProp())
+        if (IsActiveInPage())
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 // Escape does nothing while escape is globally locked or this button is not
                 // interactable.
-                if (UIAssistant.isEscapeLocked() || GetLockedProp())
+                if (UIAssistant.isEscapeLocked() || IsLocked())
                     return;
 
                 button.onClick.Invoke();
@@ -33,18 +33,12 @@ public class AndroidBackButton : MonoBehaviour
         }
     }
 
-    private bool GetActiveInPageProp() 
+    private bool IsActiveInPage() 
     {
-        bool _value;
         int index = backButtons.FindIndex(x => x == button);
-        if (backButtons.Count - 1 == index)
-            _value = true;
-        else
-            _value = false;
-
-        return _value;
+        return backButtons.Count - 1 == index;
     }
-    public bool GetLockedProp() 
+    public bool IsLocked() 
     {
         return !button.interactable;
     }

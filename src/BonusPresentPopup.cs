@@ -44,20 +44,20 @@ public class BonusPresentPopup : MonoBehaviour
         Transform title = transform.FindDeepChild("TitleText", false);
         if (title)
         {
-            TextMeshProUGUI description = title.GetComponent<TextMeshProUGUI>();
-            if (description)
+            TextMeshProUGUI titleText = title.GetComponent<TextMeshProUGUI>();
+            if (titleText)
             {
-                description.text = mBuilding.PopupTitle.GetText();
+                titleText.text = mBuilding.PopupTitle.GetText();
             }
         }
         // description
-        title = transform.FindDeepChild("DescriptionText", false);
-        if (title)
+        Transform description = transform.FindDeepChild("DescriptionText", false);
+        if (description)
         {
-            TextMeshProUGUI description = title.GetComponent<TextMeshProUGUI>();
-            if (description)
+            TextMeshProUGUI descriptionText = description.GetComponent<TextMeshProUGUI>();
+            if (descriptionText)
             {
-                description.text = mBuilding.PopupDescription.GetText();
+                descriptionText.text = mBuilding.PopupDescription.GetText();
             }
         }
     }

@@ -24,9 +24,9 @@ public class NotificationEventCounter : MonoBehaviour {
     {
         if (Label)
         {
-            foreach (Transform children in transform)
+            foreach (Transform child in transform)
             {
-                children.gameObject.SetActive(count > 0);
+                child.gameObject.SetActive(count > 0);
             }
             Label.text = count.ToString();
         }

@@ -27,8 +27,7 @@ public class ScreenOrientationMask : MonoBehaviour {
 			// A square screen counts as portrait.
 			var isLandscape = Screen.width > Screen.height;
 
-			var res = ((screenOrientation == ScreenOrientation.Portrait) && !isLandscape) || (screenOrientation == ScreenOrientation.Landscape && isLandscape);
-			return res;
+			return ((screenOrientation == ScreenOrientation.Portrait) && !isLandscape) || (screenOrientation == ScreenOrientation.Landscape && isLandscape);
 		}
 	}
 

@@ -6,9 +6,7 @@ public class ScreenOrientationPositioner : ScreenOrientationMask {
 	/// Does not call the base method, so children are never hidden and the event never fires.
 	/// </summary>
 	protected override void UpdateContent() {
-		var visible = Visible;
-
-		if (visible) {
+		if (Visible) {
 			foreach (Transform item in Objects) {
 				item.position = transform.position;
 			}

@@ -58,9 +58,9 @@ public abstract class TimeShowerBase : MonoBehaviour
 		{
 			// Local clock time is used, so a change to the device clock moves the end of the
 			// countdown.
-			TimeSpan elapsed = NextTime.Subtract(DateTime.Now);
+			TimeSpan remaining = NextTime.Subtract(DateTime.Now);
 
-			if (elapsed.TotalSeconds <= 0)
+			if (remaining.TotalSeconds <= 0)
 			{
 				// Waits one frame before the final update to the label.
 				yield return Timing.WaitForOneFrame;
@@ -82,7 +82,7 @@ public abstract class TimeShowerBase : MonoBehaviour
 			}
 			else
 			{
-				TimeLabel.text = elapsed.ToShortString();
+				TimeLabel.text = remaining.ToShortString();
 			}
 			yield return Timing.WaitForOneFrame;
 		}

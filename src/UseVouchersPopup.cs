@@ -7,10 +7,10 @@ public class UseVouchersPopup : MonoBehaviour {
         bool showFreeTravel = ProfileAssistant.main.local_profile.FirstTraveling;
         // Inactive children are included so hidden ones can be shown again; each is active only
         // when its ActiveValue equals FirstTraveling.
-        ObjectActiveValue[] oaps = GetComponentsInChildren<ObjectActiveValue>(true);
-        foreach (var oap in oaps) {
-            oap.gameObject.SetActive(showFreeTravel == oap.ActiveValue);
-            DebugHelper.LogFormat(DebugName.MapTutorials, "UseVouchersPopup obj name={0} set Active={1}", oap.gameObject.name, showFreeTravel == oap.ActiveValue);
+        ObjectActiveValue[] valueObjects = GetComponentsInChildren<ObjectActiveValue>(true);
+        foreach (var valueObject in valueObjects) {
+            valueObject.gameObject.SetActive(showFreeTravel == valueObject.ActiveValue);
+            DebugHelper.LogFormat(DebugName.MapTutorials, "UseVouchersPopup obj name={0} set Active={1}", valueObject.gameObject.name, showFreeTravel == valueObject.ActiveValue);
         }
         Timing.RunCoroutine(OpenTutor());
     }
@@ -20,9 +20,9 @@ public class UseVouchersPopup : MonoBehaviour {
         while (CPanel.uiAnimation > 0)
             yield return 0;
 
-        CallMapTutorial cmt = this.GetComponentInChildren<CallMapTutorial>();
-        if (cmt && cmt.CanShowTutorial(0)) {
-            cmt.OpenMapObjTutorial(0);
+        CallMapTutorial tutorial = this.GetComponentInChildren<CallMapTutorial>();
+        if (tutorial && tutorial.CanShowTutorial(0)) {
+            tutorial.OpenMapObjTutorial(0);
         }
     }
 

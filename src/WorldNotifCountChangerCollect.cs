@@ -11,7 +11,7 @@ public class WorldNotifCountChangerCollect : WorldNotificationCounterChanger
         BuildingAttributes targetAttributes = building.GetBuildingAttributes(CollectionsPageController.CollectionKey);
 
         // Counts buildings on the current location with the same type and key as this one whose
-        // collection state has reached DoneToCollect. This building is included if it qualifies.
+        // collection state has reached Unlocked. This building is included if it qualifies.
         int myCollectableCount = LevelMap.main.CurrentLocation // current island
             .GetComponentsInChildren<Building>() // get all buildings
             .Count(buildItem => // search all buildings

@@ -62,10 +62,10 @@ public class YourPresentPopupBase : MonoBehaviour, IOrientationUpdateListener
         if (imageParent && mData.PopupImage)
         {
             var imageObj = Instantiate(mData.PopupImage, imageParent);
-            var s = imageObj.transform.localScale;
+            var scale = imageObj.transform.localScale;
             imageObj.transform.localRotation = Quaternion.identity;
             imageObj.transform.localPosition = Vector3.zero;
-            imageObj.transform.localScale = s;
+            imageObj.transform.localScale = scale;
         }
     }
     protected virtual void FillTextElements()
@@ -80,10 +80,10 @@ public class YourPresentPopupBase : MonoBehaviour, IOrientationUpdateListener
                 txt.text = mData.PopupTitle1.GetText() + mData.PopupTitle2.GetText();
             }
         }
-        titleTr = this.transform.FindDeepChild("DescriptionText");
-        if (titleTr)
+        var descriptionTr = this.transform.FindDeepChild("DescriptionText");
+        if (descriptionTr)
         {
-            var txt = titleTr.GetComponent<TextMeshProUGUI>();
+            var txt = descriptionTr.GetComponent<TextMeshProUGUI>();
             if (txt)
             {
                 txt.text = mData.PopupDescription.GetText();
@@ -115,25 +115,25 @@ public class YourPresentPopupBase : MonoBehaviour, IOrientationUpdateListener
         foreach(var target in targets)
         {
             // The clone flies so that the original target can stay hidden in its slot.
-            var icObj = Object.Instantiate(target.gameObject, this.transform);
-            IconFlyer mflyer = icObj.AddComponent<IconUIFlyer>();
-            mflyer.transform.position = target.transform.position;
-            mflyer.transform.localScale = target.transform.localScale;
+            var iconObj = Object.Instantiate(target.gameObject, this.transform);
+            IconFlyer flyer = iconObj.AddComponent<IconUIFlyer>();
+            flyer.transform.position = target.transform.position;
+            flyer.transform.localScale = target.transform.localScale;
             
-            mflyer.core = mflyer.gameObject;
-            mflyer.flyerType = target.flyerType;
-            mflyer.inventoryName = target.name.ToLower();
-            mflyer.flyerSource = target;
-            mflyer.ScaleInApproaching = false;
-            ZXExtensions.SetLayerRecursively(mflyer.gameObject, LayerMask.NameToLayer("UI"));
-            var itemName = mflyer.GetInventoryName();
+            flyer.core = flyer.gameObject;
+            flyer.flyerType = target.flyerType;
+            flyer.inventoryName = target.name.ToLower();
+            flyer.flyerSource = target;
+            flyer.ScaleInApproaching = false;
+            ZXExtensions.SetLayerRecursively(flyer.gameObject, LayerMask.NameToLayer("UI"));
+            var itemName = flyer.GetInventoryName();
             // With no matching ItemID the flyer keeps its default inventoryValue.
             var itemInfo = mData.RewardItems.FirstOrDefault(x => x.ItemID == itemName);
             if (itemInfo != null)
-                mflyer.inventoryValue = itemInfo.Count;
+                flyer.inventoryValue = itemInfo.Count;
             // FillRewardElements re-enables this target on the next SetData.
             target.gameObject.SetActive(false);
-            mflyer.LaunchStraight(0f, null);
+            flyer.LaunchStraight(0f, null);
         }
         StartCoroutine(CloseAfterDelayCoroutine());
     }

@@ -38,22 +38,22 @@ public class winBuyCoins : MonoBehaviour
 		GameObject foundMax = null;
 		int maxValue = 0;
 
-		foreach (GoldCardItem ci in goldCards)
+		foreach (GoldCardItem cardItem in goldCards)
 		{
 			int value;
-			string text = ci.coinsInCard.GetComponent<TextMeshProUGUI>().text;
+			string text = cardItem.coinsInCard.GetComponent<TextMeshProUGUI>().text;
 			// Text that does not parse gives 0, which is never picked as the lower pack.
 			int.TryParse(text, out value);
 
-			GameObject set = ci.card;
-			set.SetActive(false);
+			GameObject card = cardItem.card;
+			card.SetActive(false);
 
 			if (value < neededValue)
 			{
 				if (minValue < value)
 				{
 					minValue = value;
-					foundMin = set;
+					foundMin = card;
 				}
 			}
 
@@ -64,7 +64,7 @@ public class winBuyCoins : MonoBehaviour
 				// maxValue 0 means nothing has been found yet.
 				if (maxValue == 0 || maxValue > value)
 				{
-					foundMax = set;
+					foundMax = card;
 					maxValue = value;
 				}
 			}
