@@ -45,8 +45,8 @@ public class GamePauseController : MonoBehaviour
     public void RemoveSlots()
     {
         // Only the first entry for the slot folder is removed per call.
-        var obj = Controller.gameObjectAttributes.Find(x => x.gameObject == Slot.folder.gameObject);
-        if (obj != null)
-            Controller.gameObjectAttributes.Remove(obj);
+        var slotsEntry = Controller.gameObjectAttributes.Find(x => x.gameObject == Slot.folder.gameObject);
+        if (slotsEntry != null)
+            Controller.gameObjectAttributes.Remove(slotsEntry);
     }
 }

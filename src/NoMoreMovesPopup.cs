@@ -26,9 +26,9 @@ public class NoMoreMovesPopup : MonoBehaviour {
             return;
         
         UIAssistant.main.ShowPage("Field");
-        IconUIFlyer mp = CreateFlyer(); 
+        IconUIFlyer flyer = CreateFlyer(); 
         SessionAssistant.main.isPlaying = true;
-        mp.LaunchStraight(0.5f, func); 
+        flyer.LaunchStraight(0.5f, func); 
     }
 
     IconUIFlyer CreateFlyer() {
@@ -37,8 +37,6 @@ public class NoMoreMovesPopup : MonoBehaviour {
         IconUIFlyer flyerRoot = GetComponentInChildren<IconUIFlyer>(false);
         GameObject flyerObj = Instantiate(flyerRoot.gameObject, SessionAssistant.main.BaseUI.transform);
         flyerObj.transform.position = flyerRoot.transform.position;
-		Vector3 scale = flyerObj.transform.localScale;
-		flyerObj.transform.localScale = (scale);	//off scale
 
         IconUIFlyer flyer = flyerObj.GetComponent<IconUIFlyer>();
         flyer.inventoryName =  null;			//null - энергия

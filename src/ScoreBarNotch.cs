@@ -62,9 +62,9 @@ public class ScoreBarNotch : MonoBehaviour {
 		// uses. A position of 0.6 with an extension of 1.2 sits at half the width.
 		pos /= (max * ScoreAssistant.main.ScoreBarExtention);
 
-		var posit = rect.anchoredPosition;
-		posit.x = pos * ((RectTransform)rect.parent).rect.width;
+		var anchoredPosition = rect.anchoredPosition;
+		anchoredPosition.x = pos * ((RectTransform)rect.parent).rect.width;
 
-		rect.anchoredPosition = posit;
+		rect.anchoredPosition = anchoredPosition;
 	}
 }

@@ -18,11 +18,11 @@ public class TestPrepareMask : MonoBehaviour
 	{
 		foreach(RectTransform item in gameObject.GetComponentsInChildren<RectTransform>())
 		{
-			var sms = item.gameObject.GetComponent<SoftMaskScript>();
+			var softMask = item.gameObject.GetComponent<SoftMaskScript>();
 			
-			if(sms)
+			if(softMask)
 			{
-				DestroyImmediate(sms);
+				DestroyImmediate(softMask);
 			}
 			
 			var image = item.gameObject.GetComponent<Image>();

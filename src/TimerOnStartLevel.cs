@@ -23,8 +23,6 @@ public class TimerOnStartLevel : MonoBehaviour
             if (!flyerIconUI)
             {
                 flyerIconUI = Instantiate(flyerUIPrefab, SessionAssistant.main.BaseUI.transform);
-                var scaleVal = flyerIconUI.transform.localScale;
-                flyerIconUI.transform.localScale = scaleVal;
             }
             Launcher.MoveToTargetUI(target.gameObject, FindTarget, flyerIconUI, () =>
             {
@@ -32,8 +30,8 @@ public class TimerOnStartLevel : MonoBehaviour
                 var poolObject = flyerIconUI.GetComponent<PoolObject>();
                 poolObject.ReturnToPool();
 
-                var flyer = target.transform.Find("TimerArea");
-                var anim = flyer.GetComponent<Animation>();
+                var timerArea = target.transform.Find("TimerArea");
+                var anim = timerArea.GetComponent<Animation>();
                 anim.Play();
             });
         }

@@ -20,13 +20,11 @@ public class ZXSUBoosterFreezeTime : SUBoosterBase {
             var flyerUI = PoolManager.main.GetObject("FreezeTimeUI");
             if (!flyerUI) {
                 flyerUI = Instantiate(flyerUIPrefab, SessionAssistant.main.BaseUI.transform);
-                var _scale = flyerUI.transform.localScale;
-                flyerUI.transform.localScale = _scale;
             }
 
             Launcher.MoveToTargetUI(target.gameObject, flyerUI, () => {
-                var flyer = flyerUI.GetComponent<PoolObject>();
-                flyer.ReturnToPool();
+                var poolObject = flyerUI.GetComponent<PoolObject>();
+                poolObject.ReturnToPool();
                 // Using it again while frozen neither stacks nor extends the freeze; only the
                 // first timer unfreezes.
                 if (!SessionAssistant.main.timeIsFreeze) {
