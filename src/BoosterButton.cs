@@ -172,8 +172,7 @@ public class BoosterButton : MonoBehaviour
         }
         // Counters are the objects carrying CounterFreeControl. Only active ones are found here.
         counters.Clear();
-        CounterFreeControl[] c_counters = visualInstance.GetComponentsInChildren<CounterFreeControl>();
-        foreach (CounterFreeControl c_counter in c_counters)
+        foreach (CounterFreeControl c_counter in visualInstance.GetComponentsInChildren<CounterFreeControl>())
         {
             counters.Add(c_counter.gameObject);
         }
@@ -221,7 +220,7 @@ public class BoosterButton : MonoBehaviour
 
         // Removing the click here keeps the release of a long press from firing OnClick.
         // FinishLongClick re-adds it after the hint closes.
-        RemoveClickListener();//added because there was problem on short click after long one
+        RemoveClickListener();
 
         List<DialogCloudInfo> messages = new List<DialogCloudInfo>();
         DialogCloudInfo info = new DialogCloudInfo()
@@ -434,19 +433,19 @@ public class BoosterButton : MonoBehaviour
     /// </summary>
     DialogCloudDirection DefineDirectionAndOffset()
     {
-        Vector2 viewportPoint = RectTransformUtility.WorldToScreenPoint(null, transform.position);
+        Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(null, transform.position);
         float half_width = Screen.width * 0.5f;
         float threshold = 60;
-        bool poleMode = (Screen.width > Screen.height);
-        if (poleMode)
+        bool landscape = (Screen.width > Screen.height);
+        if (landscape)
         {
             return DialogCloudDirection.BigLeftDown;
         }
         else
         {
-            if (viewportPoint.x < half_width)
+            if (screenPoint.x < half_width)
             {
-                if (viewportPoint.x < threshold)
+                if (screenPoint.x < threshold)
                 {
                     cloudOffset = 0.2f;
                 }
@@ -458,7 +457,7 @@ public class BoosterButton : MonoBehaviour
             }
             else
             {
-                if (viewportPoint.x < half_width + threshold)
+                if (screenPoint.x < half_width + threshold)
                 {
                     cloudOffset = 0.3f;
                 }

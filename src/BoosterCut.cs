@@ -21,8 +21,6 @@ public class BoosterCut : IBoosterLogic
 
     public override IEnumerator Logic()
     {
-        // m is always true, so notNow means the tapped object is already being destroyed.
-        bool m = true;
         // организация устройства логики работы бустера
 		AchievAssistant.main.ChangeAchievState(achievGlobalTypes.Local, achievTypes.UseBooster, "hammer");
         ShowHelpIfCutScenaAllows();
@@ -45,7 +43,7 @@ public class BoosterCut : IBoosterLogic
                 bool WrongClick = obj == null || boosterCantBeAppliedToSlot;
                 // Taps on objects that are already being destroyed are ignored and the loop keeps
                 // waiting.
-                bool notNow = (obj != null && obj.destroying == m);
+                bool notNow = (obj != null && obj.destroying);
 
                 if (!WrongClick && !notNow)
                 {

@@ -67,7 +67,7 @@ public class ZXBoosterBroom: IBoosterLogic
                         }
                         GameObject broomEffect = Instantiate<GameObject>(broomLocator);
                         broomEffect.transform.position = Vector3.zero;
-                        broomEffect.gameObject.SetActive(true);
+                        broomEffect.SetActive(true);
                         Animation animBroom = broomEffect.GetComponent<Animation>();
                         animBroom.Play();
                         while (animBroom.isPlaying) { yield return 0; }

@@ -75,18 +75,18 @@ public class ZXBoosterDown: IBoosterLogic
 
 					if (sugarAll.Count > 0)
 					{
-						int num = 0;
+						int index = 0;
 						CPanel.uiAnimation++;
 						AudioAssistant.Shot("BDownHit");
-						foreach (SugarChip i in sugarAll)
+						foreach (SugarChip sugar in sugarAll)
 						{
-							if (CheckNecessity(i, num))
+							if (CheckNecessity(sugar, index))
 								mNeedDownEffect = true;
 						}
-						foreach (SugarChip i in sugarAll)
+						foreach (SugarChip sugar in sugarAll)
 						{
-							StartCoroutine(DoDownEffect(i, num));
-							num++;
+							StartCoroutine(DoDownEffect(sugar, index));
+							index++;
 						}
 						CPanel.uiAnimation--;
 
@@ -197,8 +197,7 @@ public class ZXBoosterDown: IBoosterLogic
 
 	bool CheckNecessity(SugarChip item, int ind)
 	{
-		Slot target = null;
-		target = item.chip.slot;
+		Slot target = item.chip.slot;
 		if (target != null && target.chip.chipType == "Sugar")
 		{
 			int2 coord = target.coord;
@@ -236,8 +235,7 @@ public class ZXBoosterDown: IBoosterLogic
 		mDoDownEffectCount++;
 		DebugHelper.Log(DebugName.MUBoosters, " **BoosterDown** mDoDownEffectCount++ => " + mDoDownEffectCount);
 
-		Slot target = null;
-		target = item.chip.slot;
+		Slot target = item.chip.slot;
 
 		if (target != null && target.chip.chipType == "Sugar")
 		{
@@ -276,9 +274,9 @@ public class ZXBoosterDown: IBoosterLogic
 
 						count++;
 						animatedObjs[ind].transform.position = target.transform.position;
-						animatedObjs[ind].gameObject.SetActive(true);
-						Animation selfBox = animatedObjs[ind].GetComponent<Animation>();
-						selfBox.Play();
+						animatedObjs[ind].SetActive(true);
+						Animation effectAnim = animatedObjs[ind].GetComponent<Animation>();
+						effectAnim.Play();
 					}
 				}
 			}

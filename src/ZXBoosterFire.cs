@@ -70,9 +70,9 @@ public class ZXBoosterFire : IBoosterLogic
 						AudioAssistant.Shot(audioClip);
 						foreach(var item in mTargets)
 						{
-							animatedObjs[i] = Instantiate(fireLocator) as GameObject;
+							animatedObjs[i] = Instantiate(fireLocator);
 							animatedObjs[i].transform.position = item.transform.position;
-							animatedObjs[i].gameObject.SetActive(true);
+							animatedObjs[i].SetActive(true);
 							animatedObjs[i].GetComponent<Animation>().Play();
 							i++;
 						}

@@ -113,8 +113,8 @@ public class ZXBoosterVolcano : IBoosterLogic
 					if( targets.Count > 0 )
 					{
 						// Не трогать счетчик бустеров, если они бесплатные главному тутору!!!
-						var need = BoosterList.isFreeBooster( boosterButton.boosterItemId );
-						if( !need )
+						var freeBooster = BoosterList.isFreeBooster( boosterButton.boosterItemId );
+						if( !freeBooster )
 						{
 							ProfileAssistant.main.local_profile["volcano"]--;
 						}
