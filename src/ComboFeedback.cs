@@ -64,11 +64,9 @@ public class ComboFeedback : MonoBehaviour
 			return 1;
 		}
 
-		int count = SessionAssistant.main.matchCount - mLastMatchCount;
-		mComboStep = count;
+		mComboStep = SessionAssistant.main.matchCount - mLastMatchCount;
 		// Matches since the baseline minus one, floored at 1: five matches give 4.
-		int result = Mathf.Max(mComboStep - 1, 1);
-		return result;
+		return Mathf.Max(mComboStep - 1, 1);
 	}
 
 	IEnumerator PlayRoutine()

@@ -110,10 +110,10 @@ public class LevelSelectedPopUp : MonoBehaviour
                 // Bundles are requested once per image, each awaited in turn; map 3 gives
                 // "levels_bg/map3_level_bg".
                 yield return AssetBundleLoader.main.LoadPrefab<Texture2D>(
-                    $"levels_bg/map{ProfileAssistant.main.RealLocalProfile.CurrentMap}_level_bg", bgrdName, go =>
+                    $"levels_bg/map{ProfileAssistant.main.RealLocalProfile.CurrentMap}_level_bg", bgrdName, texture =>
                     {
                         // Pivot at the centre, 100 pixels per unit.
-                        Sprite bgSprite = Sprite.Create(go, new Rect(0, 0, go.width, go.height), new Vector2(0.5f, 0.5f),
+                        Sprite bgSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f),
                             100.0f);
                         if (bgSprite != null)
                         {

@@ -93,16 +93,16 @@ public class ModeMask : TargetMaskBase
 
 	public void UpdateTargetManually()
 	{
-		TargetIndicator ti = this.GetComponentInChildren<TargetIndicator>();
-		if(ti)
+		TargetIndicator indicator = this.GetComponentInChildren<TargetIndicator>();
+		if(indicator)
 		{
-			ti.ForceUpdate();
+			indicator.ForceUpdate();
 		}
 		
-		DinaLabel dl = this.GetComponentInChildren<DinaLabel>();
-		if(dl)
+		DinaLabel label = this.GetComponentInChildren<DinaLabel>();
+		if(label)
 		{
-			dl.UpdateLabel();
+			label.UpdateLabel();
 		}
 	}
 

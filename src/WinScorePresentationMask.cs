@@ -9,19 +9,19 @@ public class WinScorePresentationMask : MonoBehaviour
 
 	public TextMeshProUGUI BestScoreLabel;
 	
-	private int itemID;
+	private int score;
 
 	public string FirstParamReadOnly = "Score";
 	public string SecondParamReadOnly = "BestScoreLeaderboard";
 	
-	private int value = 1;
+	private int bestScore = 1;
 	
 	
 	void Start()
 	{
 		// Refresh runs on item counter changes and on leaderboard refreshes. Both are undone in
 		// OnDestroy.
-		ItemCounter.refresh += new System.Action(Refresh);
+		ItemCounter.refresh += Refresh;
 
 		leaderBoard.objectsToRefresh.Add(this);
 	}
@@ -37,14 +37,14 @@ public class WinScorePresentationMask : MonoBehaviour
 	
 	void OnDestroy()
 	{	
-		ItemCounter.refresh -= new System.Action(Refresh);
+		ItemCounter.refresh -= Refresh;
 		leaderBoard.objectsToRefresh.Remove(this);
 	}
 	
 	public void Refresh()
 	{	
 		bool visible = false;
-		itemID = SessionAssistant.main.score;
+		score = SessionAssistant.main.score;
 
 		// With no leaderboard entries, the visibility is left unchanged.
 		if(leaderBoard != null && leaderBoard.realLeaderObjItems.Count > 0)
@@ -52,24 +52,24 @@ public class WinScorePresentationMask : MonoBehaviour
 			BestScoreLabel.text = leaderBoard.realLeaderObjItems[0].scoreLabel.text;
 			// The top entry's label must hold an integer. Example: score 1200, best 1000 and
 			// Greater shows the children.
-			value = int.Parse(BestScoreLabel.text);
+			bestScore = int.Parse(BestScoreLabel.text);
 
 			switch (mustBe)
 			{
 				case ComparisonOperator.Less:
-					visible = (itemID < value);
+					visible = (score < bestScore);
 					break;
 				case ComparisonOperator.Greater:
-					visible = (itemID > value);
+					visible = (score > bestScore);
 					break;
 				case ComparisonOperator.EqualLess:
-					visible = (itemID <= value);
+					visible = (score <= bestScore);
 					break;
 				case ComparisonOperator.EqualGreater:
-					visible = (itemID >= value);
+					visible = (score >= bestScore);
 					break;
 				case ComparisonOperator.Equal:
-					visible = (itemID == value);
+					visible = (score == bestScore);
 					break;
 			}
 
