@@ -140,10 +140,10 @@ public class BoosterButton : MonoBehaviour
     public void RefreshFreeBooster()
     {
         bool freebooster = BoosterList.isFreeBooster(boosterItemId);
-        foreach (CounterFreeControl cfc in GetComponentsInChildren<CounterFreeControl>())
+        foreach (CounterFreeControl counter in GetComponentsInChildren<CounterFreeControl>())
         {
-            cfc.FreeBooster = freebooster;
-            cfc.Refresh();
+            counter.FreeBooster = freebooster;
+            counter.Refresh();
         }
     }
 

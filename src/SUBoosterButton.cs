@@ -65,10 +65,10 @@ public class SUBoosterButton : MonoBehaviour
 
     public void RefreshFreeSUBooster()
     {
-        foreach (CounterFreeControl cfc in GetComponentsInChildren<CounterFreeControl>(true))
+        foreach (CounterFreeControl counter in GetComponentsInChildren<CounterFreeControl>(true))
         {
-            cfc.FreeBooster = FreeBooster;
-            cfc.Refresh();
+            counter.FreeBooster = FreeBooster;
+            counter.Refresh();
         }
     }
 

@@ -53,14 +53,14 @@ public class SUBoosterList : MonoBehaviour
     {
         // The running map tutorial is discarded on disable unless the level-selected popup is the
         // current page.
-        var levelselectedpage = UIAssistant.main.GetCurrentPage() == "LevelSelectedPopup";
-        if (MapCutScene.isPlaying && !levelselectedpage)
+        var onLevelSelectedPage = UIAssistant.main.GetCurrentPage() == "LevelSelectedPopup";
+        if (MapCutScene.isPlaying && !onLevelSelectedPage)
             MapCutScene.main.DiscardTutorial();
 
         // Destroy the instantiated boosters so the next OnEnable builds a fresh set instead of
         // adding duplicates.
-        foreach (Transform obj in transform)
-            Destroy(obj.gameObject);
+        foreach (Transform child in transform)
+            Destroy(child.gameObject);
     }
 
     public void CheckIfNeedAndCallTutotial()
@@ -72,9 +72,9 @@ public class SUBoosterList : MonoBehaviour
         if (tutortodisplay.Count() > 0 && firstpathforthisworld)
         {
             // If several entries share a level, only the first is used.
-            SUTutorData sud = tutortodisplay.FirstOrDefault();
-            CurrTutorBoosterId = sud == null ? string.Empty : sud.boosterID;
-            MapCutScene.MapTutorialType typeTut = sud == null ? MapCutScene.MapTutorialType.None : sud.tutorType;
+            SUTutorData tutorial = tutortodisplay.FirstOrDefault();
+            CurrTutorBoosterId = tutorial == null ? string.Empty : tutorial.boosterID;
+            MapCutScene.MapTutorialType typeTut = tutorial == null ? MapCutScene.MapTutorialType.None : tutorial.tutorType;
             string targetName = string.Empty;
 
             if (typeTut != MapCutScene.MapTutorialType.None)
@@ -86,15 +86,15 @@ public class SUBoosterList : MonoBehaviour
             bool NeedPrepareTutDisplay = firstpathforthisworld && !string.IsNullOrEmpty(CurrTutorBoosterId);
             if (NeedPrepareTutDisplay)
             {
-                var cmt = GetComponent<CallMapTutorial>();
-                currCMT = cmt;
-                int indexBTutorPass = System.Array.FindIndex(cmt.tutorialArray, x => x.tutorialType == typeTut);
+                var callMapTutorial = GetComponent<CallMapTutorial>();
+                currCMT = callMapTutorial;
+                int indexBTutorPass = System.Array.FindIndex(callMapTutorial.tutorialArray, x => x.tutorialType == typeTut);
 
-                int indexPLevSel = System.Array.FindIndex(cmt.tutorialArray, x => x.tutorialType == MapCutScene.MapTutorialType.Tut_LevSelPopUp_Play);
+                int indexPLevSel = System.Array.FindIndex(callMapTutorial.tutorialArray, x => x.tutorialType == MapCutScene.MapTutorialType.Tut_LevSelPopUp_Play);
 
                 // The booster is granted and saved only when the tutorial can actually show;
                 // otherwise the button is just marked free.
-                if (cmt && cmt.CanShowTutorial(indexBTutorPass))
+                if (callMapTutorial && callMapTutorial.CanShowTutorial(indexBTutorPass))
                 {
                     ProfileAssistant.main.local_profile[CurrTutorBoosterId] += 1;
                     if (!ProfileAssistant.main.local_profile.inventoryItemsActivator.IsItemActivated(CurrTutorBoosterId))
@@ -104,11 +104,11 @@ public class SUBoosterList : MonoBehaviour
                     ActivateFreeBoosterObject(CurrTutorBoosterId, targetName);
 
                     // Runs the booster tutorial first, then the play-button tutorial.
-                    List<int> inds = new List<int> {
+                    List<int> tutorialOrder = new List<int> {
                     indexBTutorPass, indexPLevSel
                 };
 
-                    cmt.OpenMapObjTutorCustomSequence(inds);
+                    callMapTutorial.OpenMapObjTutorCustomSequence(tutorialOrder);
                 }
                 else
                 {
@@ -128,24 +128,24 @@ public class SUBoosterList : MonoBehaviour
 
         foreach (var boosterObj in boosterRealObjList)
         {
-            SUBoosterButton su = boosterObj.GetComponent<SUBoosterButton>();
+            SUBoosterButton button = boosterObj.GetComponent<SUBoosterButton>();
 
-            if (su != null && su.boosterItemId == itemID)
+            if (button != null && button.boosterItemId == itemID)
             {
-                su.SetActivity();
-                su.ShowingLogic();
+                button.SetActivity();
+                button.ShowingLogic();
             }
         }
 
         if (target)
         {
-            SUBoosterButton su = target.GetComponent<SUBoosterButton>();
-            su.FreeBooster = true;
-            su.RefreshFreeSUBooster();
+            SUBoosterButton button = target.GetComponent<SUBoosterButton>();
+            button.FreeBooster = true;
+            button.RefreshFreeSUBooster();
 
             var levelclass = Level.all[LevelProfile.main.level];
-            var icon = su.visualPartIcon;
-            levelclass.SetRewardBoosterPrefab(su.boosterItemId, icon, 0, 3);
+            var icon = button.visualPartIcon;
+            levelclass.SetRewardBoosterPrefab(button.boosterItemId, icon, 0, 3);
         }
     }
 
@@ -155,9 +155,9 @@ public class SUBoosterList : MonoBehaviour
 
         if (target)
         {
-            SUBoosterButton su = target.GetComponent<SUBoosterButton>();
-            su.FreeBooster = false;
-            su.RefreshFreeSUBooster();
+            SUBoosterButton button = target.GetComponent<SUBoosterButton>();
+            button.FreeBooster = false;
+            button.RefreshFreeSUBooster();
         }
     }
 

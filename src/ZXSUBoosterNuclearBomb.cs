@@ -26,23 +26,23 @@ public class ZXSUBoosterNuclearBomb : SUBoosterBase
         SessionAssistant.main.CriticalOperation = true;
 
         // Выбираем вычисляем клетки поражения
-        var tSelBase = GetComponent<TargetSelectorBase>();
+        var targetSelector = GetComponent<TargetSelectorBase>();
         mTargets.Clear();
         // Every target slot is expected to hold a chip whose logic is a TimeBomb; the cast throws
         // otherwise.
-        mTargets = tSelBase.FindSlots();
+        mTargets = targetSelector.FindSlots();
 
         foreach( Slot targetSlot in mTargets )
         {
             if( Launcher != null )
             {
                 targetSlot.Freezed = false;
-                var tb = (TimeBomb)targetSlot.chip.logic;
+                var timeBomb = (TimeBomb)targetSlot.chip.logic;
                 // The bomb is defused and the slot's block crushed only after the UI effect
                 // reaches the bomb.
-                Launcher.MoveUIToFieldObject( "NuclearBombUI", tb, () =>
+                Launcher.MoveUIToFieldObject( "NuclearBombUI", timeBomb, () =>
                 {
-                    Timing.RunCoroutine( SafeDeactivation( tb ).CancelWith( tb.gameObject ) );
+                    Timing.RunCoroutine( SafeDeactivation( timeBomb ).CancelWith( timeBomb.gameObject ) );
                     FieldAssistant.main.BlockCrush( targetSlot.coord, false, DestroyByWho.Booster );
                 } );
             }
@@ -65,13 +65,13 @@ public class ZXSUBoosterNuclearBomb : SUBoosterBase
 
     private IEnumerator<float> TurnOffTimeBomb( TimeBomb timeBomb )
     {
-        Transform ob = timeBomb.transform.FindDeepChild( "BombSectors", true );
+        Transform sectors = timeBomb.transform.FindDeepChild( "BombSectors", true );
         bool trigger = true;
         // Five passes toggle the sectors on, off, on, off, on at 0.2 s each, about one second of
         // blinking.
         for( int i = 0; i <= 4; i++ )
         {
-            foreach( Transform child in ob )
+            foreach( Transform child in sectors )
             {
                 child.gameObject.SetActive( trigger );
             }
