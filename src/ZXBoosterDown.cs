@@ -213,9 +213,9 @@ public class ZXBoosterDown: IBoosterLogic
 						int2 pCoord = coord + Utils.SideOffset(side) * path;
 						if (pCoord != target.coord)
 						{
-							Slot targetTmp = Slot.GetSlot(pCoord);
+							Slot pathSlot = Slot.GetSlot(pCoord);
 							bool isHit = pCoord.IsItHit(0, 0, LevelProfile.main.width - 1, LevelProfile.main.height - 1);
-							bool isActive = targetTmp && targetTmp.isActiveAndEnabled;
+							bool isActive = pathSlot && pathSlot.isActiveAndEnabled;
 
 							if (isHit && isActive)
 							{
