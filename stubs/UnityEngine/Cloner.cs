@@ -23,8 +23,7 @@ namespace UnityEngine
             if (source is null)
             {
                 var copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-                var map0 = new Dictionary<Object, Object>();
-                CopyFields(original, copy, map0);
+                CopyFields(original, copy, new Dictionary<Object, Object>());
                 copy.m_Name = original.name + "(Clone)";
                 return copy;
             }

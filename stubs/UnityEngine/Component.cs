@@ -107,7 +107,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);

@@ -207,7 +207,7 @@ namespace UnityEngine
             bool received = false;
             foreach (var c in m_Components.ToArray())
             {
-                if (!(c is MonoBehaviour mb) || c.m_Destroyed)
+                if (!(c is MonoBehaviour) || c.m_Destroyed)
                     continue;
                 var method = FindMessage(c.GetType(), methodName, value);
                 if (method == null)

@@ -505,10 +505,7 @@ namespace UnityEngine
             return worldPoint;
         }
     }
-}
 
-namespace UnityEngine
-{
     public class TextAsset : Object
     {
         public string text;

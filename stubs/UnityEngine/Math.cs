@@ -306,10 +306,7 @@ namespace UnityEngine
 
         public static Vector3 insideUnitSphere => onUnitSphere * MathF.Cbrt(value);
     }
-}
 
-namespace UnityEngine
-{
     public struct Ray
     {
         public Vector3 origin;
