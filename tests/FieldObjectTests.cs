@@ -28,10 +28,9 @@ public class FieldObjectTests : Play
     }
 
     [Fact]
-    public void HitTrailerFlysItsResourceToTheGoalAndRidesOn()
+    public void HitTrailerFliesItsResourceToTheGoalAndRidesOn()
     {
         Assert.Equal(5, Trailers());
-        var carrier = At(5, 1);
         At(5, 1).id = At(4, 1).id;
         Run(Drag(6, 2, 6, 1), "wait 3");
         Assert.Equal(1, SessionAssistant.main.buildingInventory["wood"]);

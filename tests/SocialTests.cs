@@ -97,7 +97,6 @@ public class SocialTests : Play
         Assert.Contains("Share (button)", board);
         Assert.DoesNotContain("NewBest", board);
 
-
         ItemCounter.RefreshAll();
         Assert.Contains("Best \"1800\"", Run("show BaseUI/WinAward"));
 
