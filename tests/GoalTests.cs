@@ -1,7 +1,6 @@
 using GameCoreLogic.Model.Board.Base;
 using System;
 using System.Linq;
-using Stores;
 using UnityEngine;
 using Xunit;
 

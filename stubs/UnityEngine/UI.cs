@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI: the widgets keep their state and raise their events; layout groups and
-// fitters are plain holders (no layout pass, no rendering).
+// Stand-in for UnityEngine.UI: the widgets keep their state and raise their events; layout groups
+// are plain holders (no layout pass, no rendering).
 using System;
 using System.Collections.Generic;
 using System.Linq;
