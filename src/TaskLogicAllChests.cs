@@ -15,11 +15,11 @@ public class TaskLogicAllChests : TaskLogicBase
 	/// The chest list is captured once, so chests created later are never tracked.
 	/// </summary>
 	public override void Process() {
-		FindAllCharacters();
+		FindAllChests();
 		StartCoroutine(ProcessCoroutine());
 	}
 
-	void FindAllCharacters() {
+	void FindAllChests() {
 		mAllChests = FindObjectsOfType<AltarBuilding>().ToList();
 	}
 
@@ -68,8 +68,8 @@ public class TaskLogicAllChests : TaskLogicBase
 		if (mCurrentIndex >= mChests.Count) {
 			mCurrentIndex = 0;
 		}
-		var obj = mChests[mCurrentIndex];
+		var chest = mChests[mCurrentIndex];
 		LevelMap.main.ZoomToValue(LevelMap.main.ZoomMiddle);
-		LevelMap.main.GoToTarget(obj.transform, -1f, tr=>TasksAssistant.main.HighlightMapObject(obj.gameObject), false, TasksAssistant.main.GetScreenOffsetX());
+		LevelMap.main.GoToTarget(chest.transform, -1f, tr=>TasksAssistant.main.HighlightMapObject(chest.gameObject), false, TasksAssistant.main.GetScreenOffsetX());
 	}
 }

@@ -75,8 +75,8 @@ public class TaskLogicAllResidents : TaskLogicBase
 		if (mCurrentIndex >= mCharacters.Count) {
 			mCurrentIndex = 0;
 		}
-		var obj = mCharacters[mCurrentIndex];
+		var character = mCharacters[mCurrentIndex];
 		LevelMap.main.ZoomToValue(LevelMap.main.ZoomMiddle);
-		LevelMap.main.GoToTarget(obj.transform, -1f, tr=>TasksAssistant.main.HighlightMapObject(obj.gameObject), false, TasksAssistant.main.GetScreenOffsetX());
+		LevelMap.main.GoToTarget(character.transform, -1f, tr=>TasksAssistant.main.HighlightMapObject(character.gameObject), false, TasksAssistant.main.GetScreenOffsetX());
 	}
 }

@@ -77,9 +77,9 @@ public class TaskLogicAltar : TaskLogicBase
 			}
 			// Only uncollected rewards with a matching button on the current map are kept, in
 			// button order.
-			var list = LevelMap.main.levelButtons.FindAll(lb => { return levels.Exists(lvl => lvl.Path == lb.path && lvl.Number == lb.levelNumber); });
-			if(list != null)
-				mLevelsWithItems.AddRange(list);
+			var buttons = LevelMap.main.levelButtons.FindAll(lb => { return levels.Exists(lvl => lvl.Path == lb.path && lvl.Number == lb.levelNumber); });
+			if(buttons != null)
+				mLevelsWithItems.AddRange(buttons);
 		} 
 	}
 
@@ -88,11 +88,11 @@ public class TaskLogicAltar : TaskLogicBase
 
 		List<LevelNumberInfo> rewards = mBuilding.levelsRewards;
 
-		TextMeshProUGUI textMeshPro = TaskCell.transform.FindDeepChild("Title", true).GetComponent<TextMeshProUGUI>();
-		string text = Title.GetText();
+		TextMeshProUGUI titleText = TaskCell.transform.FindDeepChild("Title", true).GetComponent<TextMeshProUGUI>();
+		string title = Title.GetText();
 		// Format arguments: {0} reward count, {1} first reward's number, {2} last one's; an empty
 		// rewards list throws here.
-		textMeshPro.text = string.Format(text, rewards.Count, rewards[0].Number, rewards[rewards.Count -1].Number);
+		titleText.text = string.Format(title, rewards.Count, rewards[0].Number, rewards[rewards.Count -1].Number);
 
 		StartCoroutine(SetProgressRoutine(mBuilding.levelsRewards.Count, mLevelsWithItems.Count));
 	}

@@ -75,15 +75,14 @@ public abstract class TaskLogicBase : MonoBehaviour {
 		// Waits for layout so rect.width is valid.
 		yield return new WaitForEndOfFrame ();
 
-		RectTransform progressRect = TaskCell.transform.FindDeepChild ("Progress", true).GetComponent<RectTransform> () as RectTransform;
+		RectTransform progressRect = TaskCell.transform.FindDeepChild ("Progress", true).GetComponent<RectTransform> ();
 		progressRect.gameObject.SetActive (true);
 
-		int lvlCount = maxCount;
 		// Example: maxCount 10, progressCount 4 leaves 6 done; on a 200-wide bar one is 20 and
 		// offsetX is -80, so 120 is filled.
-		int progressLevels = lvlCount - progressCount;
+		int progressLevels = maxCount - progressCount;
 		// maxCount 0 divides by zero and yields NaN or infinite widths.
-		float one = progressRect.rect.width / lvlCount;
+		float one = progressRect.rect.width / maxCount;
 		float offsetX = -(progressRect.rect.width - one * (progressLevels));
 		progressRect.offsetMax = new Vector2 (offsetX, 0f);
 	}

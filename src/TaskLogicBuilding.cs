@@ -55,10 +55,10 @@ public class TaskLogicBuilding : TaskLogicBase
 	protected override void UpdateTaskCell() {
 		base.UpdateTaskCell();
 
-		TextMeshProUGUI textMeshPro = TaskCell.transform.FindDeepChild("Title", true).GetComponent<TextMeshProUGUI>();
+		TextMeshProUGUI titleText = TaskCell.transform.FindDeepChild("Title", true).GetComponent<TextMeshProUGUI>();
 		string title = Title.GetText();
 		// The title's {0} placeholder takes the building's popup title.
-		textMeshPro.text = string.Format(title, mBuilding.PopupTitle.GetText());
+		titleText.text = string.Format(title, mBuilding.PopupTitle.GetText());
 	}
 
 	protected override void OnClick ()

@@ -69,19 +69,19 @@ public class TaskLogicBuildingItems : TaskLogicBase
 			}
 			// Keeps only uncollected rewards that have a button on the current map, ordered as the
 			// buttons are.
-			var list = LevelMap.main.levelButtons.FindAll(lb => { return levels.Exists(lvl => lvl.Path == lb.path && lvl.Number == lb.levelNumber); });
-			if(list != null)
-				mLevelsWithItems.AddRange(list);
+			var buttons = LevelMap.main.levelButtons.FindAll(lb => { return levels.Exists(lvl => lvl.Path == lb.path && lvl.Number == lb.levelNumber); });
+			if(buttons != null)
+				mLevelsWithItems.AddRange(buttons);
 		}
 	}
 
 	protected override void UpdateTaskCell() {
 		base.UpdateTaskCell();
 
-		TextMeshProUGUI textMeshPro = TaskCell.transform.FindDeepChild("Title", true).GetComponent<TextMeshProUGUI>();
-		string text = Title.GetText();
+		TextMeshProUGUI titleText = TaskCell.transform.FindDeepChild("Title", true).GetComponent<TextMeshProUGUI>();
+		string title = Title.GetText();
 		// Unlike the altar task, the range shows RealLevelNumber; an empty reward list throws.
-		textMeshPro.text = string.Format(text, mBuilding.levelsRewards.Count, mBuilding.levelsRewards[0].RealLevelNumber, mBuilding.levelsRewards[mBuilding.levelsRewards.Count -1].RealLevelNumber);
+		titleText.text = string.Format(title, mBuilding.levelsRewards.Count, mBuilding.levelsRewards[0].RealLevelNumber, mBuilding.levelsRewards[mBuilding.levelsRewards.Count -1].RealLevelNumber);
 
 		StartCoroutine(SetProgressRoutine(mBuilding.levelsRewards.Count, mLevelsWithItems.Count));
 	}

@@ -16,15 +16,15 @@ public class TaskLogicCurrentLevel : TaskLogicBase
 			yield return Timing.WaitForSeconds(1f);
 			if (mTaskCell) continue;
 			// current_level is read again each tick because it can change between checks.
-			int currentLevel = Level.GenerateLevelID(ProfileAssistant.main.local_profile.CurrentMap, 0, ProfileAssistant.main.local_profile.current_level);
+			int currentLevelId = Level.GenerateLevelID(ProfileAssistant.main.local_profile.CurrentMap, 0, ProfileAssistant.main.local_profile.current_level);
 			// The task becomes New only while the current level's Stage is 0. Any higher Stage
 			// sends it back to None.
-			if (State == TasksAssistant.TaskStates.None && ProfileAssistant.main.local_profile.levels[currentLevel].Stage == 0) {
+			if (State == TasksAssistant.TaskStates.None && ProfileAssistant.main.local_profile.levels[currentLevelId].Stage == 0) {
 				State = TasksAssistant.TaskStates.New;
 				TasksAssistant.main.ChangeTaskState(Params.Id, State);
 			}
 			if (State == TasksAssistant.TaskStates.New || State == TasksAssistant.TaskStates.Progress) {
-				if (ProfileAssistant.main.local_profile.levels[currentLevel].Stage > 0)
+				if (ProfileAssistant.main.local_profile.levels[currentLevelId].Stage > 0)
 				{
 					State = TasksAssistant.TaskStates.None;
 					TasksAssistant.main.ChangeTaskState(Params.Id, State);

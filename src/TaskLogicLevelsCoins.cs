@@ -106,13 +106,11 @@ public class TaskLogicLevelsCoins : TaskLogicBase
 	{	
 		base.UpdateTaskCell();
 		
-		int currentLevel = ProfileAssistant.main.local_profile.current_level;
+		var titleText = TaskCell.transform.FindDeepChild("Title", true).GetComponent<TextMeshProUGUI>();
 		
-		var counter = ZXExtensions.FindDeepChild(TaskCell.transform, "Title", true).GetComponent<TextMeshProUGUI>();
-		
-		string t = Title.GetText();
+		string title = Title.GetText();
 		// The title text is a format string: {0} is the first level and {1} is the last.
-		counter.text = string.Format(t, mLevelStart, mLevelEnd);
+		titleText.text = string.Format(title, mLevelStart, mLevelEnd);
 
 		// The total is inclusive. For example, levels 5 to 9 give 5, with the remaining button
 		// count as the second value.

@@ -23,8 +23,8 @@ public class TaskPanelHider : MonoBehaviour, IPointerDownHandler
 		
 		// The map point is taken at press time, and the click is sent only after the animations
 		// end.
-		Vector2 pointerDown = LevelMap.main.mapCamera.ScreenPointToRay(eventData.position).origin;
-		WaitAndClickOnMap(pointerDown);
+		Vector2 mapPoint = LevelMap.main.mapCamera.ScreenPointToRay(eventData.position).origin;
+		WaitAndClickOnMap(mapPoint);
 	}
 	
 	void WaitAndClickOnMap(Vector2 point)
