@@ -57,10 +57,9 @@ public class AchievBandit : AchievBase
 
     public override int initFromJsonObj(object param)
     {
-        // This local shadows the field. Only the incoming value is passed on.
-        int useBandit = System.Convert.ToInt32(param);
+        int uses = System.Convert.ToInt32(param);
 
-        return SetNewData(useBandit);
+        return SetNewData(uses);
     }
 
     public override int SetNewData(object param)

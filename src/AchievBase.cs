@@ -80,8 +80,8 @@ public class AchievBase
 			isRewardToken[NeedTakeCup - 1] = true;
 			// World-primary achievements pay the caller's value; others pay the fixed reward for
 			// the pending tier.
-			int rwrd = (requirement.globalType==achievGlobalTypes.WorldPrimary)? globalRewardValue: AchievAssistant.main.localRewards[NeedTakeCup - 1];
-			this.WinGold(rewardicon, rwrd);						
+			int reward = (requirement.globalType==achievGlobalTypes.WorldPrimary)? globalRewardValue: AchievAssistant.main.localRewards[NeedTakeCup - 1];
+			this.WinGold(rewardicon, reward);						
 			// Taking tier 3 moves to the finished state -1; lower tiers return to 0 for the next
 			// tier.
 			NeedTakeCup = (NeedTakeCup == 3) ? -1 : 0;
@@ -158,7 +158,7 @@ public class AchievBase
 	public virtual string GetCupCompletionText()
 	{
 		int aim = 0;
-		string rslt = string.Empty;
+		string result = string.Empty;
 		if (NeedTakeCup == 0)
 		{
 			for (int i = 0; i < isRewardToken.Length; i++)
@@ -178,8 +178,8 @@ public class AchievBase
 		{
 			aim = requirement.aimArray[NeedTakeCup - 1];
 		}
-		rslt = string.Format("{0} / {1}", GetCupProgressInOneDigit(), aim);
-		return rslt;
+		result = string.Format("{0} / {1}", GetCupProgressInOneDigit(), aim);
+		return result;
 	}
 
 	public void WinGold(GameObject rewardIcon, int inventoryValue)

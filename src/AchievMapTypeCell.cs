@@ -85,10 +85,8 @@ public class AchievMapTypeCell : MonoBehaviour
         stemText.text = LocalizationAssistant.main[achivItem.requirement.description] + "  " + achivItem.GetCupCompletionText();
 
         float realPercent = achivItem.GetCupCompletionPercent();
-        string progressText = achivItem.GetCupCompletionText();
         float newStemW = realPercent * 0.01f;
 
-        Vector2 sizeD = stem.GetComponent<RectTransform>().sizeDelta;
         // Percent is turned into a 0..1 fill. For example, 45 becomes 0.45. The floor of 0.001
         // keeps a sliver of bar visible at zero progress.
         stem.GetComponent<Image>().fillAmount = System.Math.Max(newStemW, 0.001f);

@@ -31,9 +31,9 @@ public class AchievPageController : MonoBehaviour
 
     void Init()
     {
-        foreach (Transform pageController in transform)
+        foreach (Transform page in transform)
         {
-            Animator animator = pageController.GetComponent<Animator>();
+            Animator animator = page.GetComponent<Animator>();
             if (animator)
             {
                 mPageAnimators.Add(animator);
@@ -144,15 +144,14 @@ public class AchievPageController : MonoBehaviour
         }
 
         ClearNotificationCounter(tabPageAssosiation[id]);
-        AchievBaseTypeLogic pageAnimator = mPageAnimators[id].GetComponent<AchievBaseTypeLogic>();
-        pageAnimator.HandleMask(true);
+        AchievBaseTypeLogic pageLogic = mPageAnimators[id].GetComponent<AchievBaseTypeLogic>();
+        pageLogic.HandleMask(true);
     }
 
     void CreateContent(int tab)
     {
         // This lookup finds the first logic of each type among the children, so only one page of
         // each kind is expected.
-        ScrollRect content = GetComponentInChildren<ScrollRect>();
         switch (tab)
         {
             case 0:
@@ -190,11 +189,11 @@ public class AchievPageController : MonoBehaviour
     {
         // A counter state of 1 means the badge is pending. It is set to -1 and written out, so it
         // is cleared only once.
-        int cpState = (int)ProfileAssistant.main.local_profile.WorldNotificationCounters[notifName];
+        int counterState = (int)ProfileAssistant.main.local_profile.WorldNotificationCounters[notifName];
 
-        if (cpState == 1)
+        if (counterState == 1)
         {
-            ProfileAssistant.main.local_profile.WorldNotificationCounters[notifName] = (IntClonable)(-1);
+            ProfileAssistant.main.local_profile.WorldNotificationCounters[notifName] = -1;
             UserProfileUtils.WriteElementStates(true);
             UpdateNotificationCounters();
         }

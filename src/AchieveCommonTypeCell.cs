@@ -112,7 +112,6 @@ public class AchieveCommonTypeCell : MonoBehaviour {
         string completionLabelText = achivItem.GetCupCompletionText();
 
         float completionProgress = completionInPercent*0.01f;
-        Vector2 stemSize = stem.GetComponent<RectTransform>().sizeDelta;
 
         // Percent becomes a 0..1 fill, e.g. 40 gives 0.4; zero progress still fills 0.001.
         stem.GetComponent<Image>().fillAmount = Math.Max(completionProgress, 0.001f);

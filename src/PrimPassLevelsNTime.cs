@@ -81,8 +81,8 @@ public class PrimPassLevelsNTime : AchievBase
 
     public override int initFromJsonObj(object param)
     {
-        int quantityPass = Convert.ToInt32(param);
-        return SetNewData(quantityPass);
+        int passed = Convert.ToInt32(param);
+        return SetNewData(passed);
     }
 
     public override int SetNewData(object param)
@@ -111,7 +111,7 @@ public class PrimPassLevelsNTime : AchievBase
                     float curr = passLevelsQ;
                     // Only reached while NeedTakeCup is 0 and some token is untaken, for example 3
                     // of 12 levels gives 25.
-                    percent = curr * 100f / (float)need;
+                    percent = curr * 100f / need;
                     return percent;
                 }
             }
@@ -130,9 +130,7 @@ public class PrimPassLevelsNTime : AchievBase
 
     public override string GetCupCompletionText()
     {
-        string completionStatus = string.Empty;
-        completionStatus = $"{passLevelsQ} / {totalLevQ}";
-        return completionStatus;
+        return $"{passLevelsQ} / {totalLevQ}";
     }
 
     protected override int GetUsageQForCupByInd(int ind, int usageQ)
