@@ -57,7 +57,6 @@ public partial class CollectionOnPageItem : MonoBehaviour
         mBaseObj = baseObj;
         mState = state;
         mAnim = GetComponent<Animation>();
-        var popupImage = baseObj.PopupImage;          
         mName = baseObj.name;
         mCollectionName = baseObj.GetAttributeName(collectionID);
         //найдем все child
@@ -71,17 +70,17 @@ public partial class CollectionOnPageItem : MonoBehaviour
         // обновим префаб
         if (baseObj.PopupImage != null)
         {
-            var iPopupImage = Instantiate(baseObj.PopupImage, 
+            var popupImage = Instantiate(baseObj.PopupImage, 
                                              Vector3.zero,
                                              Quaternion.identity,
-                                             imageContainer.transform);
+                                             imageContainer);
 
             
             // The image is scaled first and kept inactive while it is moved, so it first appears
             // at its final size and place.
-            SetItemRightScale(iPopupImage);
-            iPopupImage.SetActive(false);
-            SetPosAndShow(iPopupImage);
+            SetItemRightScale(popupImage);
+            popupImage.SetActive(false);
+            SetPosAndShow(popupImage);
         }
 
         else
@@ -128,12 +127,12 @@ public partial class CollectionOnPageItem : MonoBehaviour
         // storage says Locked: the unlock animation runs. Any other combination changes nothing.
         if (mData.State == state && mData.State == CollectionItemCardState.Locked)
         { 
-            ShowLockedItemRoutine(); 
+            ShowLockedItem(); 
         }
 
         if (mData.State == state && mData.State == CollectionItemCardState.Unlocked)
         { 
-            ShowUnlockedItemRoutine();           
+            ShowUnlockedItem();           
         }
        
        
@@ -155,9 +154,6 @@ public partial class CollectionOnPageItem : MonoBehaviour
 
         Vector2 offset;
         var realSize = GetRealSizeAfterScale(out offset);
-        var rect0 = GetWorldRect(imageContainer.GetComponent<RectTransform>());
-
-        var center00 = new Vector2(rect0.xMax - rect0.width * 0.5f, rect0.yMax - rect0.height * 0.5f) ;
 
         var posOffset = (Vector3)offset;
         var posOffset1 = ((Vector3)imageContainer.position - posOffset);
@@ -214,7 +210,7 @@ public partial class CollectionOnPageItem : MonoBehaviour
         // Get the bottom left corner.
         Vector3 position = corners[0];
 
-        Vector2 scale = new Vector3(Math.Abs(corners[2].x - corners[1].x), Math.Abs(corners[1].y - corners[0].y));
+        Vector2 scale = new Vector2(Math.Abs(corners[2].x - corners[1].x), Math.Abs(corners[1].y - corners[0].y));
     
         Rect rec = new Rect(position, scale);
         if (showDebug)
@@ -239,7 +235,7 @@ public partial class CollectionOnPageItem : MonoBehaviour
     /// <summary>
     /// Показать заблокированное состояние
     /// </summary>
-    void ShowLockedItemRoutine()
+    void ShowLockedItem()
     {
 		mData.State = CollectionItemCardState.Locked;
         mLockObj.SetActive(true);
@@ -248,7 +244,7 @@ public partial class CollectionOnPageItem : MonoBehaviour
     /// <summary>
     /// Показать разблокированное состояние
     /// </summary>
-    void ShowUnlockedItemRoutine()
+    void ShowUnlockedItem()
     {
         mData.State = CollectionItemCardState.Unlocked;
         mLockObj.SetActive(false);
@@ -356,10 +352,9 @@ public partial class CollectionOnPageItem : MonoBehaviour
     {
         // A null camera treats the world position as screen coordinates, as on an overlay canvas.
         var point = RectTransformUtility.WorldToScreenPoint(null, transform.position);
-        var screenHalfH = Screen.height * 0.5f;
         var screenHalfW = Screen.width * 0.5f;
-        var checkMetric = Screen.width > Screen.height;
-        if (checkMetric)
+        var landscape = Screen.width > Screen.height;
+        if (landscape)
         {
 
             if (point.x > screenHalfW)

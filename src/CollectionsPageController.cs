@@ -192,8 +192,8 @@ public class CollectionsPageController : MonoBehaviour
     public void ObstaclesOnPrepare(TabPage page)
     {
         // The obstacles tab is disabled when there are no obstacles to list.
-        var dataCoins = Building.GetBuildingListByAttributeType(CollectionKey, BuildingType.Obstacle);
-        if (dataCoins.Count > 0)
+        var obstacles = Building.GetBuildingListByAttributeType(CollectionKey, BuildingType.Obstacle);
+        if (obstacles.Count > 0)
         {
             CreateContent(page);
         }
