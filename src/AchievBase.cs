@@ -158,7 +158,6 @@ public class AchievBase
 	public virtual string GetCupCompletionText()
 	{
 		int aim = 0;
-		string result = string.Empty;
 		if (NeedTakeCup == 0)
 		{
 			for (int i = 0; i < isRewardToken.Length; i++)
@@ -178,8 +177,7 @@ public class AchievBase
 		{
 			aim = requirement.aimArray[NeedTakeCup - 1];
 		}
-		result = string.Format("{0} / {1}", GetCupProgressInOneDigit(), aim);
-		return result;
+		return string.Format("{0} / {1}", GetCupProgressInOneDigit(), aim);
 	}
 
 	public void WinGold(GameObject rewardIcon, int inventoryValue)

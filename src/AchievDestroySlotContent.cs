@@ -58,9 +58,9 @@ public class AchievDestroySlotContent : AchievBase
     {
         // Convert.ToInt32 returns 0 for null, so the null branch in SetNewData is never reached
         // from here.
-        int destr = System.Convert.ToInt32(param);
+        int destroyed = System.Convert.ToInt32(param);
 
-        return SetNewData(destr);
+        return SetNewData(destroyed);
     }
 
     public override int SetNewData(object param)
