@@ -8,19 +8,19 @@ using UnityEngine;
 /// </summary>
 public abstract class AChipBase : FieldObject
 {
-	public string ChipType; // EN: This type will be overriden from subclasses
+	public string ChipType; // This type will be overriden from subclasses
 
 	public Sprite TargetSprite;
 	public bool ChipLogicDestroing;
 
 	[HideInInspector]
-	public ChipStateController StateController; // EN: This link for simple sprite changing chip states
+	public ChipStateController StateController; // This link for simple sprite changing chip states
 
 	protected Chip _chip = null;
 
 	public abstract List<Chip> GetDangeredChips( List<Chip> stack );
 
-	// EN: Public available chip flags
+	// Public available chip flags
 	public bool Matchable = true;
 	public bool Swapable = true;
 	public bool CanShuffle = true;
@@ -55,8 +55,8 @@ public abstract class AChipBase : FieldObject
 	{
 		// A state controller, when present, handles hits itself; otherwise the destroy animation
 		// runs and the object is removed.
-		if( StateController ) StateController.Hit(); // EN: Overriden  method
-		else // EN: Simple realization
+		if( StateController ) StateController.Hit(); // Overriden  method
+		else // Simple realization
 			Timing.RunCoroutine( HitRoutine().CancelWith( gameObject ) );
 	}
 
@@ -96,7 +96,7 @@ public abstract class AChipBase : FieldObject
 		return stack;
 	}
 
-	// EN: These units have "Matchable" external flag.
+	// These units have "Matchable" external flag.
 	// But also Block objects maybe matchable ( smokes, candles in our config ).
 	// So chooser here
 	public virtual bool IsMatchable()
@@ -104,7 +104,7 @@ public abstract class AChipBase : FieldObject
 		return Matchable;
 	}
 
-	// EN: This object creates bubble on match, but the plus value depends on object's potencial.
+	// This object creates bubble on match, but the plus value depends on object's potencial.
 	public virtual int GetPotencial()
 	{
 		return 1;

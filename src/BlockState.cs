@@ -142,7 +142,7 @@ public class BlockStatePause : BlockStateBase
     public int StepsForPause;
     public GameObject CrushPrefab;
     private int mPauseStepsRemain;
-    private CoroutineHandle? _hndl;
+    private CoroutineHandle? mPauseHandle;
     private bool mInPause;
 
     protected override void Initialize()
@@ -152,28 +152,25 @@ public class BlockStatePause : BlockStateBase
         DebugHelper.LogFormat( DebugName.BlockStates, "BlockStatePause.Initialize Play InitAnimation '{0}'", InitAnimation );
         mAnimation.Play( InitAnimation );
         // The handle is kept so that destroying the block can stop the pause wait.
-        var hndl = Timing.RunCoroutine( WaitInPauseRoutine().CancelWith( gameObject ), "WaitInPause" );
-        _hndl = hndl;
+        mPauseHandle = Timing.RunCoroutine( WaitInPauseRoutine().CancelWith( gameObject ), "WaitInPause" );
     }
 
     private void CreateCrashEffect()
     {
         if ( CrushPrefab )
         {
-            GameObject go = Instantiate( CrushPrefab, mStateController.BlockObject.transform.parent );
-            go.transform.position = mStateController.BlockObject.transform.position;
+            GameObject effect = Instantiate( CrushPrefab, mStateController.BlockObject.transform.parent );
+            effect.transform.position = mStateController.BlockObject.transform.position;
         }
     }
 
     public void DestroyBlock()
     {
-        bool destroyed = TryDestroy();
-        if (!destroyed) return;
+        if (!TryDestroy()) return;
         DebugHelper.Log(DebugName.BlockStates, "BlockStatePause DestroyBlock");
-        var hndl = _hndl;
-        // Initialize must have run first, because _hndl is read with .Value.
-        Timing.KillCoroutines(hndl.Value);
-        StartCoroutine( DestroyingWithParamsRoutine( 2, false ) );
+        // Initialize must have run first, because mPauseHandle is read with .Value.
+        Timing.KillCoroutines(mPauseHandle.Value);
+        StartCoroutine( DestroyingWithParamsRoutine( (int)FreeSlotDelayType.AfterDestroingAnim, false ) );
     }
 
     public void DestroyBlockAndGoToTargetPanel(int freeSlotType)
@@ -182,8 +179,7 @@ public class BlockStatePause : BlockStateBase
         DebugHelper.Log( DebugName.BlockStates, "1 BlockStatePause DestroyBlockAndGoToTargetPanel" );
         if ( !destroyed ) return;
         DebugHelper.Log( DebugName.BlockStates, "2 BlockStatePause DestroyBlockAndGoToTargetPanel" );
-        var hndl = _hndl;
-        Timing.KillCoroutines( hndl.Value );
+        Timing.KillCoroutines( mPauseHandle.Value );
         StartCoroutine( DestroyingWithParamsRoutine( freeSlotType, true ) );
     }
 
@@ -201,11 +197,11 @@ public class BlockStatePause : BlockStateBase
         DebugHelper.LogFormat( DebugName.BlockStates, "BlockStateDefault.DestroyingRoutine Play StateAnimation '{0}'", StateAnimation );
         // 0 frees the slot at once and 1 frees it after chip_destroy_delay. 2 frees it after the
         // animation, and any other value never frees it here.
-        if ( freeSlotType == 0 )
+        if ( freeSlotType == (int)FreeSlotDelayType.Immediately )
         {
             Timing.RunCoroutine( RemoveFromSlotRoutine( 0f ) );
         }
-        else if( freeSlotType == 1)
+        else if( freeSlotType == (int)FreeSlotDelayType.WithDelay)
         {
             Timing.RunCoroutine( RemoveFromSlotRoutine( ProjectParameters.main.chip_destroy_delay ) );
         }
@@ -223,7 +219,7 @@ public class BlockStatePause : BlockStateBase
         // destroyed.
         yield return null;
         
-        if ( freeSlotType == 2 )
+        if ( freeSlotType == (int)FreeSlotDelayType.AfterDestroingAnim )
         {
             Timing.RunCoroutine( RemoveFromSlotRoutine( 0f ) );
         }

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using MEC;
 using Berry.Utils;
+using GameCoreLogic.Model.Levels;
 
 /// <summary>
 /// Base class for block states in BlockDestroyer.
@@ -66,8 +67,8 @@ public class BlockStateBase : MonoBehaviour
 
     public void LaunchToTaskPanel(string targetName = null)
     {
-        // Nothing flies while FieldTargetCounts[11] is zero or less.
-        if (SessionAssistant.main.FieldTargetCounts[11] <= 0) return;
+        // Nothing flies while the Mole goal count is zero or less.
+        if (SessionAssistant.main.FieldTargetCounts[(int)FieldTarget.Mole] <= 0) return;
 
         if (String.IsNullOrEmpty(targetName))
         {

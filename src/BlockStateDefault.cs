@@ -106,8 +106,7 @@ public class BlockStateDefault : BlockStateBase
     /// </summary>
     public void DestroyBlock()
     {
-        bool isDestroing = TryDestroy();
-        if (!isDestroing) return;
+        if (!TryDestroy()) return;
 
         CreateCrashEffect();
 
@@ -124,8 +123,7 @@ public class BlockStateDefault : BlockStateBase
     /// </summary>
     public void DestroyBlockWithFreeSlotTypeParam(int freeSlotType)
     {
-        bool isDestroing = TryDestroy();
-        if (!isDestroing) return;
+        if (!TryDestroy()) return;
 
         var achievParam = mStateController.BlockObject.GetComponent<AchievParamDestroySlotContent>();
         if (achievParam != null)
