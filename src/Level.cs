@@ -70,13 +70,13 @@ public class Level : MonoBehaviour
         {
             all.Add(profiles[0].level, this);
         }
-        var listA = GetComponent<ScenarioList>();
+        var scenarioList = GetComponent<ScenarioList>();
         // The scenario moves into stage 0 and its component is removed; without one the scenario
         // is cleared.
-        if (listA)
+        if (scenarioList)
         {
-            profiles[0].scenario = listA.actions;
-            Destroy(listA);
+            profiles[0].scenario = scenarioList.actions;
+            Destroy(scenarioList);
         }
         else
         {
@@ -95,11 +95,11 @@ public class Level : MonoBehaviour
         {
             int stage = ProfileAssistant.main.RealLocalProfile.levels[key].Stage;
             // получить параметры уровня в соответствии с текущей частью
-            Level l = all[key];
+            Level level = all[key];
 
             // The profile for the saved stage becomes current before lives are checked, even when
             // the no-lives page follows.
-            LevelProfile.main = l.GetProfile(stage);
+            LevelProfile.main = level.GetProfile(stage);
             if (GameVariant.main.InfinityLife || ProfileAssistant.main.RealLocalProfile["life"] > 0)
             {
                 // окно выбора количества бустеров
@@ -110,10 +110,10 @@ public class Level : MonoBehaviour
                     if (altar)
                     {
                         UIAssistant.main.ShowPage("AltarPlayLevel", false, true);
-                        GameObject gameObj = GameObject.Find("CharactersLevels");
-                        if (gameObj)
+                        GameObject charactersLevels = GameObject.Find("CharactersLevels");
+                        if (charactersLevels)
                         {
-                            AltarPlayLevelPopup altarPlay = gameObj.GetComponent<AltarPlayLevelPopup>();
+                            AltarPlayLevelPopup altarPlay = charactersLevels.GetComponent<AltarPlayLevelPopup>();
                             if (altarPlay)
                             {
                                 altarPlay.SetBuilding(altar);
@@ -162,15 +162,15 @@ public class Level : MonoBehaviour
     {
         // All three stages use stage 0's first-star score and step. The step falls back to the
         // project setting when it is 0 or less.
-        LevelProfile lp = GetProfile(0); //Первая часть уровня всегда зашита в Level.profiles, default данные , и нужна для вычисления вторых частей уровня
-        var starScoreAdditional = lp.starScoreAdditional > 0 ? lp.starScoreAdditional : ProjectParameters.main.score_additional;
-        lp.CalculateStarScores(lp.firstStarScore, starScoreAdditional);
+        LevelProfile firstStage = GetProfile(0); //Первая часть уровня всегда зашита в Level.profiles, default данные , и нужна для вычисления вторых частей уровня
+        var starScoreAdditional = firstStage.starScoreAdditional > 0 ? firstStage.starScoreAdditional : ProjectParameters.main.score_additional;
+        firstStage.CalculateStarScores(firstStage.firstStarScore, starScoreAdditional);
 
-        LevelProfile llp1 = GetProfile(1);
-        llp1.CalculateStarScores(lp.firstStarScore, starScoreAdditional);
+        LevelProfile secondStage = GetProfile(1);
+        secondStage.CalculateStarScores(firstStage.firstStarScore, starScoreAdditional);
 
-        LevelProfile llp2 = GetProfile(2);
-        llp2.CalculateStarScores(lp.firstStarScore, starScoreAdditional);
+        LevelProfile thirdStage = GetProfile(2);
+        thirdStage.CalculateStarScores(firstStage.firstStarScore, starScoreAdditional);
     }
 
     /// <summary>
@@ -178,15 +178,15 @@ public class Level : MonoBehaviour
     /// </summary>
     public static Dictionary<int, List<LevelProfile>> GetCurrentWorldLevels()
     {
-        return GettLevelsByWorld(ProfileAssistant.main.local_profile.CurrentMap);
+        return GetLevelsByWorld(ProfileAssistant.main.local_profile.CurrentMap);
     }
 
-    public static Dictionary<int, List<LevelProfile>> GettLevelsByWorld(int ind)
+    public static Dictionary<int, List<LevelProfile>> GetLevelsByWorld(int world)
     {
         var result = new Dictionary<int, List<LevelProfile>>();
         // Only first-stage profiles of the given world are grouped by path. The order inside each
         // path follows dictionary enumeration.
-        var list = all.Where(x => x.Value.FirstStageProfile.world == ind).Select(x => x.Value.FirstStageProfile).ToList();
+        var list = all.Where(x => x.Value.FirstStageProfile.world == world).Select(x => x.Value.FirstStageProfile).ToList();
 
         foreach (var item in list)
         {
@@ -208,19 +208,19 @@ public class Level : MonoBehaviour
     /// <param name="lvl"></param>
     public static Level FindLevelOnScene(int lvl)
     {
-        Level l = null;
+        Level level = null;
 
         // найдём префаб уровня со своим id
-        GameObject ol = GameObject.Find("WorldLevels");
-        if (ol)
+        GameObject worldLevels = GameObject.Find("WorldLevels");
+        if (worldLevels)
         {
             // уровни на префабы должны называются 11, 12, 13,... и иметь id во второй части уровня
-            var arr = ol.GetComponentsInChildren<Level>();
+            var levels = worldLevels.GetComponentsInChildren<Level>();
             // Returns the first child level with the matching id, or null when "WorldLevels" is
             // absent.
-            l = arr.FirstOrDefault(x => x.FirstStageProfile.level == lvl);
+            level = levels.FirstOrDefault(x => x.FirstStageProfile.level == lvl);
         }
-        return l;
+        return level;
     }
 
     public static int GenerateLevelID(int world, int path, int levelNumber)
@@ -249,9 +249,9 @@ public class Level : MonoBehaviour
     {
         // Returns 0 when the path or level number is not in the current world; otherwise it
         // returns that level's id.
-        var tmp = GetCurrentWorldLevels();
+        var worldLevels = GetCurrentWorldLevels();
         List<LevelProfile> levels;
-        if (tmp.TryGetValue(path, out levels))
+        if (worldLevels.TryGetValue(path, out levels))
         {
             var resProfile = levels.Find(x => x.levelNumber == levelNumber);
             if (resProfile != null)
