@@ -70,9 +70,6 @@ public class BlockMovingTeleport : BlockMoving
             targetChip.EnableGravity();
         }
 
-        var oldSlot = mFieldObject.GetSlot();
-        // The old slot is captured before ChangeSlot because afterwards GetSlot returns the target
-        // slot.
         ChangeSlot(targetSlot, StartMoveEvent);
 
         mFieldObject.Freezed = false;

@@ -54,7 +54,7 @@ public class FieldObjectAnimation : MonoBehaviour
             if (mCompleteHandle != null)
                 mCompleteHandle = null;
 
-            DebugHelper.LogFormat(DebugName.FieldObjectAnimation, "PlayAnimation {0}", clip_name.ToString());
+            DebugHelper.LogFormat(DebugName.FieldObjectAnimation, "PlayAnimation {0}", clip_name);
 
             mAnimation.Play(clip_name);
         }
@@ -64,7 +64,7 @@ public class FieldObjectAnimation : MonoBehaviour
     {
         if (Clips.ContainsKey(clip_name))
         {
-            DebugHelper.LogFormat(DebugName.FieldObjectAnimation, "PlayQueuedAnimation {0}", clip_name.ToString());
+            DebugHelper.LogFormat(DebugName.FieldObjectAnimation, "PlayQueuedAnimation {0}", clip_name);
 
             mAnimation.PlayQueued(clip_name);
 
@@ -142,9 +142,9 @@ public class FieldObjectAnimation : MonoBehaviour
         Play(clip_next);
     }
 
-    public void ChangeAnimationSpeed(string clipName, float spd)
+    public void ChangeAnimationSpeed(string clipName, float speed)
     {
-        mAnimation[clipName].speed = spd;
+        mAnimation[clipName].speed = speed;
     }
 
     public float GetAnimationLength(string clip_name)

@@ -19,7 +19,7 @@ public class LevelStageChoicer : MonoBehaviour
 
         int rewardPrefabStage = level.RewardPrefab != null ? level.RewardPrefab.Stage : 0;
         GameObject rewardPrefab = level.RewardPrefab != null ? level.RewardPrefab.Prefab : null;
-        GameObject rewardPrefabAsset = rewardPrefab == null ? null : ((RewardPrefab)rewardPrefab.GetComponent<RewardPrefab>()).UIPrefab.gameObject;
+        GameObject rewardPrefabAsset = rewardPrefab == null ? null : rewardPrefab.GetComponent<RewardPrefab>().UIPrefab.gameObject;
 
         Transform stage1Trans = transform.Find("Stage 1");
         Transform stage2Trans = transform.Find("Stage 2");

@@ -40,13 +40,12 @@ public class ObjGeneratorInThisSlotToLaunch : ObjectGenerator
         Generate(sourceSlot, false);
 
         // сбрасываем разрушение компонента фейсесса
-        ChipStateController chStateContr = mFieldObject.GetComponent<ChipStateController>();
+        ChipStateController stateController = mFieldObject.GetComponent<ChipStateController>();
         // Re-initializes the destroy state and clears destroying before the delayed Hit.
-        ChipStateBase DestroyState = chStateContr.DestroyState;
-        if (DestroyState)
+        ChipStateBase destroyState = stateController.DestroyState;
+        if (destroyState)
         {
-            ChipStateController chStateCont = mFieldObject.GetComponent<ChipStateController>();
-            DestroyState.Initialize(chStateCont);
+            destroyState.Initialize(stateController);
             mFieldObject.destroying = false;
         }
         // Hit comes one second after the launches were started.
@@ -107,20 +106,20 @@ public class ObjGeneratorInThisSlotToLaunch : ObjectGenerator
             // -1 is passed when the colour is not kept or there is no Chip.
             colorToCreate = -1;
         }
-        Chip pa = null;
+        Chip booster = null;
         var pos = transform.position;
         // Only the exact name "Ladybird" takes the bird path; any other name is passed on as a
         // powerup prefab name.
         if (boosterPrefabName == "Ladybird")
         {
-            pa = FieldAssistant.main.AddFreeBirdFromPosition(pos, colorToCreate);
+            booster = FieldAssistant.main.AddFreeBirdFromPosition(pos, colorToCreate);
         }
         else
         {
-            pa = FieldAssistant.main.AddPowerupFromPosition(boosterPrefabName, pos, null, colorToCreate);
+            booster = FieldAssistant.main.AddPowerupFromPosition(boosterPrefabName, pos, null, colorToCreate);
         }
         Debug.LogFormat(DebugName.ObjectGenerator, "LaunchCoroutine3 created");
-        FieldObjectAnimation anim = pa.GetComponent<FieldObjectAnimation>();
+        FieldObjectAnimation anim = booster.GetComponent<FieldObjectAnimation>();
         if (anim)
         {
             // These keys are removed so the generation clips replace the booster's own entry
@@ -134,7 +133,7 @@ public class ObjGeneratorInThisSlotToLaunch : ObjectGenerator
         }
         // Each launch hands over a one-item list, so every booster is collapsed on its own.
         var powerUps = new List<Chip>();
-        powerUps.Add(pa);
+        powerUps.Add(booster);
         Debug.LogFormat(DebugName.ObjectGenerator, "LaunchCoroutine4 команда на CollapsePowerups");
         SessionAssistant.main.CollapsePowerupsAndContinue(powerUps, false);
         Debug.LogFormat(DebugName.ObjectGenerator, "LaunchCoroutine5 CollapsePowerups пройдено");

@@ -85,9 +85,9 @@ public class PlasmaChip : AChipBase, IAnimateChip
         }
         int2 coord = plasmaSlot.coord;
         // Horizontal travel drops vertical line bombs and vertical travel drops horizontal ones.
-        var targChChipType = side == Side.Left || side == Side.Right ? "VLineBomb" : "HLineBomb";
+        var lineBombType = side == Side.Left || side == Side.Right ? "VLineBomb" : "HLineBomb";
         bool bornSameAsSecondary = swapAndBornSame.Contains(secondary.chipType);
-        var newType = bornSameAsSecondary ? secondary.chipType : targChChipType;
+        var newType = bornSameAsSecondary ? secondary.chipType : lineBombType;
 
         // colorId is one higher than a chip id, so secondary.id 2 removes colorId 3. The new
         // bomb's colour then differs from the secondary's.
@@ -102,8 +102,6 @@ public class PlasmaChip : AChipBase, IAnimateChip
         int newColorId = localColorList[rnd].colorId - 1;
 
         FieldAssistant.main.GetNewBomb(plasmaSlot.coord, newType, plasmaSlot.transform.position, newColorId);
-
-        Vector3 lastSlotPos = new Vector3(0, 0, 0);
 
         int2 coordNext = new int2(0, 0);
 
@@ -144,10 +142,10 @@ public class PlasmaChip : AChipBase, IAnimateChip
                     if (!stop) {
                         if (!slip) {
                             Freez(coordNext);
-                            Chip o = FieldAssistant.main.AddPowerup(coordNext, targChChipType);
+                            Chip powerup = FieldAssistant.main.AddPowerup(coordNext, lineBombType);
                             // With a SimpleChip secondary, placement stops once a bomb lands while
                             // count is at least 2.
-                            if (o && count >= 2 && secondary.chipType == "SimpleChip") {
+                            if (powerup && count >= 2 && secondary.chipType == "SimpleChip") {
                                 stop = true;
                             }
                             count++;
@@ -206,17 +204,13 @@ public class PlasmaChip : AChipBase, IAnimateChip
         while (timer <= 1) {
             timer += Time.deltaTime / time;
             // Unclamped, so the last frame can overshoot the target slightly.
-            Vector3 linePos = Vector3.LerpUnclamped(startPos, newPosition, timer);
-            Vector3 newV = linePos;
-            transform.position = newV;
+            transform.position = Vector3.LerpUnclamped(startPos, newPosition, timer);
 
             yield return 0;
         }
     }
 
     private float GetMovingTime(Vector3 dest, Vector3 source) {
-        float m = (dest - source).magnitude;
-        float c = m;
-        return c;
+        return (dest - source).magnitude;
     }
 }

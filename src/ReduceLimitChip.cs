@@ -95,10 +95,10 @@ public class ReduceLimitChip : AChipBase, IAnimateChip
         // first one that has it.
         for (int i = 0; target == null && i <= 1; i++)
         {
-            GameObject obj = flyerTargets[i];
-            if (obj)
+            GameObject flyerTarget = flyerTargets[i];
+            if (flyerTarget)
             {
-                Transform icon = obj.transform.FindDeepChild("Icon", false);
+                Transform icon = flyerTarget.transform.FindDeepChild("Icon", false);
                 if (icon)
                 {
                     target = icon;
@@ -133,7 +133,6 @@ public class ReduceLimitChip : AChipBase, IAnimateChip
         
         Vector3 targetPos = target.position;
         float time = 0;
-        float speed = 3f;
 
         RectTransform uiPartRect = uiPart.GetComponent<RectTransform>();
         Vector3 myPosition = uiPart.transform.position;

@@ -28,8 +28,8 @@ public class SnailChild : AChipBase, IAnimateChip
 		// Not awaited, so detaching runs while the break animation continues.
 		Timing.RunCoroutine(ParentRemoveCoroutine());
 
-		GameObject o = ContentAssistant.main.GetItem("StoneCrush");
-		o.transform.position = transform.position;
+		GameObject crushEffect = ContentAssistant.main.GetItem("StoneCrush");
+		crushEffect.transform.position = transform.position;
 
 		while (chip.IsPlaying("Destroying")) { yield return 0; }
 		// Destroy only once chip.slot is cleared; this loop has no timeout.

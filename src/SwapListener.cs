@@ -48,11 +48,11 @@ public class SwapListener : MonoBehaviour
     /// <summary>
     /// При паузе перестаем проверять кадаждый кадр
     /// </summary>
-    public void PauseMoving(bool p)
+    public void PauseMoving(bool pause)
     {
-        if (mInPause != p)
+        if (mInPause != pause)
         {
-            mInPause = p;
+            mInPause = pause;
             if (mInPause)
             {
                 // The handle is set by Start, so pausing before Start has run has no coroutine to

@@ -34,26 +34,26 @@ public class TeleportStone : MonoBehaviour
 		// second flight. Anything under 10 units is held at 1.
 		mDistFactor = Mathf.Max(1f, distToTarget / 10f);
 
-		float riseHideTime = 1f;
-		float riseRevealTime = 1f;
+		float riseHeight = 1f;
+		float riseTime = 1f;
 		mFlyTime = 2f * mDistFactor;
 		float rotateTime = 3f;
 		Vector3 offset = new Vector3(0, 0.5f, 0);
-		float flyTime = 1f;
+		float dropTime = 1f;
 
 		// animate
-		iTween.MoveBy(gameObject, iTween.Hash("y", riseHideTime, "time", riseRevealTime, "easeType", iTween.EaseType.linear));
+		iTween.MoveBy(gameObject, iTween.Hash("y", riseHeight, "time", riseTime, "easeType", iTween.EaseType.linear));
 		// Starting StartFly here means the camera follows from the end of the 3 second rotation,
 		// the same moment the delayed flight tweens begin.
 		iTween.RotateTo(gameObject, iTween.Hash("x", 0, "time", rotateTime, "easeType", iTween.EaseType.linear, "onComplete", "StartFly"));
-		iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(1.5f, 1.5f, 1f), "time", riseRevealTime, "easeType", iTween.EaseType.linear));
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(1.5f, 1.5f, 1f), "time", riseTime, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo(gameObject, iTween.Hash("position", targetTransform.position + offset, "delay", rotateTime, "time", mFlyTime, "easeType", iTween.EaseType.easeInOutCubic));
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.one, "delay", rotateTime, "time", mFlyTime, "easeType", iTween.EaseType.linear));
 		// The stone hovers over the target by the offset, waits half a second, then drops onto it.
 		// The scale to zero starts only after that drop.
 		float endOfFlyTime = rotateTime + mFlyTime + 0.5f;
-		iTween.MoveTo(gameObject, iTween.Hash("position", targetTransform.position, "delay", endOfFlyTime, "time", flyTime, "easeType", iTween.EaseType.linear, "onComplete", "Finish"));
-		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.zero, "delay", endOfFlyTime + flyTime, "time", 0.3f, "onComplete", "CleanUp"));
+		iTween.MoveTo(gameObject, iTween.Hash("position", targetTransform.position, "delay", endOfFlyTime, "time", dropTime, "easeType", iTween.EaseType.linear, "onComplete", "Finish"));
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.zero, "delay", endOfFlyTime + dropTime, "time", 0.3f, "onComplete", "CleanUp"));
 	}
 
 	void StartFly()

@@ -252,7 +252,7 @@ public class TimeBomb : IRealBomb, IAnimateChip
 
             for (int i = 0; i < _timerCountMax; i++)
             {
-                _tickObjList[i].gameObject.SetActive(i >= fromIndex ? true : false);
+                _tickObjList[i].gameObject.SetActive(i >= fromIndex);
             }
         }
     }
