@@ -46,7 +46,7 @@ public class BlockMovingTeleport : BlockMoving
         {
             // Gravity on the target's chip is off only while the start animation runs and comes
             // back on before the slot change.
-            targetSlot.chip.DisableGravity();
+            targetChip.DisableGravity();
         }
 
         if (!string.IsNullOrEmpty(StartSound))

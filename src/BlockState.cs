@@ -175,9 +175,9 @@ public class BlockStatePause : BlockStateBase
 
     public void DestroyBlockAndGoToTargetPanel(int freeSlotType)
     {
-        bool destroyed = TryDestroy();
+        bool canDestroy = TryDestroy();
         DebugHelper.Log( DebugName.BlockStates, "1 BlockStatePause DestroyBlockAndGoToTargetPanel" );
-        if ( !destroyed ) return;
+        if ( !canDestroy ) return;
         DebugHelper.Log( DebugName.BlockStates, "2 BlockStatePause DestroyBlockAndGoToTargetPanel" );
         Timing.KillCoroutines( mPauseHandle.Value );
         StartCoroutine( DestroyingWithParamsRoutine( freeSlotType, true ) );

@@ -78,13 +78,13 @@ public class BlockStateBase : MonoBehaviour
         }
 
         FieldUISingleton ui = FieldUISingleton.main;
-        Transform trans = ui != null ? ui.transform : null;
+        Transform fieldUI = ui != null ? ui.transform : null;
         // Nothing is launched when the field UI is missing or has no child with the target name.
-        if (!trans || ! trans.FindDeepChild(targetName))
+        if (!fieldUI || ! fieldUI.FindDeepChild(targetName))
             return;
 
-        string objName = string.Format("{0}UI", mStateController.BlockObject.ObjectName);
-        Transform fromTransform = PoolManager.main.GetObject(objName).transform;
+        string flyerName = string.Format("{0}UI", mStateController.BlockObject.ObjectName);
+        Transform fromTransform = PoolManager.main.GetObject(flyerName).transform;
 
         // The flyer is placed on the UI, so the world position is converted through the field
         // camera.
@@ -98,7 +98,7 @@ public class BlockStateBase : MonoBehaviour
 
         fromTransform.position = screenPos;
         FieldObjectUIFlyer flyer = fromTransform.GetComponent<FieldObjectUIFlyer>();
-        flyer.Launch(targetName, trans);
+        flyer.Launch(targetName, fieldUI);
     }
 
     /// <summary>

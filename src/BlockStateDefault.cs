@@ -136,9 +136,9 @@ public class BlockStateDefault : BlockStateBase
     /// </summary>
     public void DestroyBlockAndGoToTargetPanel(int freeSlotType)
     {
-        bool isDestroing = TryDestroy();
+        bool canDestroy = TryDestroy();
         DebugHelper.Log(DebugName.BlockStates, "1 BlockStateDefault DestroyBlockAndGoToTargetPanel");
-        if (!isDestroing) return;
+        if (!canDestroy) return;
         DebugHelper.Log(DebugName.BlockStates, "2 BlockStateDefault DestroyBlockAndGoToTargetPanel");
         StartCoroutine(DestroyingWithParamsRoutine(freeSlotType, true));
     }
