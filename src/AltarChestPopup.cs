@@ -25,85 +25,81 @@ public class AltarChestPopup : MonoBehaviour, IOrientationUpdateListener
 		mBuilding = building;
 		// This is a deferred query, so each loop below runs GetComponentsInChildren again,
 		// inactive children included.
-		IEnumerable<ItemUIContainer> enumerable = from x in base.transform.GetComponentsInChildren<ItemUIContainer>(true)
+		IEnumerable<ItemUIContainer> resourceContainers = from x in base.transform.GetComponentsInChildren<ItemUIContainer>(true)
 			where x.Key == "resources"
 			select x;
 		ItemSprites.ItemSpriteInfo[] sprites = ContentAssistant.main.GetPrefab<ItemSprites>("RewardItemSprites").Sprites;
-		foreach (ItemUIContainer item in enumerable)
+		foreach (ItemUIContainer container in resourceContainers)
 		{
-			Transform transform = item.transform;
-			if ((bool)ItemPrefab && transform)
+			if (ItemPrefab && container.transform)
 			{
 				// Old icons are removed first, so calling this again on an orientation change does
 				// not stack duplicates.
-				foreach (Transform item2 in transform.transform)
+				foreach (Transform oldIcon in container.transform)
 				{
-					UnityEngine.Object.Destroy(item2.gameObject);
+					UnityEngine.Object.Destroy(oldIcon.gameObject);
 				}
-				InventoryPrefabItemInfo[] rewardItems = mBuilding.RewardItems;
-				foreach (InventoryPrefabItemInfo inventoryPrefabItemInfo in rewardItems)
+				foreach (InventoryPrefabItemInfo reward in mBuilding.RewardItems)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(ItemPrefab, transform.transform);
-					Vector3 localScale = gameObject.transform.localScale;
-					gameObject.transform.localPosition = Vector3.zero;
-					gameObject.transform.localScale = localScale;
+					GameObject icon = UnityEngine.Object.Instantiate(ItemPrefab, container.transform);
+					Vector3 localScale = icon.transform.localScale;
+					icon.transform.localPosition = Vector3.zero;
+					icon.transform.localScale = localScale;
 					// The icon is named by ItemID. MoveRewardsToTargetsRoutine finds it by that
 					// name and uses it as the flyer type and inventory name.
-					gameObject.name = inventoryPrefabItemInfo.ItemID;
-					TextMeshProUGUI componentInChildren = gameObject.GetComponentInChildren<TextMeshProUGUI>();
-					if ((bool)componentInChildren)
+					icon.name = reward.ItemID;
+					TextMeshProUGUI countText = icon.GetComponentInChildren<TextMeshProUGUI>();
+					if (countText)
 					{
-						componentInChildren.text = inventoryPrefabItemInfo.Count.ToString();
+						countText.text = reward.Count.ToString();
 					}
 					// With no matching sprite, the icon keeps the prefab's default image.
-					ItemSprites.ItemSpriteInfo itemSpriteInfo = sprites.FirstOrDefault((ItemSprites.ItemSpriteInfo x) => x.ItemID == inventoryPrefabItemInfo.ItemID);
+					ItemSprites.ItemSpriteInfo itemSpriteInfo = sprites.FirstOrDefault(x => x.ItemID == reward.ItemID);
 					if (itemSpriteInfo != null)
 					{
-						UnityEngine.UI.Image component = gameObject.transform.FindDeepChild("Icon", true).GetComponent<UnityEngine.UI.Image>();
-						component.sprite = itemSpriteInfo.SpriteRef;
+						UnityEngine.UI.Image iconImage = icon.transform.FindDeepChild("Icon", true).GetComponent<UnityEngine.UI.Image>();
+						iconImage.sprite = itemSpriteInfo.SpriteRef;
 					}
 				}
 			}
 		}
-		foreach (ItemUIContainer item3 in enumerable)
+		foreach (ItemUIContainer container in resourceContainers)
 		{
-			item3.SetItemValues(mBuilding.RewardItems);
+			container.SetItemValues(mBuilding.RewardItems);
 		}
-		IEnumerable<ItemUIContainer> enumerable2 = from x in base.transform.GetComponentsInChildren<ItemUIContainer>(true)
+		IEnumerable<ItemUIContainer> awardContainers = from x in base.transform.GetComponentsInChildren<ItemUIContainer>(true)
 			where x.Key == "awards"
 			select x;
-		foreach (ItemUIContainer item4 in enumerable2)
+		foreach (ItemUIContainer container in awardContainers)
 		{
-			item4.SetItemValues(mBuilding.RewardItems);
+			container.SetItemValues(mBuilding.RewardItems);
 		}
-		Transform transform2 = base.transform.FindDeepChild("PriceText", false);
-		if ((bool)transform2)
+		Transform priceTransform = base.transform.FindDeepChild("PriceText", false);
+		if (priceTransform)
 		{
-			TextMeshProUGUI component2 = transform2.GetComponent<TextMeshProUGUI>();
+			TextMeshProUGUI priceText = priceTransform.GetComponent<TextMeshProUGUI>();
 			// Only the first price item is shown. An empty price list leaves the text unchanged.
 			if (mBuilding.PriceItems.Length > 0)
 			{
-				InventoryItemInfo inventoryItemInfo = mBuilding.PriceItems[0];
-				component2.text = inventoryItemInfo.Count.ToString();
+				priceText.text = mBuilding.PriceItems[0].Count.ToString();
 			}
 			if (!mBuilding.IsEnoughResources)
 			{
-				component2.color = Color.red;
+				priceText.color = Color.red;
 			}
 			else
 			{
-				component2.color = Color.yellow;
+				priceText.color = Color.yellow;
 			}
 		}
 	}
 
 	public void OpenChest()
 	{
-		Transform transform = base.transform.FindDeepChild("Chest", false);
-		if ((bool)transform)
+		Transform chest = base.transform.FindDeepChild("Chest", false);
+		if (chest)
 		{
-			Animator component = transform.GetComponent<Animator>();
-			component.SetTrigger("OpenChest");
+			chest.GetComponent<Animator>().SetTrigger("OpenChest");
 		}
 	}
 
@@ -142,29 +138,27 @@ public class AltarChestPopup : MonoBehaviour, IOrientationUpdateListener
 		// reward with no icon. The profile is written once it reaches zero.
 		int itemCount = mBuilding.RewardItems.Length;
 		UnityEngine.UI.GridLayoutGroup itemsGrid = GetComponentInChildren<UnityEngine.UI.GridLayoutGroup>();
-		InventoryPrefabItemInfo[] rewardItems = mBuilding.RewardItems;
-		foreach (InventoryPrefabItemInfo inventoryPrefabItemInfo in rewardItems)
+		foreach (InventoryPrefabItemInfo reward in mBuilding.RewardItems)
 		{
-			Transform transform = itemsGrid.transform.Find(inventoryPrefabItemInfo.ItemID);
-			if (!transform)
+			Transform icon = itemsGrid.transform.Find(reward.ItemID);
+			if (!icon)
 			{
 				itemCount--;
 				continue;
 			}
 			// Each icon moves into a new holder under the BaseUI object, so it no longer depends
 			// on the popup hierarchy the page is leaving.
-			GameObject gameObject = new GameObject();
-			gameObject.AddComponent<RectTransform>();
-			GameObject gameObject2 = GameObject.FindGameObjectWithTag("BaseUI");
-			gameObject.transform.parent = gameObject2.transform;
-			gameObject.transform.position = transform.transform.position;
-			IconFlyer iconFlyer = gameObject.AddComponent<IconUIFlyer>();
-			iconFlyer.core = transform.gameObject;
-			iconFlyer.SetFlyerType(transform.name);
-			iconFlyer.inventoryName = transform.name;
-			iconFlyer.inventoryValue = inventoryPrefabItemInfo.Count;
-			transform.parent = gameObject.transform;
-			ZXExtensions.SetLayerRecursively(gameObject, LayerMask.NameToLayer("UI"));
+			GameObject holder = new GameObject();
+			holder.AddComponent<RectTransform>();
+			holder.transform.parent = GameObject.FindGameObjectWithTag("BaseUI").transform;
+			holder.transform.position = icon.position;
+			IconFlyer iconFlyer = holder.AddComponent<IconUIFlyer>();
+			iconFlyer.core = icon.gameObject;
+			iconFlyer.SetFlyerType(icon.name);
+			iconFlyer.inventoryName = icon.name;
+			iconFlyer.inventoryValue = reward.Count;
+			icon.parent = holder.transform;
+			ZXExtensions.SetLayerRecursively(holder, LayerMask.NameToLayer("UI"));
 			iconFlyer.LaunchStraight(0.5f, delegate
 			{
 				itemCount--;
@@ -173,8 +167,7 @@ public class AltarChestPopup : MonoBehaviour, IOrientationUpdateListener
 			FlyerTarget flyerTarget = FlyerHelper.FindTarget(IconFlyer.FlyerType.Gold);
 			if ((bool)flyerTarget)
 			{
-				ItemCounter component = flyerTarget.Label.GetComponent<ItemCounter>();
-				component.Refresh();
+				flyerTarget.Label.GetComponent<ItemCounter>().Refresh();
 			}
 		}
 		while (itemCount != 0)
@@ -194,10 +187,9 @@ public class AltarChestPopup : MonoBehaviour, IOrientationUpdateListener
 		// buy-coins page opens.
 		if (mBuilding.IsEnoughResources)
 		{
-			InventoryItemInfo[] priceItems = mBuilding.PriceItems;
-			foreach (InventoryItemInfo inventoryItemInfo in priceItems)
+			foreach (InventoryItemInfo price in mBuilding.PriceItems)
 			{
-				ProfileAssistant.main.local_profile[inventoryItemInfo.ItemID] -= inventoryItemInfo.Count;
+				ProfileAssistant.main.local_profile[price.ItemID] -= price.Count;
 			}
 			// Counters are refreshed after all deductions, so every one shows its new balance.
 			ItemCounter.RefreshAll();
@@ -206,19 +198,18 @@ public class AltarChestPopup : MonoBehaviour, IOrientationUpdateListener
 		}
 		else if (CPanel.uiAnimation == 0)
 		{
-			Transform transform = base.transform.FindDeepChild("PriceText", false);
-			if ((bool)transform)
+			Transform priceTransform = base.transform.FindDeepChild("PriceText", false);
+			if (priceTransform)
 			{
-				TextMeshProUGUI component = transform.GetComponent<TextMeshProUGUI>();
+				TextMeshProUGUI priceText = priceTransform.GetComponent<TextMeshProUGUI>();
 				// The scale is captured before tweening. The text grows to 1.2 over 0.2 s, then
 				// returns after a 0.2 s delay, 0.4 s in total.
-				Vector3 localScale = component.transform.localScale;
-				iTween.ScaleTo(component.gameObject, iTween.Hash("time", 0.2f, "scale", new Vector3(1.2f, 1.2f, 1f), "easeType", iTween.EaseType.linear));
-				iTween.ScaleTo(component.gameObject, iTween.Hash("delay", 0.2f, "time", 0.2f, "scale", localScale, "easeType", iTween.EaseType.linear));
+				Vector3 localScale = priceText.transform.localScale;
+				iTween.ScaleTo(priceText.gameObject, iTween.Hash("time", 0.2f, "scale", new Vector3(1.2f, 1.2f, 1f), "easeType", iTween.EaseType.linear));
+				iTween.ScaleTo(priceText.gameObject, iTween.Hash("delay", 0.2f, "time", 0.2f, "scale", localScale, "easeType", iTween.EaseType.linear));
 			}
 			// First throws if no price item has the ID "seed".
-			int count = mBuilding.PriceItems.First((InventoryItemInfo x) => x.ItemID == "seed").Count;
-			GoldEnoughCounter.Price = count;
+			GoldEnoughCounter.Price = mBuilding.PriceItems.First(x => x.ItemID == "seed").Count;
 			UIAssistant.main.ShowPage("win_BuyCoins", false, true);
 		}
 	}
