@@ -28,83 +28,81 @@ public class AltarPresentPopup : MonoBehaviour, IOrientationUpdateListener
 	protected void FillRewardElements()
 	{
 		ItemSprites.ItemSpriteInfo[] sprites = ContentAssistant.main.GetPrefab<ItemSprites>("RewardItemSprites").Sprites;
-		IEnumerable<ItemUIContainer> enumerable = base.transform.GetComponentsInChildren<ItemUIContainer>(true).Where((ItemUIContainer x) => x.Key == "awards");
-		// num is the first reward not yet placed, and each container's loop resumes from it until
-		// the container holds ItemsMax.
-		int num = 0;
-		foreach (ItemUIContainer item in enumerable)
+		IEnumerable<ItemUIContainer> awardContainers = base.transform.GetComponentsInChildren<ItemUIContainer>(true).Where(x => x.Key == "awards");
+		// nextReward is the first reward not yet placed, and each container's loop resumes from it
+		// until the container holds ItemsMax.
+		int nextReward = 0;
+		foreach (ItemUIContainer container in awardContainers)
 		{
-			int num2 = item.ItemsMax;
-			Transform transform = item.transform;
-			if (!transform)
+			int freeSlots = container.ItemsMax;
+			if (!container.transform)
 			{
 				continue;
 			}
-			foreach (Transform item2 in transform.transform)
+			foreach (Transform oldIcon in container.transform)
 			{
-				Object.Destroy(item2.gameObject);
+				Object.Destroy(oldIcon.gameObject);
 			}
-			for (int i = num; i < mBuilding.RewardItems.Length && num2 > 0; i++)
+			for (int i = nextReward; i < mBuilding.RewardItems.Length && freeSlots > 0; i++)
 			{
 				InventoryPrefabItemInfo awardItem = mBuilding.RewardItems[i];
 				// Rewards without a content prefab are skipped and not counted.
-				GameObject item3 = ContentAssistant.main.GetItem(awardItem.ContentName);
-				if (!item3)
+				GameObject template = ContentAssistant.main.GetItem(awardItem.ContentName);
+				if (!template)
 				{
 					continue;
 				}
-				num = i + 1;
-				num2--;
-				GameObject obj = Object.Instantiate(item3, transform.transform);
+				nextReward = i + 1;
+				freeSlots--;
+				GameObject icon = Object.Instantiate(template, container.transform);
 				// LaunchIcons later finds the reward icons through this FlyerTarget and its type.
-				FlyerTarget flyerTarget = obj.AddComponent<FlyerTarget>();
+				FlyerTarget flyerTarget = icon.AddComponent<FlyerTarget>();
 				flyerTarget.flyerType = IconFlyer.GetFlyerType(awardItem.ItemID);
-				Vector3 localScale = obj.transform.localScale;
-				obj.transform.localPosition = Vector3.zero;
-				obj.transform.localScale = localScale;
-				obj.name = awardItem.ItemID;
-				TextMeshProUGUI componentInChildren = obj.GetComponentInChildren<TextMeshProUGUI>();
-				if ((bool)componentInChildren)
+				Vector3 localScale = icon.transform.localScale;
+				icon.transform.localPosition = Vector3.zero;
+				icon.transform.localScale = localScale;
+				icon.name = awardItem.ItemID;
+				TextMeshProUGUI countText = icon.GetComponentInChildren<TextMeshProUGUI>();
+				if (countText)
 				{
-					componentInChildren.text = awardItem.Count.ToString();
+					countText.text = awardItem.Count.ToString();
 				}
-				ItemSprites.ItemSpriteInfo itemSpriteInfo = sprites.FirstOrDefault((ItemSprites.ItemSpriteInfo x) => x.ItemID == awardItem.ItemID);
+				ItemSprites.ItemSpriteInfo itemSpriteInfo = sprites.FirstOrDefault(x => x.ItemID == awardItem.ItemID);
 				if (itemSpriteInfo != null)
 				{
-					UnityEngine.UI.Image component = obj.transform.FindDeepChild("Icon", true).GetComponent<UnityEngine.UI.Image>();
-					component.sprite = itemSpriteInfo.SpriteRef;
+					UnityEngine.UI.Image iconImage = icon.transform.FindDeepChild("Icon", true).GetComponent<UnityEngine.UI.Image>();
+					iconImage.sprite = itemSpriteInfo.SpriteRef;
 				}
 			}
 		}
-		foreach (ItemUIContainer item4 in enumerable)
+		foreach (ItemUIContainer container in awardContainers)
 		{
-			item4.SetItemValues(mBuilding.RewardItems);
+			container.SetItemValues(mBuilding.RewardItems);
 		}
 	}
 
 	protected void FillImage()
 	{
-		Transform transform = base.transform.FindDeepChild("ImageParent", false);
-		if ((bool)transform)
+		Transform imageParent = base.transform.FindDeepChild("ImageParent", false);
+		if (imageParent)
 		{
-			foreach (Transform item in transform)
+			foreach (Transform oldImage in imageParent)
 			{
-				Object.Destroy(item.gameObject);
+				Object.Destroy(oldImage.gameObject);
 			}
 		}
 		// Any old image is cleared first. A new one is added only when both the parent and
 		// PopupImage exist.
-		if ((bool)transform && (bool)mBuilding.PopupImage)
+		if (imageParent && mBuilding.PopupImage)
 		{
-			GameObject gameObject = Object.Instantiate(mBuilding.PopupImage, transform);
-			Vector3 localScale = gameObject.transform.localScale;
-			gameObject.transform.localRotation = Quaternion.identity;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localScale = localScale;
+			GameObject image = Object.Instantiate(mBuilding.PopupImage, imageParent);
+			Vector3 localScale = image.transform.localScale;
+			image.transform.localRotation = Quaternion.identity;
+			image.transform.localPosition = Vector3.zero;
+			image.transform.localScale = localScale;
 		}
 		// Alpha is reapplied now that the image children have changed.
-		SpriteAlpha[] componentsInChildren = GetComponentsInChildren<SpriteAlpha>();
-		foreach (SpriteAlpha spriteAlpha in componentsInChildren)
+		foreach (SpriteAlpha spriteAlpha in GetComponentsInChildren<SpriteAlpha>())
 		{
 			spriteAlpha.ForceUpdateAlpha();
 		}
@@ -112,22 +110,22 @@ public class AltarPresentPopup : MonoBehaviour, IOrientationUpdateListener
 
 	protected void FillTextElements()
 	{
-		Transform transform = base.transform.FindDeepChild("DescriptionText", false);
-		if ((bool)transform)
+		Transform textTransform = base.transform.FindDeepChild("DescriptionText", false);
+		if (textTransform)
 		{
-			TextMeshProUGUI component = transform.GetComponent<TextMeshProUGUI>();
-			if ((bool)component)
+			TextMeshProUGUI description = textTransform.GetComponent<TextMeshProUGUI>();
+			if (description)
 			{
-				component.text = mBuilding.PopupDescription.GetText();
+				description.text = mBuilding.PopupDescription.GetText();
 			}
 		}
-		transform = base.transform.FindDeepChild("TitleText", false);
-		if ((bool)transform)
+		textTransform = base.transform.FindDeepChild("TitleText", false);
+		if (textTransform)
 		{
-			TextMeshProUGUI component2 = transform.GetComponent<TextMeshProUGUI>();
-			if ((bool)component2)
+			TextMeshProUGUI title = textTransform.GetComponent<TextMeshProUGUI>();
+			if (title)
 			{
-				component2.text = mBuilding.PopupTitle.GetText();
+				title.text = mBuilding.PopupTitle.GetText();
 			}
 		}
 	}
@@ -139,8 +137,7 @@ public class AltarPresentPopup : MonoBehaviour, IOrientationUpdateListener
 			return;
 		}
 		// Icons fly only when the building actually grants the reward.
-		bool flag = mBuilding.TryGiveReward();
-		if (flag)
+		if (mBuilding.TryGiveReward())
 		{
 			LaunchIcons();
 		}
@@ -152,12 +149,11 @@ public class AltarPresentPopup : MonoBehaviour, IOrientationUpdateListener
 		// has landed.
 		UIAssistant.EnableButtons(this, false);
 		ZXInteraction.SetGlobalInteraction(false, false);
-		Transform transform = base.transform.FindDeepChild("AwardContainer", false);
-		FlyerTarget[] componentsInChildren = transform.GetComponentsInChildren<FlyerTarget>();
-		foreach (FlyerTarget flyerTarget in componentsInChildren)
+		Transform awardContainer = base.transform.FindDeepChild("AwardContainer", false);
+		foreach (FlyerTarget flyerTarget in awardContainer.GetComponentsInChildren<FlyerTarget>())
 		{
 			// Icons whose counter is not on screen are left in the container.
-			if (!(FlyerHelper.FindTarget(flyerTarget.flyerType) == null))
+			if (FlyerHelper.FindTarget(flyerTarget.flyerType) != null)
 			{
 				// The icon moves to the popup root so it leaves the container's layout before
 				// flying.
@@ -171,10 +167,10 @@ public class AltarPresentPopup : MonoBehaviour, IOrientationUpdateListener
 				iconFlyer.ScaleInApproaching = false;
 				ZXExtensions.SetLayerRecursively(iconFlyer.gameObject, LayerMask.NameToLayer("UI"));
 				string itemName = iconFlyer.GetInventoryName();
-				InventoryPrefabItemInfo inventoryPrefabItemInfo = mBuilding.RewardItems.FirstOrDefault((InventoryPrefabItemInfo x) => x.ItemID == itemName);
-				if (inventoryPrefabItemInfo != null)
+				InventoryPrefabItemInfo reward = mBuilding.RewardItems.FirstOrDefault(x => x.ItemID == itemName);
+				if (reward != null)
 				{
-					iconFlyer.inventoryValue = inventoryPrefabItemInfo.Count;
+					iconFlyer.inventoryValue = reward.Count;
 				}
 				iconFlyer.LaunchStraight(0f, null);
 			}
