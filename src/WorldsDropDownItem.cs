@@ -19,25 +19,24 @@ public class WorldsDropDownItem : MonoBehaviour
 	{
 		GlobalItemContainer<int, MapCardData> worlds = ProfileAssistant.main.local_profile.worlds;
 		// Keys of worlds still Locked; items whose id is among them are disabled and greyed.
-		List<int> source = (from x in worlds.container.Where((KeyValuePair<int, MapCardData> x) => x.Value.State == MapCardState.Locked)
+		List<int> lockedIds = (from x in worlds.container.Where(x => x.Value.State == MapCardState.Locked)
 			select x.Key).ToList();
-		Toggle component = base.gameObject.GetComponent<Toggle>();
-		Transform transform = base.transform.Find("ItemLabel");
-		if ((bool)transform)
+		Toggle toggle = GetComponent<Toggle>();
+		Transform label = transform.Find("ItemLabel");
+		if (label)
 		{
-			string s = ((TMP_Text)transform.gameObject.GetComponent<TextMeshProUGUI>()).text;
 			// The label's starting text is read as the world number; on a failed parse, id becomes
 			// 0.
-			int.TryParse(s, out id);
-			((TMP_Text)transform.gameObject.GetComponent<TextMeshProUGUI>()).text = LocalizationAssistant.main["Map" + id + "_MapName"];
-			if (source.Contains(id) && component != null)
+			int.TryParse(label.GetComponent<TextMeshProUGUI>().text, out id);
+			label.GetComponent<TextMeshProUGUI>().text = LocalizationAssistant.main["Map" + id + "_MapName"];
+			if (lockedIds.Contains(id) && toggle != null)
 			{
-				component.interactable = false;
-				((Graphic)transform.gameObject.GetComponent<TextMeshProUGUI>()).color = Color.gray;
+				toggle.interactable = false;
+				label.GetComponent<TextMeshProUGUI>().color = Color.gray;
 			}
 			else
 			{
-				component.interactable = true;
+				toggle.interactable = true;
 			}
 		}
 	}
