@@ -30,7 +30,7 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 	{
 		LevelProfile profile;
 		LoadingScreen loadingScreen;
-		if (!(LevelMap.main != null))
+		if (LevelMap.main == null)
 		{
 			return;
 		}
@@ -57,7 +57,7 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 
 		Transform t;
 		TextMeshProUGUI tp;
-		Transform t2;
+		Transform awardT;
 
 		t = ZXExtensions.FindDeepChild(transform, "ImageParent", false);
 		if ((bool)t)
@@ -100,15 +100,15 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 				tp.text = mBuilding.PopupTitle.GetText();
 			}
 		}
-		t2 = ZXExtensions.FindDeepChild(transform, "Award", false);
+		awardT = ZXExtensions.FindDeepChild(transform, "Award", false);
 		// The red chest and quest reward slots are mutually exclusive: a quest reward prefab hides
 		// the chest.
-		t = ZXExtensions.FindDeepChild(t2, "AwardRedChest", true);
+		t = ZXExtensions.FindDeepChild(awardT, "AwardRedChest", true);
 		if ((bool)t)
 		{
 			t.gameObject.SetActive(mBuilding.QuestRewardForPopup == null);
 		}
-		t = ZXExtensions.FindDeepChild(t2, "AwardQuest", true);
+		t = ZXExtensions.FindDeepChild(awardT, "AwardQuest", true);
 		if ((bool)t)
 		{
 			t.gameObject.SetActive(mBuilding.QuestRewardForPopup != null);
@@ -141,10 +141,10 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 		t = ZXExtensions.FindDeepChild(transform, "AwardContainer", false);
 		if ((bool)t)
 		{
-			Transform t3;
+			Transform titleT;
 
-			t3 = t.Find("Title");
-			t3.gameObject.SetActive((mBuilding.RewardItems.Length > 0));
+			titleT = t.Find("Title");
+			titleT.gameObject.SetActive((mBuilding.RewardItems.Length > 0));
 
 			// Every setter is hidden first, then only those whose item ID appears in the reward
 			// list are shown; items with no matching setter are skipped.

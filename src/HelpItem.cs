@@ -19,8 +19,7 @@ public class HelpItem
     {
         get
         {
-            var name = helpObj.name;
-            return name;
+            return helpObj.name;
         }
     }
 

@@ -118,8 +118,7 @@ public class MainMenuMagica : MonoBehaviour
 
 
 
-		string currP = UIAssistant.main.GetCurrentPage();
-		if(currP == "MainMenu")
+		if(UIAssistant.main.GetCurrentPage() == "MainMenu")
 		{
 			baloon.ShowDialog();
 

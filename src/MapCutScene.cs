@@ -182,8 +182,8 @@ public class MapCutScene : MonoBehaviour
 		CPanel levList = UIAssistant.main.GetCPanelByName("LevelListUI");
 		// The level list is hidden only if it is shown and not already playing its hide clip. The
 		// flag makes the last step show it again.
-		bool neesHide = levList.gameObject.activeSelf && levList.currentClip != levList.hide;
-		if (neesHide)
+		bool needHide = levList.gameObject.activeSelf && levList.currentClip != levList.hide;
+		if (needHide)
 		{
 			needShowLevelListInTheEnd = true;
 			UIAssistant.main.SetPanelVisible("LevelListUI", false, false);

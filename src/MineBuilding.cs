@@ -71,13 +71,13 @@ public class MineBuilding : Building
     {
         int start;
         int end;
-        List<int> temp;
+        List<int> uncollectedLevels;
 
-        // Fills temp with the reward levels still to play and start and end with their range. More
-        // than one level picks the plural text, formatted with {0} as start and {1} as end.
-        CanShowItemsMessage(levelsRewards, collectedRewardsOnLevels, out temp, out start, out end);
+        // Fills uncollectedLevels with the reward levels still to play and start and end with their
+        // range. More than one level picks the plural text, formatted with {0} as start and {1} as end.
+        CanShowItemsMessage(levelsRewards, collectedRewardsOnLevels, out uncollectedLevels, out start, out end);
 
-        string message = temp.Count > 1 ? CloudMessage_Items.GetText() : CloudMessage_OneItem.GetText();
+        string message = uncollectedLevels.Count > 1 ? CloudMessage_Items.GetText() : CloudMessage_OneItem.GetText();
 
         if (!string.IsNullOrEmpty(message))
         {
@@ -512,7 +512,7 @@ public class MineBuilding : Building
 						MapEventAssistant.main.RemoveEvent(MapEventNames.ShowCurrentLevel, true);
 						ZXInteraction.SetGlobalInteraction(true);
 					});
-				}, 10, (object)true,false, true, true);
+				}, 10, true,false, true, true);
 			}
 		}
 		else

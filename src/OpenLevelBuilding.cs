@@ -24,7 +24,7 @@ public class OpenLevelBuilding : Building
 
         int start;
         int end;
-        List<int> temp = new List<int>();
+        List<int> uncollectedLevels = new List<int>();
 
         foreach (LevelNumberInfo level in levelsRewards)
         {
@@ -32,14 +32,14 @@ public class OpenLevelBuilding : Building
             if (level.Path == 0 &&
                 !collectedRewardsOnLevels.Exists(x => x.Path == level.Path && x.Number == level.Number))
             {
-                temp.Add(level.Number);
+                uncollectedLevels.Add(level.Number);
             }
         }
 
         // With no reward levels left, the cloud shows the span from the current level to
         // LevelToActivate, e.g. 12 to 15. When end does not exceed start, the single-level text is
         // used.
-        if (temp.Count == 0)
+        if (uncollectedLevels.Count == 0)
         {
             start = ProfileAssistant.main.local_profile.current_level;
             end = LevelToActivate.Number;
@@ -55,10 +55,10 @@ public class OpenLevelBuilding : Building
         }
         else
         {
-            start = temp.Min();
-            end = temp.Max();
+            start = uncollectedLevels.Min();
+            end = uncollectedLevels.Max();
 
-            string message = temp.Count > 1 ? CloudMessage_Items.GetText() : CloudMessage_OneItem.GetText();
+            string message = uncollectedLevels.Count > 1 ? CloudMessage_Items.GetText() : CloudMessage_OneItem.GetText();
 
             if (!string.IsNullOrEmpty(message))
             {

@@ -60,8 +60,7 @@ public class UIToMapFlyer : ObjectFlyer
             timer += Time.deltaTime / time;
 
             // The target is re-projected each frame, so camera movement keeps the flyer on it.
-            Vector3 currPos = LevelMap.main.mapCamera.WorldToScreenPoint(targetPoint.TransformPoint(Vector3.zero));
-            Vector3 targetPosition = currPos;
+            Vector3 targetPosition = LevelMap.main.mapCamera.WorldToScreenPoint(targetPoint.TransformPoint(Vector3.zero));
 
             transform.position = Vector3.Lerp(startPos, targetPosition, timer);
             // Scale peaks at 1.5x at the midpoint, where both lerps meet, and returns to the start
@@ -86,8 +85,7 @@ public class UIToMapFlyer : ObjectFlyer
             timer += Time.deltaTime / time;
 
             transform.localScale = Vector3.Lerp(startScale_, destScale_, timer);
-            Vector3 currPos = LevelMap.main.mapCamera.WorldToScreenPoint(targetPoint.TransformPoint(Vector3.zero));
-            Vector3 targetPosition = currPos;
+            Vector3 targetPosition = LevelMap.main.mapCamera.WorldToScreenPoint(targetPoint.TransformPoint(Vector3.zero));
 
             transform.position = Vector3.Lerp(startPos, targetPosition, timer);
 

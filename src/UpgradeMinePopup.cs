@@ -93,8 +93,7 @@ public class UpgradeMinePopup : MonoBehaviour
             else
             {
                 // Prices[UpgradeLevel] is the same price the popup showed for this level.
-                int price = mBuilding.Prices[mBuilding.UpgradeLevel];
-                GoldEnoughCounter.Price = price;
+                GoldEnoughCounter.Price = mBuilding.Prices[mBuilding.UpgradeLevel];
                 UIAssistant.main.ShowPage("win_BuyCoins", false, true);
             }
         }
