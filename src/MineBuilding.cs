@@ -424,7 +424,7 @@ public class MineBuilding : Building
             return 0;
         }
 
-        int timesPerDay = ProjectParameters.main.mineLevelRewardCounts[UpgradeLevel - 1];
+        int rewardCount = ProjectParameters.main.mineLevelRewardCounts[UpgradeLevel - 1];
         float fillingHours = (float)ProjectParameters.main.mineTimesFilling[UpgradeLevel - 1];
 
         float firstMineHoldDays = 111;
@@ -434,11 +434,11 @@ public class MineBuilding : Building
 
         float minutes = (float)DateTime.Now.Subtract(LastUpdateTime).TotalMinutes;
 
-        float resAdd = timesPerDay / fillingHours * minutes;
+        float resAdd = rewardCount / fillingHours * minutes;
 
-        float resToDisplay = Mathf.Clamp(resAdd, 0, timesPerDay);
+        float resToDisplay = Mathf.Clamp(resAdd, 0, rewardCount);
 
-        float percent = resToDisplay / timesPerDay;
+        float percent = resToDisplay / rewardCount;
 
         collectSpeed = speed;
         collectPercent = percent;
