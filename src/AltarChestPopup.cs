@@ -165,7 +165,7 @@ public class AltarChestPopup : MonoBehaviour, IOrientationUpdateListener
 			});
 			// The Gold counter is refreshed whatever the reward's type is.
 			FlyerTarget flyerTarget = FlyerHelper.FindTarget(IconFlyer.FlyerType.Gold);
-			if ((bool)flyerTarget)
+			if (flyerTarget)
 			{
 				flyerTarget.Label.GetComponent<ItemCounter>().Refresh();
 			}

@@ -60,7 +60,7 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 		Transform awardT;
 
 		t = ZXExtensions.FindDeepChild(transform, "ImageParent", false);
-		if ((bool)t)
+		if (t)
 		{
 			// Old children are cleared first so repeated calls, such as after an orientation
 			// change, do not stack images.
@@ -68,7 +68,7 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 			{
 				Destroy(child.gameObject);
 			}
-			if ((bool)mBuilding.PopupImage)
+			if (mBuilding.PopupImage)
 			{
 				GameObject newImage = Instantiate(mBuilding.PopupImage, t);
 
@@ -83,19 +83,19 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 			}
 		}
 		t = ZXExtensions.FindDeepChild(transform, "DescriptionText", false);
-		if ((bool)t)
+		if (t)
 		{
 			tp = t.GetComponent<TextMeshProUGUI>();
-			if ((bool)tp)
+			if (tp)
 			{
 				tp.text = mBuilding.PopupDescription.GetText();
 			}
 		}
 		t = ZXExtensions.FindDeepChild(transform, "TitleText", false);
-		if ((bool)t)
+		if (t)
 		{
 			tp = t.GetComponent<TextMeshProUGUI>();
-			if ((bool)tp)
+			if (tp)
 			{
 				tp.text = mBuilding.PopupTitle.GetText();
 			}
@@ -104,18 +104,18 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 		// The red chest and quest reward slots are mutually exclusive: a quest reward prefab hides
 		// the chest.
 		t = ZXExtensions.FindDeepChild(awardT, "AwardRedChest", true);
-		if ((bool)t)
+		if (t)
 		{
 			t.gameObject.SetActive(mBuilding.QuestRewardForPopup == null);
 		}
 		t = ZXExtensions.FindDeepChild(awardT, "AwardQuest", true);
-		if ((bool)t)
+		if (t)
 		{
 			t.gameObject.SetActive(mBuilding.QuestRewardForPopup != null);
 			if (mBuilding.QuestRewardForPopup != null)
 			{
 				t = t.Find("PrefabContainer");
-				if ((bool)t)
+				if (t)
 				{
 					foreach (Transform child in t)
 					{
@@ -139,7 +139,7 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 		}
 
 		t = ZXExtensions.FindDeepChild(transform, "AwardContainer", false);
-		if ((bool)t)
+		if (t)
 		{
 			Transform titleT;
 
@@ -156,19 +156,19 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 			foreach (InventoryPrefabItemInfo item in mBuilding.RewardItems)
 			{
 				ItemInfoSetter setter = infoSetters.FirstOrDefault(x => x.ItemInfo.ItemID == item.ItemID);
-				if ((bool)setter)
+				if (setter)
 				{
 					setter.gameObject.SetActive(true);
-					var tmp = setter.GetComponentInChildren<TextMeshProUGUI>();
-					if ((bool)tmp)
+					var countText = setter.GetComponentInChildren<TextMeshProUGUI>();
+					if (countText)
 					{
-						tmp.text = item.Count.ToString();
+						countText.text = item.Count.ToString();
 					}
 				}
 			}
 		}
 		t = ZXExtensions.FindDeepChild(transform, "PriceContainer", false);
-		if ((bool)t)
+		if (t)
 		{
 			Transform titleT = t.Find("Title");
 
@@ -182,13 +182,13 @@ public class AltarPlayLevelPopup : MonoBehaviour, IOrientationUpdateListener
 			foreach (InventoryItemInfo item in mBuilding.PriceItems)
 			{
 				ItemInfoSetter setter = infoSetters.FirstOrDefault(x => x.ItemInfo.ItemID == item.ItemID);
-				if ((bool)setter)
+				if (setter)
 				{
 					setter.gameObject.SetActive(true);
-					var tmp = setter.GetComponentInChildren<TextMeshProUGUI>();
-					if ((bool)tmp)
+					var countText = setter.GetComponentInChildren<TextMeshProUGUI>();
+					if (countText)
 					{
-						tmp.text = item.Count.ToString();
+						countText.text = item.Count.ToString();
 					}
 				}
 			}
